@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SaveData : MonoBehaviour
+{
+    public void SaveDataa()
+    {
+        DataControl.Instance.SaveData();
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ShowLeaderboardController : MonoBehaviour
+{
+    public void PullLeaderboards()
+    {
+    }
+}

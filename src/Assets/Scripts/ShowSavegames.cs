@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ShowSavegames : MonoBehaviour
+{
+    public void ShowSaves()
+    {
+    }
+}

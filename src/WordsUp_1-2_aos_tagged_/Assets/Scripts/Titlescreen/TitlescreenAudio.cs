@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class TitlescreenAudio : MonoBehaviour {
+
+	public AudioClip welcome;
+
+	// Use this for initialization
+	void Start () {
+		AudioManager.Instance.PlaySingle (welcome);
+	}
+}
