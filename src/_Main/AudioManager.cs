@@ -164,6 +164,28 @@ public class AudioManager : MonoBehaviour
         Effect3.Play();
     }
 
+    public void StartSingleAudio(AudioClip Audio)
+    {
+        if (!Effect.isPlaying)
+        {
+            Effect.clip = Audio;
+            Effect.Play();
+        }
+        else if (!Effect2.isPlaying)
+        {
+            Effect2.clip = Audio;
+            Effect2.Play();
+        }
+    }
+
+    public void StopSingleAudio(AudioClip Audio)
+    {
+        if (Effect.clip == Audio)
+            Effect.Stop();
+        else if (Effect2.clip == Audio)
+            Effect2.Stop();
+    }
+
     public void LowPassOff()
     {
         Mixer.SetFloat("LowpassCut", 22000);

@@ -26,7 +26,8 @@ public enum ChallengeType{
     WordList,
     BombChallenge,
     UniqueLettersInWord,
-    NoRepeatFixedLetters
+    NoRepeatFixedLetters,
+    BaikohSays, BaikohSaysOnlyWords
 }
 
 public enum VersusEvent{
@@ -54,6 +55,7 @@ public enum VersusEvent{
     GetAvByIdWithNoParticipantsAndNoInternet,
     VsStartReconnectionCallback,
     GameEnded,
+    MatchEnded,
     LostRoomConnectionIgnored
 }
 
@@ -66,25 +68,29 @@ public enum StorePurchaseEvent{
     PurchaseSucceeded,
     PurchaseFailed,
     PurchaseCancelled,
+    None, BuyRemoveAdsBtnPressed, BuySubscriptionBtnPressed, BuyBaikoinsBtnPressed, BuyBadgeBtnPressed, RestoredPurchaseData, StoreTabChanged,
     StoreTabData,
     StoreTabAd
 }
 
 public enum StoreItemCode{
     NONE,
-    BAIKOINS_TIER1,
+    BADGE_WILDCARD, BADGE_DOUBLE, BADGE_FIRSTAID, BADGE_CHOMP, BADGE_TANK, //badge numbers 1-5
+    BADGE_GETLUCKY = 7, BADGE_QUAD, BADGE_HEALINGSHIELD, BADGE_GOODBOY, BADGE_BASKETBALL, //7-11
+    BAIKOINS_TIER1 = 1004,
     BAIKOINS_TIER2,
     BAIKOINS_TIER3,
     BAIKOINS_TIER4,
-    BADGE_CREDITCARD,
+    BADGE_CREDITCARD = 13,
     BADGE_STACKBONUS,
     BADGE_LIFESAVER,
     BADGE_CUTTER,
-    BADGE_BIGBOOM,
-    BADGE_PINBALL,
-    SPECIAL_REMOVEADS,
+    BADGE_BIGBOOM = 18,
+    BADGE_PINBALL = 17,
+    SPECIAL_REMOVEADS = 2000,
     SUBSCRIPTION_MONTH,
-    SUBSCRIPTION_UNLIMITED
+    SUBSCRIPTION_UNLIMITED,
+    UNDEFINED = -1, USER_CANCELLED = -2, PURCHAEE_FAILED = -3
 }
 
 public enum TrapType{
@@ -95,6 +101,7 @@ public enum TrapType{
     Spy,
     Mag,
     Bomb,
+    Bombed,
     SolidLetter,
     ForcedLetter,
     WildTile,
@@ -109,6 +116,7 @@ public class DataControl : MonoBehaviour
 {
     #region CLASS FIELDS
     public static DataControl Instance;
+    public enum Languages { English, Spanish, Russian, Portuguese, French, German, Italian } //= langVal
     #region SINGLEPLAYER STATS
     public static int selectedTier;
     public static bool lockTierChange;

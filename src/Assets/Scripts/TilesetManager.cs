@@ -1,14 +1,5 @@
 using UnityEngine;
 
-public enum TrapType {
-	Ice,
-	Mag,
-	Bomb,
-	Bombed,
-	Spy,
-	Big,
-	Eye
-}
 public class TilesetManager : MonoBehaviour {
 
     private int TileTheme;

@@ -1712,7 +1712,7 @@ public class BadgeManager : MonoBehaviour
     }
     #endregion
     #region Badge Info
-    public void ShowMoreInfoBtn(bool show, int badge, Sprite s)
+    public void ShowMoreInfoBtn(bool show, int badge, Sprite s = null)
     {
         if (show)
         {

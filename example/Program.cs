@@ -1,0 +1,25 @@
+// The start: does the host's part, as Unity and the phone would (shared/design.md). It registers the scene
+// builders, starts scene 0 and runs the commands read from standard input, one a line, until the input
+// ends, `quit`, or the game quits itself.
+using System;
+using UnityEngine;
+
+namespace Baikoh.Example
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            Scenes.Register();
+            EngineHost.StartGame(0);
+            Commands commands = new Commands(System.Console.Out);
+            string line;
+            while (!EngineHost.QuitRequested && (line = System.Console.ReadLine()) != null)
+            {
+                if (!commands.Run(line)) break;
+            }
+            EngineHost.Shutdown();
+            return 0;
+        }
+    }
+}

@@ -1,0 +1,115 @@
+// Scene 4, "settings": settingsAnimationHandler on the camera; the section buttons (buttonsController on
+// themeTxt/tilesTxt/audioTxt, pressed and released through the scene's event triggers), their holders, the
+// audio switches, vibration, accounts and privacy, the reset-data popup. Back by tapping the title.
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Baikoh.Example
+{
+    static class Settings
+    {
+        public static void Build()
+        {
+            Camera cam = B.Cam();
+            B.BackKey();
+            settingsAnimationHandler h = cam.gameObject.AddComponent<settingsAnimationHandler>();
+            GameObject bg = B.Go("Background");
+            bg.AddComponent<skyboxColor>().Panel = bg.AddComponent<SpriteRenderer>();
+            RectTransform c = B.Canvas();
+            B.Banner(cam, c, "S E T T I N G S");
+
+            h.themeButton = Section(c, "themeButton", "themeTxt", "THEME", 520f, false);
+            h.tilesButton = Section(c, "tilesButton", "tilesTxt", "TILES", 370f, true);
+            h.audioButton = Section(c, "audioButton", "audioTxt", "AUDIO", 220f, true);
+            h.wordInputButton = Section(c, "vibrationBtn", null, null, 70f, true);
+            SettingsVibrate vibrate = B.Txt("VibrateTxt", h.wordInputButton.transform, "VIBRATION").gameObject.AddComponent<SettingsVibrate>();
+            B.On(vibrate.gameObject, vibrate.Press, vibrate.UnPress, vibrate.Exit);
+            h.toggleAccountsBtn = Section(c, "accountsBtn", null, "ACCOUNTS", -80f, true);
+            B.On(h.toggleAccountsBtn, () => h.BtnPressed(0), () => h.BtnUnPressed(0), () => h.BtnExit(0));
+            h.togglePrivacyBtn = Section(c, "privacyBtn", null, "PRIVACY", -230f, true);
+            B.On(h.togglePrivacyBtn, () => h.BtnPressed(1), () => h.BtnUnPressed(1), () => h.BtnExit(1));
+            h.ResetBtn = Section(c, "ResetBtn", null, "RESET DATA", -380f, true);
+
+            // The holders the sections slide open, and the masks that block clicks through them.
+            h.themeHolder = B.Ui("themeHolder", c, 1300f, 400f).gameObject; // TODO(#13): darkTheme/lightTheme (themeSpriteSelector)
+            h.tilesHolder = B.Ui("tilesHolder", c, 1300f, -300f).gameObject; // TODO(#13): the tile set carousel (TilesetDragScript)
+            B.Ui<tilesSettingHandler>("TileSet", h.tilesHolder.transform);
+            h.audioHolder = B.Ui("audioHolder", c, 1300f, 0f).gameObject;
+            Switch(h.audioHolder.transform, "sfxBtn", "sfxText", "SFX", -200f);
+            Switch(h.audioHolder.transform, "musicBtn", "musicText", "MUSIC", 200f);
+            h.themeMask = Mask(c, "themeMask");
+            h.tilesMask = Mask(c, "tilesMask");
+            h.audioMask = Mask(c, "audioMask");
+
+            h.AccountsHolder = B.Ui("AccountsHolder", c, 0f, -2000f).gameObject;
+            h.AccountsGroup = Group(h.AccountsHolder);
+            h.FbLoginBtn = B.Img("FbLoginBtn", h.AccountsHolder.transform, 0f, 80f).rectTransform; // TODO(#12): FbLoginBtn
+            h.GoogleLoginBtn = B.Img("GoogleLoginBtn", h.AccountsHolder.transform, 0f, -80f).rectTransform;
+            TitlescreenGoogleLogin google = h.GoogleLoginBtn.gameObject.AddComponent<TitlescreenGoogleLogin>();
+            google.MyTxt = B.Txt("Text", h.GoogleLoginBtn, "");
+            B.On(google.gameObject, google.OnPointerDown, google.OnPointerUp, google.OnPointerExit);
+            h.PrivacyHolder = B.Ui("PrivacyHolder", c, 0f, -2000f).gameObject;
+            h.PrivacyGroup = Group(h.PrivacyHolder);
+            // TODO(#13): ConsentPanelPrefab (WriteExternalRequestScript) for these two buttons.
+            h.PrivacyConsentBtn = B.Btn("PrivacyConsentBtn", h.PrivacyHolder.transform, "CONSENT", h.OnPrivacyBtnPressed, 0f, 80f).GetComponent<RectTransform>();
+            h.externalStorageBtn = B.Btn("StorageBtn", h.PrivacyHolder.transform, "STORAGE", h.OnStorageBtnPressed, 0f, -80f).GetComponent<RectTransform>();
+
+            // The reset-data popup: a blocker behind it (a tap on it dismisses), the popup, its wipe button.
+            SettingsPopupBlocker block = B.Img("PopupBlock", c, 0f, 0f, false).gameObject.AddComponent<SettingsPopupBlocker>();
+            h.PopupBlocker = block;
+            Image popup = B.Img("Popup", c, 0f, -1400f);
+            SettingsPopup p = popup.gameObject.AddComponent<SettingsPopup>();
+            p.Title = B.Txt("Title", popup.transform, "R E S E T   D A T A", 0f, 250f);
+            p.Desc = B.Txt("Desc", popup.transform, "", 0f, 0f);
+            Button wipe = B.Btn("WipeBtn", popup.transform, null, null, 0f, -230f);
+            wipe.gameObject.AddComponent<ResetWebData>().Blocker = block;
+            p.Btn = B.Txt("Text", wipe.transform, "RESET");
+            p.dismissBtn = B.Btn("DismissBtn", popup.transform, "X", block.AndroidBack, -418f, -230f).GetComponent<RectTransform>();
+            block.Popup = popup;
+            block.Desc = p.Desc;
+            block.BtnTxt = p.Btn.rectTransform;
+            SettingsPanelCall call = h.ResetBtn.AddComponent<SettingsPanelCall>();
+            call.PopupBlock = block.GetComponent<RectTransform>();
+            call.Popup = popup;
+            B.On(h.ResetBtn, call.Press, call.Release, call.Exit);
+        }
+
+        // A settings button: its image, animateSettingsIntro when it slides in, and its label; a named label
+        // is a section switch (buttonsController, dispatched by the label's name).
+        static GameObject Section(Transform c, string name, string txtName, string label, float y, bool intro)
+        {
+            Image img = B.Img(name, c, 0f, y);
+            if (intro) img.gameObject.AddComponent<animateSettingsIntro>();
+            if (label == null) return img.gameObject;
+            TMPro.TextMeshProUGUI t = B.Txt(txtName ?? "Text", img.transform, label);
+            if (txtName != null)
+            {
+                buttonsController b = t.gameObject.AddComponent<buttonsController>();
+                B.On(t.gameObject, b.onPressedButton, b.onUNPressedButton, b.onExitButton);
+            }
+            return img.gameObject;
+        }
+
+        static void Switch(Transform parent, string name, string txtName, string label, float x)
+        {
+            Image img = B.Img(name, parent, x, 0f);
+            buttonSwitchController s = B.Txt(txtName, img.transform, label).gameObject.AddComponent<buttonSwitchController>();
+            B.On(s.gameObject, s.onPressedButton, s.onUNPressedButton, s.onExitButton);
+        }
+
+        static GameObject Mask(Transform c, string name)
+        {
+            GameObject m = B.Ui(name, c).gameObject;
+            m.AddComponent<CanvasGroup>().blocksRaycasts = false;
+            return m;
+        }
+
+        static CanvasGroup Group(GameObject holder)
+        {
+            CanvasGroup g = holder.AddComponent<CanvasGroup>();
+            g.interactable = false;
+            g.blocksRaycasts = false;
+            return g;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for UnityEngine.EventSystems.UIBehaviour (Unity UI package): the base of the UI components.
+namespace UnityEngine.EventSystems
+{
+    public class UIBehaviour : MonoBehaviour
+    {
+        public virtual bool IsActive()
+        {
+            return isActiveAndEnabled;
+        }
+    }
+}

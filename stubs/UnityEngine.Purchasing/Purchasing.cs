@@ -1,0 +1,245 @@
+// Stand-in for Unity IAP (UnityEngine.Purchasing): a local store that acts as Google Play for an unpaid
+// user. Initialize answers OnInitialized with the catalogue the ConfigurationBuilder was given (every product
+// available, priced, with no receipt); every purchase ends in OnPurchaseFailed(PaymentDeclined); restoring
+// finds nothing. Only a test's own call to StandardPurchasingModule.TestGrantNext(productId) makes the next
+// purchase of that product go through ProcessPurchase, with a receipt signed by this store (see Security.cs).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Security.Cryptography;
+using System.Text;
+using Newtonsoft.Json;
+
+namespace UnityEngine.Purchasing
+{
+    public enum ProductType { Consumable, NonConsumable, Subscription }
+
+    public enum PurchaseProcessingResult { Complete }
+
+    public enum PurchaseFailureReason { PaymentDeclined, UserCancelled, SignatureInvalid }
+
+    // The local store always initialises, so it never reports a reason.
+    public enum InitializationFailureReason { }
+
+    public static class AppleAppStore { public const string Name = "AppleAppStore"; }
+
+    public static class GooglePlay { public const string Name = "GooglePlay"; }
+
+    // Store-specific product ids, keyed by store name.
+    public class IDs : IEnumerable<KeyValuePair<string, string>>
+    {
+        private readonly Dictionary<string, string> byStore = new Dictionary<string, string>();
+
+        public void Add(string id, params string[] stores)
+        {
+            foreach (string store in stores) byStore[store] = id;
+        }
+
+        internal string For(string store)
+        {
+            string id;
+            return byStore.TryGetValue(store, out id) ? id : null;
+        }
+
+        public IEnumerator<KeyValuePair<string, string>> GetEnumerator() { return byStore.GetEnumerator(); }
+        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+    }
+
+    public interface IPurchasingModule { }
+
+    public class StandardPurchasingModule : IPurchasingModule
+    {
+        private static readonly StandardPurchasingModule instance = new StandardPurchasingModule();
+        internal static readonly List<string> TestGrants = new List<string>();
+
+        public static StandardPurchasingModule Instance() { return instance; }
+
+        // Test hook: the next purchase of this product (catalogue or store-specific id) is paid and granted.
+        // Only tests call it; nothing in the game, the host, a setting or a file does.
+        public static void TestGrantNext(string productId)
+        {
+            lock (TestGrants) TestGrants.Add(productId);
+        }
+    }
+
+    public class ConfigurationBuilder
+    {
+        internal readonly List<ProductDefinition> Products = new List<ProductDefinition>();
+
+        public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest)
+        {
+            return new ConfigurationBuilder();
+        }
+
+        public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
+        {
+            Products.Add(new ProductDefinition(id, (storeIDs == null ? null : storeIDs.For(GooglePlay.Name)) ?? id));
+            return this;
+        }
+    }
+
+    public class ProductDefinition
+    {
+        public string id { get; private set; }
+        public string storeSpecificId { get; private set; }
+        internal ProductDefinition(string id, string storeSpecificId)
+        {
+            this.id = id;
+            this.storeSpecificId = storeSpecificId;
+        }
+    }
+
+    public class ProductMetadata
+    {
+        public string localizedPriceString { get; private set; }
+
+        internal ProductMetadata(string price) { localizedPriceString = price; }
+    }
+
+    public class Product
+    {
+        public ProductDefinition definition { get; private set; }
+        public ProductMetadata metadata { get; private set; }
+        public bool availableToPurchase { get { return true; } }
+        public string receipt { get; internal set; }
+        public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
+
+        internal Product(ProductDefinition definition, ProductMetadata metadata)
+        {
+            this.definition = definition;
+            this.metadata = metadata;
+        }
+    }
+
+    public class ProductCollection
+    {
+        public Product[] all { get; private set; }
+
+        internal ProductCollection(Product[] all) { this.all = all; }
+
+        public Product WithID(string id)
+        {
+            foreach (Product p in all)
+                if (p.definition.id == id || p.definition.storeSpecificId == id) return p;
+            return null;
+        }
+    }
+
+    public class PurchaseEventArgs
+    {
+        public Product purchasedProduct { get; private set; }
+
+        internal PurchaseEventArgs(Product product) { purchasedProduct = product; }
+    }
+
+    public interface IStoreListener
+    {
+        void OnInitialized(IStoreController controller, IExtensionProvider extensions);
+        void OnInitializeFailed(InitializationFailureReason error);
+        PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
+        void OnPurchaseFailed(Product product, PurchaseFailureReason reason);
+    }
+
+    public interface IStoreController
+    {
+        ProductCollection products { get; }
+        void InitiatePurchase(Product product);
+    }
+
+    public interface IStoreExtension { }
+
+    public interface IAppleExtensions : IStoreExtension
+    {
+        void RestoreTransactions(Action<bool> callback);
+    }
+
+    public interface IExtensionProvider
+    {
+        T GetExtension<T>() where T : IStoreExtension;
+    }
+
+    public static class UnityPurchasing
+    {
+        // Every product is listed at one price: the local store has no price list of its own.
+        internal const string Price = "$0.99";
+
+        public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
+        {
+            List<Product> products = new List<Product>();
+            foreach (ProductDefinition d in builder.Products)
+                products.Add(new Product(d, new ProductMetadata(Price)));
+            LocalStore store = new LocalStore(listener, new ProductCollection(products.ToArray()));
+            listener.OnInitialized(store, store);
+        }
+    }
+
+    internal class LocalStore : IStoreController, IExtensionProvider, IAppleExtensions
+    {
+        // The store's signing key: receipts it issues carry an HMAC with it, and GooglePlayTangle hands it to the validator.
+        internal static readonly byte[] Key = RandomNumberGenerator.GetBytes(32);
+
+        private readonly IStoreListener listener;
+
+        public ProductCollection products { get; private set; }
+
+        internal LocalStore(IStoreListener listener, ProductCollection products)
+        {
+            this.listener = listener;
+            this.products = products;
+        }
+
+        public void InitiatePurchase(Product product)
+        {
+            bool paid;
+            lock (StandardPurchasingModule.TestGrants)
+            {
+                int i = StandardPurchasingModule.TestGrants.FindIndex(g => g == product.definition.id || g == product.definition.storeSpecificId);
+                paid = i >= 0;
+                if (paid) StandardPurchasingModule.TestGrants.RemoveAt(i);
+            }
+            if (!paid)
+            {
+                listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
+                return;
+            }
+            product.receipt = MakeReceipt(product.definition.storeSpecificId);
+            listener.ProcessPurchase(new PurchaseEventArgs(product));
+        }
+
+        public T GetExtension<T>() where T : IStoreExtension
+        {
+            return this is T ? (T)(object)this : default(T);
+        }
+
+        // Nothing was bought through this store, so a restore succeeds and hands back no purchase.
+        public void RestoreTransactions(Action<bool> callback)
+        {
+            if (callback != null) callback(true);
+        }
+
+        internal static string Sign(byte[] key, Receipt r)
+        {
+            using (HMACSHA256 h = new HMACSHA256(key))
+                return Convert.ToBase64String(h.ComputeHash(Encoding.UTF8.GetBytes(r.Store + "|" + r.TransactionID + "|" + r.ProductId + "|" + r.PurchaseTime)));
+        }
+
+        private static string MakeReceipt(string storeProductId)
+        {
+            Receipt r = new Receipt
+            {
+                Store = GooglePlay.Name,
+                TransactionID = Guid.NewGuid().ToString("N"),
+                ProductId = storeProductId,
+                PurchaseTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()
+            };
+            r.Signature = Sign(Key, r);
+            return JsonConvert.SerializeObject(r);
+        }
+
+        internal class Receipt
+        {
+            public string Store, TransactionID, ProductId, Signature;
+            public long PurchaseTime;
+        }
+    }
+}

@@ -1,0 +1,70 @@
+// Job 1, start-up: the profile in BaikohData.dat (DataControl.SaveData/LoadData), the boot intro, the
+// first-run language choice, later runs on the main menu, a corrupt save rebuilt.
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using Xunit;
+
+namespace Baikoh.Tests
+{
+    public class StartupTests
+    {
+        static BaikohData Read(string path)
+        {
+            using FileStream f = File.OpenRead(path);
+            return (BaikohData)new BinaryFormatter().Deserialize(f);
+        }
+
+        [Fact]
+        public void DataControlSavesAndLoadsTheProfile()
+        {
+            using GameRun g = new GameRun();
+            g.Run("wait 8");
+            BaikohData saved = Read(g.DataFile("BaikohData.dat"));
+            Assert.Equal(3, saved.VersusLives);
+            Assert.Equal(1, saved.MaxBadges);
+            Assert.Equal(0, saved.TotalScore);
+
+            saved.TotalScore = 1234;
+            saved.BestScore = 4321;
+            using (FileStream f = File.Create(g.DataFile("BaikohData.dat"))) new BinaryFormatter().Serialize(f, saved);
+            var screens = GameRun.Screens(g.Run("wait 8", "tap Store", "wait 2", "show", "tap Title", "wait 3", "tap Scores", "wait 2", "show"));
+            Assert.Contains("scene 9 Store", screens[0]);
+            Assert.Contains("CurrentBaikoins: 1234\n", screens[0]);
+            Assert.Contains("scene 3 scores", screens[1]);
+            Assert.Contains("BestScore: 4321\n", screens[1]);
+        }
+
+        [Fact]
+        public void FirstRunGoesThroughTheIntroToTheLanguageChoice()
+        {
+            using GameRun g = new GameRun();
+            var screens = GameRun.Screens(g.Run("show", "wait 8", "show"));
+            Assert.StartsWith("scene 0 boot", screens[0]);
+            Assert.StartsWith("scene 7 Tutorial", screens[1]);
+            Assert.Contains("LangSelectPanel/Title: C H O O S E", screens[1]);
+            Assert.Contains("LangSelectPanel/English/Text: ENGLISH", screens[1]);
+        }
+
+        [Fact]
+        public void LaterRunsLandOnTheMainMenu()
+        {
+            using GameRun g = new GameRun();
+            g.Run("wait 8");
+            string menu = GameRun.Screens(g.Run("wait 8", "show"))[0];
+            Assert.StartsWith("scene 1 titlescreen", menu);
+            Assert.Contains("Play/Text: PLAY", menu);
+            Assert.Contains("FeedbackTxt: ", menu);
+        }
+
+        [Fact]
+        public void ACorruptSaveIsRebuilt()
+        {
+            using GameRun g = new GameRun();
+            g.Run("wait 8");
+            File.WriteAllText(g.DataFile("BaikohData.dat"), "not a profile");
+            string menu = GameRun.Screens(g.Run("wait 8", "show"))[0];
+            Assert.StartsWith("scene 1 titlescreen", menu);
+            Assert.Equal(3, Read(g.DataFile("BaikohData.dat")).VersusLives);
+        }
+    }
+}
