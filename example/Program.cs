@@ -1,7 +1,6 @@
 // The start: does the host's part, as Unity and the phone would (shared/design.md). It registers the scene
 // builders, starts scene 0 and runs the commands read from standard input, one a line, until the input
 // ends, `quit`, or the game quits itself.
-using System;
 using UnityEngine;
 
 namespace Baikoh.Example
@@ -14,10 +13,7 @@ namespace Baikoh.Example
             EngineHost.StartGame(0);
             Commands commands = new Commands(System.Console.Out);
             string line;
-            while (!EngineHost.QuitRequested && (line = System.Console.ReadLine()) != null)
-            {
-                if (!commands.Run(line)) break;
-            }
+            while (!EngineHost.QuitRequested && (line = System.Console.ReadLine()) != null && commands.Run(line)) { }
             EngineHost.Shutdown();
             return 0;
         }

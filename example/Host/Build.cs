@@ -84,9 +84,10 @@ namespace Baikoh.Example
             Go("AndroidBackBtn").AddComponent<AndroidBackBtn>();
         }
 
-        public static Camera Cam(string name = "Main Camera")
+        // The scene's camera, "Main Camera" tagged MainCamera.
+        public static Camera Cam()
         {
-            GameObject go = Go(name, null, 0f, 0f);
+            GameObject go = Go("Main Camera");
             go.tag = "MainCamera";
             go.transform.position = new Vector3(0f, 0f, -10f);
             Camera c = go.AddComponent<Camera>();
@@ -103,22 +104,11 @@ namespace Baikoh.Example
         }
 
         // The banner every menu scene holds (PhraseAnimationController on the camera), with its text.
-        public static PhraseAnimationController Banner(Camera cam, Transform canvas, string text)
+        public static void Banner(Camera cam, Transform canvas, string text)
         {
-            PhraseAnimationController p = cam.gameObject.AddComponent<PhraseAnimationController>();
             Image holder = Img("PhraseHolder", Ui("Banner", canvas, 0f, 700f), 0f, 400f); // slides down to 0 to show
             Txt("PhraseTxt", holder.transform, text);
-            p.PhraseHolder = holder.gameObject;
-            return p;
-        }
-
-        // The names of c's public fields of type T.
-        public static string[] FieldsOf<T>(Component c)
-        {
-            System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string>();
-            foreach (FieldInfo fi in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-                if (fi.FieldType == typeof(T)) names.Add(fi.Name);
-            return names.ToArray();
+            cam.gameObject.AddComponent<PhraseAnimationController>().PhraseHolder = holder.gameObject;
         }
 
         // Creates a child object for each named reference field of c and sets the field: a GameObject or

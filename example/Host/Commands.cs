@@ -16,7 +16,7 @@ namespace Baikoh.Example
 {
     class Commands
     {
-        const int FramesPerSecond = 30, SwipeSteps = 6;
+        const int SwipeSteps = 6;
         readonly TextWriter o;
 
         public Commands(TextWriter output) { o = output; }
@@ -31,7 +31,7 @@ namespace Baikoh.Example
             switch (w[0])
             {
                 case "wait":
-                    if (w.Length == 2 && float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out s) && s >= 0f) Frames((int)Math.Round(s * FramesPerSecond));
+                    if (w.Length == 2 && float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out s) && s >= 0f) Frames((int)Math.Round(s * EngineHost.FrameRate));
                     else o.WriteLine("error: usage: wait SECONDS");
                     break;
                 case "tap":
@@ -72,15 +72,22 @@ namespace Baikoh.Example
             return p;
         }
 
+        // The active object in view whose whole path is NAME, else the first whose path ends with /NAME.
         GameObject Find(string name)
         {
+            GameObject any = null, found = null;
             foreach (GameObject go in EngineHost.AllObjects(false))
             {
                 string p = PathOf(go.transform);
-                if (p == name || p.EndsWith("/" + name, StringComparison.Ordinal)) return go;
+                if (p != name && !p.EndsWith("/" + name, StringComparison.Ordinal)) continue;
+                if (any == null) any = go;
+                if (!InView(go)) continue;
+                if (p == name) return go;
+                if (found == null) found = go;
             }
-            o.WriteLine("error: no active object " + name);
-            return null;
+            if (any == null) o.WriteLine("error: no active object " + name);
+            else if (found == null) o.WriteLine("error: " + name + " is off screen");
+            return found;
         }
 
         static bool IsUi(GameObject go) { return go.transform is RectTransform; }
@@ -93,18 +100,22 @@ namespace Baikoh.Example
             return Camera.main.WorldToScreenPoint(go.transform.position);
         }
 
-        // Shown: not faded out by a CanvasGroup nor scaled to nothing and, for UI, placed on the screen (menus
-        // slide their parts off it).
+        // A finger can reach it: placed on the screen (menus slide their parts off it), not scaled to nothing.
+        static bool InView(GameObject go)
+        {
+            for (Transform t = go.transform; t != null; t = t.parent)
+                if (t.localScale.x == 0f || t.localScale.y == 0f) return false;
+            Vector2 p = ScreenPoint(go);
+            return p.x >= 0f && p.x <= Screen.width && p.y >= 0f && p.y <= Screen.height;
+        }
+
+        // Shown: in view and not faded out by a CanvasGroup.
         static bool OnScreen(GameObject go)
         {
             for (Transform t = go.transform; t != null; t = t.parent)
-            {
-                if (t.localScale.x == 0f || t.localScale.y == 0f) return false;
                 foreach (CanvasGroup g in t.GetComponents<CanvasGroup>())
                     if (g.alpha <= 0f) return false;
-            }
-            Vector2 p = ScreenPoint(go);
-            return !IsUi(go) || (p.x >= 0f && p.x <= Screen.width && p.y >= 0f && p.y <= Screen.height);
+            return InView(go);
         }
 
         // A CanvasGroup up the chain that is not interactable or lets raycasts through blocks the touch.
@@ -150,9 +161,18 @@ namespace Baikoh.Example
             return new PointerEventData { position = at };
         }
 
-        static void ExitAll(GameObject go, PointerEventData e)
+        // The pointer leaves go and its parents, except those that are also above (or are) still.
+        static void Exit(GameObject go, GameObject still, PointerEventData e)
         {
-            for (Transform t = go.transform; t != null; t = t.parent) Send<IPointerExitHandler>(t.gameObject, h => h.OnPointerExit(e));
+            for (Transform t = go.transform; t != null; t = t.parent)
+                if (!Within(still, t)) Send<IPointerExitHandler>(t.gameObject, h => h.OnPointerExit(e));
+        }
+
+        static bool Within(GameObject go, Transform t)
+        {
+            for (Transform u = go == null ? null : go.transform; u != null; u = u.parent)
+                if (u == t) return true;
+            return false;
         }
 
         void Tap(string name)
@@ -168,7 +188,7 @@ namespace Baikoh.Example
             Frames(1);
             Send<IPointerUpHandler>(press, h => h.OnPointerUp(e));
             if (press != null && press == HandlerOf<IPointerClickHandler>(go)) Send<IPointerClickHandler>(press, h => h.OnPointerClick(e));
-            ExitAll(go, e);
+            Exit(go, null, e);
         }
 
         void Swipe(string from, string to)
@@ -193,10 +213,11 @@ namespace Baikoh.Example
                 Frames(1);
             }
             e.delta = Vector2.zero;
+            Exit(a, b, e);
             Send<IPointerUpHandler>(press, h => h.OnPointerUp(e));
             if (drag == null && press != null && press == HandlerOf<IPointerClickHandler>(b)) Send<IPointerClickHandler>(press, h => h.OnPointerClick(e));
             Send<IEndDragHandler>(drag, h => h.OnEndDrag(e));
-            ExitAll(a, e);
+            Exit(b, null, e);
         }
 
         // ---- the touch screen's part: a finger down at one point, moved over a few frames, lifted ----
@@ -225,7 +246,7 @@ namespace Baikoh.Example
             foreach (GameObject go in all)
             {
                 if (!OnScreen(go)) continue;
-                foreach (TextMeshProUGUI t in go.GetComponents<TextMeshProUGUI>()) Line(go, t.enabled, t.text);
+                foreach (TMP_Text t in go.GetComponents<TMP_Text>()) Line(go, t.enabled, t.text);
                 foreach (Text t in go.GetComponents<Text>()) Line(go, t.enabled, t.text);
             }
             foreach (GameObject go in all)

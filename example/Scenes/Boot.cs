@@ -1,7 +1,7 @@
-// Scene 0, the boot scene: the BraviTia logo intro, the DataControl object (which keeps itself and carries the
-// SDK managers the first scene change reads), the AudioManager with its sources and mixer.
+// Scene 0, the boot scene: the BraviTia logo intro (it loads the tutorial or the menu when done), the
+// DataControl object (which keeps itself and carries the SDK managers the first scene change reads), the
+// AudioManager with its five sources (its mixer is a placeholder asset, as the engine gives unset ones).
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.UI;
 
 namespace Baikoh.Example
@@ -30,7 +30,6 @@ namespace Baikoh.Example
             am.Effect2 = audio.AddComponent<AudioSource>();
             am.Effect3 = audio.AddComponent<AudioSource>();
             am.Collision = audio.AddComponent<AudioSource>();
-            am.Beat.loop = true;
 
             BraviTiaIntro intro = B.Go("BraviTia").AddComponent<BraviTiaIntro>();
             intro.Logo = B.Go("Logo", intro.transform, 0f, 1.5f);

@@ -1,6 +1,5 @@
 // Panels that several scenes hold: the language choice (menu and tutorial) and the badge/trap info card
 // (menu and store).
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 

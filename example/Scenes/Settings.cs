@@ -30,11 +30,12 @@ namespace Baikoh.Example
             B.On(h.togglePrivacyBtn, () => h.BtnPressed(1), () => h.BtnUnPressed(1), () => h.BtnExit(1));
             h.ResetBtn = Section(c, "ResetBtn", null, "RESET DATA", -380f, true);
 
-            // The holders the sections slide open, and the masks that block clicks through them.
-            h.themeHolder = B.Ui("themeHolder", c, 1300f, 400f).gameObject; // TODO(#13): darkTheme/lightTheme (themeSpriteSelector)
+            // The holders the sections slide open (tiles from the side, the others from below), and the masks
+            // that block clicks through them.
+            h.themeHolder = B.Ui("themeHolder", c, 0f, -2000f).gameObject; // TODO(#13): darkTheme/lightTheme (themeSpriteSelector)
             h.tilesHolder = B.Ui("tilesHolder", c, 1300f, -300f).gameObject; // TODO(#13): the tile set carousel (TilesetDragScript)
             B.Ui<tilesSettingHandler>("TileSet", h.tilesHolder.transform);
-            h.audioHolder = B.Ui("audioHolder", c, 1300f, 0f).gameObject;
+            h.audioHolder = B.Ui("audioHolder", c, 0f, -2000f).gameObject;
             Switch(h.audioHolder.transform, "sfxBtn", "sfxText", "SFX", -200f);
             Switch(h.audioHolder.transform, "musicBtn", "musicText", "MUSIC", 200f);
             h.themeMask = Mask(c, "themeMask");

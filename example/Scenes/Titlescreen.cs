@@ -25,45 +25,41 @@ namespace Baikoh.Example
             m.DailyPanelPrefab = Prefabs.DailyPanel;
 
             // The big buttons, slid in by Start; the sub-menus' buttons (solo, tutorials, traps, challenges).
-            m.Play = Btn(c, "Play", 1, "PLAY", 300f);
-            m.Versus = Btn(c, "Versus", 4, "VERSUS", 150f);
-            m.Scores = Btn(c, "Scores", 5, "SCORES", 0f);
-            m.Store = Btn(c, "Store", 11, "STORE", -150f);
-            m.Settings = Btn(c, "Settings", 6, "SETTINGS", -300f);
-            m.Tutos = Btn(c, "Tutorials", 7, "TUTORIALS", -450f);
-            m.Solo = Btn(c, "Solo", 2, "SOLO", 150f);
-            m.Granny = Btn(c, "Zen", 3, "ZEN", 0f);
-            m.SoloTuto = Btn(c, "SoloTuto", 9, "SOLO", 300f, false);
-            m.VsTuto = Btn(c, "VsTuto", 10, "VERSUS", 150f, false);
-            m.TrapsTuto = Btn(c, "TrapsTuto", 12, "TRAPS", 0f, false);
+            m.Play = Btn(c, "Play", 1, "PLAY", Out, 300f);
+            m.Versus = Btn(c, "Versus", 4, "VERSUS", Out, 150f);
+            m.Scores = Btn(c, "Scores", 5, "SCORES", Out, 0f);
+            m.Store = Btn(c, "Store", 11, "STORE", Out, -150f);
+            m.Settings = Btn(c, "Settings", 6, "SETTINGS", Out, -300f);
+            m.Tutos = Btn(c, "Tutorials", 7, "TUTORIALS", Out, -450f);
+            m.Solo = Btn(c, "Solo", 2, "SOLO", Out, 150f);
+            m.Granny = Btn(c, "Zen", 3, "ZEN", Out, 0f);
+            m.SoloTuto = Btn(c, "SoloTuto", 9, "SOLO", Out, 300f, false);
+            m.VsTuto = Btn(c, "VsTuto", 10, "VERSUS", Out, 150f, false);
+            m.TrapsTuto = Btn(c, "TrapsTuto", 12, "TRAPS", Out, 0f, false);
             string[] traps = { "IceTuto", "ICE", "BigTuto", "BIG STONE", "EyeTuto", "GHOST", "MagTuto", "MAGNET", "SpyTuto", "SPY", "BombTuto", "BOMB" };
             RectTransform[] trapBtns = new RectTransform[6];
-            for (int i = 0; i < 6; i++) trapBtns[i] = Btn(c, traps[2 * i], 13 + i, traps[2 * i + 1], 400f - i * 150f, false);
+            for (int i = 0; i < 6; i++) trapBtns[i] = Btn(c, traps[2 * i], 13 + i, traps[2 * i + 1], Out, 400f - i * 150f, false);
             m.IceTuto = trapBtns[0]; m.BigTuto = trapBtns[1]; m.EyeTuto = trapBtns[2];
             m.MagTuto = trapBtns[3]; m.SpyTuto = trapBtns[4]; m.BombTuto = trapBtns[5];
-            m.BaikohSaysBtn = Btn(c, "BaikohSays", 21, "BAIKOH SAYS", 300f, false);
-            m.DictationBtn = Btn(c, "Dictation", 22, "DICTATION", 150f, false);
-            m.WordListBtn = Btn(c, "WordList", 23, "WORD LIST", 0f, false);
-            m.NoRepeatBtn = Btn(c, "NoRepeat", 24, "NO REPEAT", -150f, false);
-            m.BombChallengeBtn = Btn(c, "BombChallenge", 25, "BOMB", -300f, false);
-            m.challengeMenuBtn = Btn(left, "Challenges", 20, "CHALLENGES", 560f);
-            m.challengeMenuBtn.anchoredPosition = new Vector2(-158f, 560f);
-            m.About = Btn(c, "About", 8, "ABOUT", -678f);
-            m.About.anchoredPosition = new Vector2(0f, -678f);
-            m.WhatsNewBtn = Btn(right, "WhatsNew", 19, "NEW", 560f);
-            m.WhatsNewBtn.anchoredPosition = new Vector2(-140f, 560f);
+            m.BaikohSaysBtn = Btn(c, "BaikohSays", 21, "BAIKOH SAYS", Out, 300f, false);
+            m.DictationBtn = Btn(c, "Dictation", 22, "DICTATION", Out, 150f, false);
+            m.WordListBtn = Btn(c, "WordList", 23, "WORD LIST", Out, 0f, false);
+            m.NoRepeatBtn = Btn(c, "NoRepeat", 24, "NO REPEAT", Out, -150f, false);
+            m.BombChallengeBtn = Btn(c, "BombChallenge", 25, "BOMB", Out, -300f, false);
+            m.challengeMenuBtn = Btn(left, "Challenges", 20, "CHALLENGES", -158f, 560f);
+            m.About = Btn(c, "About", 8, "ABOUT", 0f, -678f);
+            m.WhatsNewBtn = Btn(right, "WhatsNew", 19, "NEW", -140f, 560f);
             m.WhatsNewBtn.localScale = Vector3.zero;
             B.Img("NewIco", m.WhatsNewBtn, 40f, 40f, false);
 
-            m.dailyRewardMenuBtn = Btn(left, "DailyReward", 26, "", 420f, false);
-            m.dailyRewardMenuBtn.anchoredPosition = new Vector2(-64f, 420f);
+            m.dailyRewardMenuBtn = Btn(left, "DailyReward", 26, "", -64f, 420f, false);
             m.DailyNotificationIcon = B.Img("DailyNotificationIcon", m.dailyRewardMenuBtn, 40f, 40f).rectTransform;
             m.DailyBtnIconImg = B.Img("DailyBtnIcon", m.dailyRewardMenuBtn);
             m.DailyCountdownRect = B.Ui("DailyCountdown", m.dailyRewardMenuBtn, 0f, -60f, false);
             m.DailyBtnCountdownTxt = B.Txt("DailyBtnCountdownTxt", m.DailyCountdownRect, "");
 
             // The tier coin of the solo sub-menu, the tier arrows and the pin.
-            m.Coin = B.Ui("Coin", c, Out, 300f);
+            m.Coin = B.Ui("Coin", c, Out, 350f);
             MenuCoinScript coin = m.Coin.gameObject.AddComponent<MenuCoinScript>();
             coin.coinImg = B.Img("CoinImg", m.Coin);
             coin.TierNum = B.Img("TierNum", m.Coin);
@@ -83,15 +79,14 @@ namespace Baikoh.Example
             m.FeedbackRect = B.Txt("FeedbackTxt", bottom, "", 0f, 10f).rectTransform;
             m.LangChangeWait = B.Txt("LangChangeWait", c, "P L E A S E   W A I T . . .", 0f, 0f, false);
 
-            // What's new and about: one canvas, its back button, the two texts shown by mode. The language
+            // What's new and about: one canvas, the two pages shown by mode. The language
             // panel opens over the same canvas.
             RectTransform news = B.Ui("WhatsNewCanvas", c, 0f, 0f, false);
             m.WhatsNewCanvas = news.gameObject.AddComponent<CanvasGroup>();
             m.WhatsNewCanvas.alpha = 0f;
             news.gameObject.AddComponent<ScrollRect>();
-            m.WhatsNewTxt = Page(news, "WhatsNewTxt", "W H A T ' S   N E W", "Daily challenges, a store, daily rewards and more languages.");
-            m.AboutTxt = Page(news, "AboutTxt", "A B O U T", "BAIKOH\nA word game by BraviTia.\nTap letters, swipe to send words, beware of the traps.");
-            B.Btn("WhatsNewBack", news, "BACK", m.HideWhatsNewCanvas, 0f, -800f);
+            m.WhatsNewTxt = Page(m, news, "WhatsNewTxt", "W H A T ' S   N E W", "Daily challenges, a store, daily rewards and more languages.");
+            m.AboutTxt = Page(m, news, "AboutTxt", "A B O U T", "BAIKOH\nA word game by BraviTia.\nTap letters, swipe to send words, beware of the traps.");
             m.LangSelectPanel = Panels.Lang(news);
             B.Btn("LangBack", m.LangSelectPanel.transform, "BACK", () => m.ChangeLangMenu(-2), 0f, -800f);
 
@@ -107,24 +102,25 @@ namespace Baikoh.Example
             m.ChompLoad.Chomp = B.Img("Chomp", m.ChompLoad.transform).gameObject;
         }
 
-        // A menu button (MainMenuBtns) off screen: its image, a "Nail" where the codes that need one have it,
-        // its label.
-        static RectTransform Btn(Transform c, string name, int code, string label, float y, bool active = true, bool nail = true)
+        // A menu button (MainMenuBtns): its image, a "Nail" where the codes that need one have it, its label.
+        static RectTransform Btn(Transform c, string name, int code, string label, float x, float y, bool active = true)
         {
-            Image img = B.Img(name, c, Out, y, active);
+            Image img = B.Img(name, c, x, y, active);
             img.gameObject.AddComponent<MainMenuBtns>().BtnCode = code;
-            if (nail && code != 2 && code != 3 && code != 9 && code != 10 && code < 12) B.Img("Nail", img.transform, -380f, 0f);
+            if (code != 2 && code != 3 && code != 9 && code != 10 && code < 12) B.Img("Nail", img.transform, -380f, 0f);
             B.Txt("Text", img.transform, label);
             return img.rectTransform;
         }
 
-        static CanvasGroup Page(Transform parent, string name, string title, string body)
+        // A page of the what's-new canvas, with the back button that hides the canvas.
+        static CanvasGroup Page(MainMenuHandler m, Transform parent, string name, string title, string body)
         {
             RectTransform page = B.Ui(name, parent, 0f, 0f, false);
             CanvasGroup g = page.gameObject.AddComponent<CanvasGroup>();
             g.alpha = 0f;
             B.Txt("Title", page, title, 0f, 700f);
             B.Txt("Body", page, body, 0f, 300f);
+            B.Btn("WhatsNewBack", page, "BACK", m.HideWhatsNewCanvas, 0f, -800f);
             return g;
         }
 

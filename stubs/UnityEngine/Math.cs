@@ -260,6 +260,7 @@ namespace UnityEngine
         static System.Random rng = new System.Random();
 
         internal static void Reset() { rng = new System.Random(); }
+        public static void InitState(int seed) { rng = new System.Random(seed); }
 
         public static float value => (float)rng.NextDouble();
         public static int Range(int min, int max) => max > min ? rng.Next(min, max) : min;

@@ -59,8 +59,8 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         float duration = 5f, lifetime = 5f, rate = 10f, shapeRadius = 1f;
-        bool loop = true, playOnAwake = true, emissionOn = true;
-        int maxParticles = 1000;
+        bool loop = true, playOnAwake = true;
+        const int maxParticles = 1000;
         [NonSerialized] bool playing, emitting;
         [NonSerialized] float playTime, simulatedAt, emitDebt;
         [NonSerialized] List<Particle> particles = new List<Particle>();
@@ -68,8 +68,7 @@ namespace UnityEngine
         public struct Particle
         {
             public Vector3 position { get; set; }
-            public Vector3 velocity { get; set; }
-            public float remainingLifetime { get; set; }
+            internal float remainingLifetime;
         }
 
         public struct MinMaxCurve
@@ -87,13 +86,11 @@ namespace UnityEngine
             public bool loop { get => ps.loop; set => ps.loop = value; }
             public MinMaxCurve startLifetime { get => ps.lifetime; set => ps.lifetime = value.constant; }
             public bool playOnAwake { get => ps.playOnAwake; set => ps.playOnAwake = value; }
-            public int maxParticles { get => ps.maxParticles; set => ps.maxParticles = value; }
         }
 
         public struct EmissionModule
         {
             internal ParticleSystem ps;
-            public bool enabled { get => ps.emissionOn; set => ps.emissionOn = value; }
             public MinMaxCurve rateOverTime { get => ps.rate; set => ps.rate = value.constant; }
         }
 
@@ -174,13 +171,12 @@ namespace UnityEngine
             {
                 Particle p = particles[i];
                 p.remainingLifetime -= dt;
-                p.position += p.velocity * dt;
                 if (p.remainingLifetime <= 0f) particles.RemoveAt(i); else particles[i] = p;
             }
             if (emitting)
             {
                 float start = playTime, now = playTime + dt, end = loop ? now : Math.Min(now, duration);
-                if (emissionOn && end > start)
+                if (end > start)
                 {
                     emitDebt += rate * (end - start);
                     int n = (int)emitDebt;

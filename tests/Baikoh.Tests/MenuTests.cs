@@ -21,6 +21,7 @@ namespace Baikoh.Tests
             Assert.StartsWith("scene 4 settings", s[2]);
             Assert.StartsWith("scene 1 titlescreen", s[3]);
             Assert.StartsWith("scene 9 Store", s[4]);
+            Assert.Contains("BadgesBtn/Text: BADGES", s[4]);
             Assert.StartsWith("scene 1 titlescreen", s[5]);
             Assert.StartsWith("scene 8 VsTutorial", s[6]); // the first versus goes through its tutorial
         }

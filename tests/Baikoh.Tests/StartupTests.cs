@@ -27,7 +27,7 @@ namespace Baikoh.Tests
             saved.TotalScore = 1234;
             saved.BestScore = 4321;
             using (FileStream f = File.Create(g.DataFile("BaikohData.dat"))) new BinaryFormatter().Serialize(f, saved);
-            var screens = GameRun.Screens(g.Run("wait 8", "tap Store", "wait 2", "show", "tap Title", "wait 3", "tap Scores", "wait 2", "show"));
+            var screens = GameRun.Screens(g.Run("wait 8", "tap Store", "wait 2", "show", "tap Title", "wait 3", "tap Scores", "wait 2", "tap Best", "wait 1", "show"));
             Assert.Contains("scene 9 Store", screens[0]);
             Assert.Contains("CurrentBaikoins: 1234\n", screens[0]);
             Assert.Contains("scene 3 scores", screens[1]);
@@ -54,6 +54,8 @@ namespace Baikoh.Tests
             Assert.StartsWith("scene 1 titlescreen", menu);
             Assert.Contains("Play/Text: PLAY", menu);
             Assert.Contains("FeedbackTxt: ", menu);
+            Assert.DoesNotContain("FeedbackTxt: FeedbackMainMenuBottomTxt", menu); // the string table loaded
+            Assert.DoesNotContain("LangSelectPanel", menu); // the dictionary loaded (else the menu asks for a language)
         }
 
         [Fact]
