@@ -70,7 +70,7 @@ namespace Baikoh.Example
             Trigger(t, EventTriggerType.PointerExit, exit);
         }
 
-        static void Trigger(EventTrigger t, EventTriggerType id, UnityAction call)
+        public static void Trigger(EventTrigger t, EventTriggerType id, UnityAction call)
         {
             if (call == null) return;
             EventTrigger.Entry e = new EventTrigger.Entry { eventID = id };

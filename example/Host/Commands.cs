@@ -253,7 +253,8 @@ namespace Baikoh.Example
             {
                 if (go.GetComponent<letterProperties>() == null) continue;
                 Vector3 p = go.transform.position;
-                o.WriteLine(string.Format(CultureInfo.InvariantCulture, "tile {0} ({1:F2}, {2:F2})", go.name, p.x, p.y));
+                SpriteRenderer face = go.GetComponentInChildren<SpriteRenderer>(); // what the tile draws: the letter, a trap, pressed
+                o.WriteLine(string.Format(CultureInfo.InvariantCulture, "tile {0} ({1:F2}, {2:F2}){3}", go.name, p.x, p.y, face != null && face.sprite != null ? " " + face.sprite.name : ""));
             }
         }
 

@@ -4,19 +4,6 @@ using UnityEngine;
 
 namespace Baikoh.Example
 {
-    // Scene 2, "multiplayerSelect": the versus menu. TODO(#9): its buttons (MultiplayerButtons), friends,
-    // the invitation bar, PutTitleAfterMpGame.
-    static class MultiplayerSelect
-    {
-        public static void Build()
-        {
-            Camera cam = B.Cam();
-            B.BackKey();
-            cam.gameObject.AddComponent<VersusMenuManager>();
-            B.Banner(cam, B.Canvas(), "V E R S U S");
-        }
-    }
-
     // Scene 5, "about": loaded by name in MainMenuHandler.ChangeSceneCo, but no button sets ToScene to ABOUT
     // (the About button opens the in-menu page), so it is never reached. The title keeps itself here.
     static class About
@@ -28,17 +15,6 @@ namespace Baikoh.Example
             RectTransform c = B.Canvas();
             B.Banner(cam, c, "A B O U T");
             B.Txt("AboutTxt", c, "BAIKOH\nA word game by BraviTia.");
-        }
-    }
-
-    // Scene 6, "singleplayerGame": the round. TODO(#4): the board, the tiles, the word bar, the badges, the
-    // lost panel and everything gameConstructor and its neighbours are handed.
-    static class SingleplayerGame
-    {
-        public static void Build()
-        {
-            B.Cam().gameObject.AddComponent<gameConstructor>();
-            B.BackKey();
         }
     }
 

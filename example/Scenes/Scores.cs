@@ -1,5 +1,6 @@
 // Scene 3, "scores": ScoresHandler on the camera with its popup and section tabs, the values
-// (ScoresValuesManager), the banner. Back by tapping the title (TitleTouch calls AnimOut).
+// (ScoresValuesManager), the banner, the rankings button with its carousel and the leaderboards panel
+// (LeaderboardsScript). Back by tapping the title (TitleTouch calls AnimOut), or the back key from the rankings.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -48,7 +49,46 @@ namespace Baikoh.Example
             B.Fill(v, h.BestVersus.transform, "BmStole", "BmTraps", "BmBet", "BmTotal", "BestVsPointsTxt", "BestBetTxt", "BestBetSign");
             B.Fill(v, h.TotalSolo.transform, "TsTiles", "TsTraps", "TsWords", "TsPoints", "TsGames");
             B.Fill(v, h.TotalVersus.transform, "TmScoreB", "TmTraps", "TmBetB", "TmPoints", "Crowns", "TmLost");
-            // TODO(#16): the leaderboards panel (LeaderboardsGroup, LeaderboardSelect, FacebookLogin, Boards).
+
+            // The rankings button under the popup: its small carousel swaps its label and icon up and down
+            // (the button's animation event starts ScoresSmallCarousel.Move).
+            Button rank = B.Btn("RankingBtn", popup, null, () => h.ShowLeaderboards(true), 0f, -700f);
+            ScoresSmallCarousel carousel = rank.gameObject.AddComponent<ScoresSmallCarousel>();
+            carousel.Obj1 = B.Txt("RankingTxt", rank.transform, "RANKINGS").gameObject;
+            carousel.Obj2 = B.Img("RankingIcon", rank.transform, 0f, -150f).gameObject;
+            carousel.Invoke("Move", 1f);
+            h.PhraseGroup = (RectTransform)c.Find("Banner");
+
+            // The leaderboards panel (LeaderboardsScript), below the screen until shown: the board of eleven
+            // rows, the loading chomp, the Facebook login panel, the Global/Friends switch, achievements.
+            RectTransform lbRoot = B.Ui("Leaderboards", c, 0f, -1990f, false);
+            LeaderboardsScript lb = h.LeaderboardsGroup = lbRoot.gameObject.AddComponent<LeaderboardsScript>();
+            h.LeaderboardsTitle = B.Txt("LeaderboardsTitle", lbRoot, "", 0f, 700f);
+            h.Boards = lb.Boards = B.Ui<CanvasGroup>("Boards", lbRoot);
+            for (int i = 1; i <= 11; i++)
+            {
+                RectTransform row = B.Ui("Row" + i, lb.Boards.transform, 0f, 530f - 83f * i);
+                typeof(LeaderboardsScript).GetField("name" + i).SetValue(lb, B.Txt("Name", row, "-", -200f, 0f));
+                typeof(LeaderboardsScript).GetField("score" + i).SetValue(lb, B.Txt("Score", row, "-", 250f, 0f));
+            }
+            lb.pos11 = B.Txt("Pos", lb.name11.transform.parent, "11", -400f, 0f);
+            lb.Bar1st = B.Img("Bar1st", lb.name1.transform.parent).rectTransform;
+            lb.Bar2nd = B.Img("Bar2nd", lb.name2.transform.parent).rectTransform;
+            lb.Bar3rd = B.Img("Bar3rd", lb.name3.transform.parent).rectTransform;
+            lb.MyBar = B.Img("MyBar", lb.Boards.transform, 0f, 0f, false).rectTransform;
+            lb.RedBar = B.Img("RedBar", lb.name11.transform.parent, 0f, 0f, false).gameObject;
+            lb.ChompLoad = B.Img("ChompLoad", lbRoot).gameObject;
+            lb.ChompLoad.AddComponent<ScoresLoading>();
+            lb.BackArrow = B.Img("BackArrow", lbRoot, 0f, 900f).rectTransform;
+            h.FacebookLogin = B.Ui<CanvasGroup>("FacebookLogin", lbRoot);
+            Image fb = B.Img("FbLoginBtn", h.FacebookLogin.transform, 0f, -100f);
+            B.Txt("Text", fb.transform, "LOG IN WITH FACEBOOK");
+            B.On(fb.gameObject, h.FaceBtnDown, h.FaceBtnUp, h.FaceBtnExit);
+            lb.LonelyBarScore = B.Txt("LonelyBarScore", h.FacebookLogin.transform, "", 0f, 100f);
+            h.LeaderboardSelect = B.Img("LeaderboardSelect", lbRoot, -130f, -615.15f).rectTransform;
+            B.Btn("GlobalBtn", lbRoot, "GLOBAL", () => h.RequestLeaderboardData(1), 130f, -615.15f);
+            B.Btn("FriendsBtn", lbRoot, "FRIENDS", () => h.RequestLeaderboardData(2), -130f, -615.15f);
+            B.Btn("AchievementsBtn", lbRoot, "ACHIEVEMENTS", h.RequestAchievements, 0f, -780f);
         }
     }
 }

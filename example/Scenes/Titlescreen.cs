@@ -52,8 +52,9 @@ namespace Baikoh.Example
             m.WhatsNewBtn.localScale = Vector3.zero;
             B.Img("NewIco", m.WhatsNewBtn, 40f, 40f, false);
 
-            m.dailyRewardMenuBtn = Btn(left, "DailyReward", 26, "", -64f, 420f, false);
+            m.dailyRewardMenuBtn = Btn(left, "DailyReward", 26, "DAILY", -64f, 420f, false);
             m.DailyNotificationIcon = B.Img("DailyNotificationIcon", m.dailyRewardMenuBtn, 40f, 40f).rectTransform;
+            B.Txt("Text", m.DailyNotificationIcon, "!");
             m.DailyBtnIconImg = B.Img("DailyBtnIcon", m.dailyRewardMenuBtn);
             m.DailyCountdownRect = B.Ui("DailyCountdown", m.dailyRewardMenuBtn, 0f, -60f, false);
             m.DailyBtnCountdownTxt = B.Txt("DailyBtnCountdownTxt", m.DailyCountdownRect, "");

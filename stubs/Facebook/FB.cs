@@ -2,7 +2,8 @@
 // default "Facebook User"; id: a number made from the name), whose friends are the local users named in
 // env BAIKOH_FB_FRIENDS (comma-separated; friendship goes both ways). Users, friends, scores, shares and
 // app events are kept under BAIKOH_CLOUD/facebook; the Graph calls are answered from there (Graph.cs).
-// The access token is kept on the device (persistentDataPath) across runs, as the SDK does.
+// The login dialog answers a second after it opens. The access token is kept on the device (persistentDataPath)
+// across runs, as the SDK does.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -117,8 +118,21 @@ namespace Facebook.Unity
             });
         }
 
-        // The local user accepts what is asked; the app keeps every permission the user ever granted it.
+        // The login dialog is open for DialogSeconds (real time), then the local user accepts what is asked; the
+        // app keeps every permission the user ever granted it.
         private static void LogIn(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
+        {
+            float answerAt = Time.realtimeSinceStartup + DialogSeconds;
+            Action answer = null;
+            answer = () =>
+            {
+                if (Time.realtimeSinceStartup < answerAt) Engine.atNextFrame.Add(answer);
+                else Answer(permissions, callback);
+            };
+            Engine.atNextFrame.Add(answer);
+        }
+
+        private static void Answer(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
             string name = Environment.GetEnvironmentVariable("BAIKOH_FB_USER");
             if (string.IsNullOrEmpty(name)) name = "Facebook User";
@@ -154,6 +168,8 @@ namespace Facebook.Unity
                 callback(new Result(JsonConvert.SerializeObject(new { access_token = token, user_id = id, granted_permissions = granted }), null)
                     { AccessToken = AccessToken.CurrentAccessToken });
         }
+
+        private const float DialogSeconds = 1f;
 
         private static string TokenPath { get { return Path.Combine(Application.persistentDataPath, "facebook-token.json"); } }
     }

@@ -1,11 +1,14 @@
 // Part of the server stand-ins (Firebase, Google Play Games, Facebook): the folder they keep their data in,
 // env BAIKOH_CLOUD (default: baikoh-cloud under the system temp folder), shared by every process that runs
 // with the same value, and small JSON file helpers: whole-file replace, so a reader never sees half a file,
-// and read-change-write under a lock file, so two processes do not lose each other's change.
+// and read-change-write under a lock file, so two processes do not lose each other's change; and the unsigned
+// tokens the sign-in stand-ins issue and Firebase auth reads.
 using System;
 using System.IO;
+using System.Text;
 using System.Threading;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 internal static class LocalCloud
 {
@@ -77,22 +80,43 @@ internal static class LocalCloud
         return Base64Url("{\"alg\":\"none\",\"typ\":\"JWT\"}") + "." + Base64Url(JsonConvert.SerializeObject(payload)) + ".";
     }
 
-    private static string Base64Url(string s)
+    // The claims of such a token (null if it is not one).
+    internal static JObject TokenClaims(string token)
     {
-        return Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(s)).TrimEnd('=').Replace('+', '-').Replace('/', '_');
+        string[] parts = (token ?? string.Empty).Split('.');
+        if (parts.Length != 3) return null;
+        string p = parts[1].Replace('-', '+').Replace('_', '/');
+        try
+        {
+            return JObject.Parse(Encoding.UTF8.GetString(Convert.FromBase64String(p.PadRight(p.Length + (4 - p.Length % 4) % 4, '='))));
+        }
+        catch (Exception e) when (e is FormatException || e is JsonException)
+        {
+            return null;
+        }
     }
 
-    private static FileStream Lock(string path)
+    private static string Base64Url(string s)
     {
+        return Convert.ToBase64String(Encoding.UTF8.GetBytes(s)).TrimEnd('=').Replace('+', '-').Replace('/', '_');
+    }
+
+    // The lock is a file only one process can create (this holds even where file locking is off, as in the
+    // example); it goes when released. One left by a process that died is taken over after 10 s.
+    internal static FileStream Lock(string path)
+    {
+        string lockPath = path + ".lock";
         Directory.CreateDirectory(Path.GetDirectoryName(path));
         for (int i = 0; ; i++)
         {
             try
             {
-                return new FileStream(path + ".lock", FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
+                return new FileStream(lockPath, FileMode.CreateNew, FileAccess.Write, FileShare.None, 1, FileOptions.DeleteOnClose);
             }
-            catch (IOException) when (i < 1000)
+            catch (IOException) when (i < 4000)
             {
+                FileInfo held = new FileInfo(lockPath);
+                if (i % 200 == 199 && held.Exists && DateTime.UtcNow - held.LastWriteTimeUtc > TimeSpan.FromSeconds(10)) held.Delete();
                 Thread.Sleep(5);
             }
         }

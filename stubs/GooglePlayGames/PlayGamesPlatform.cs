@@ -125,11 +125,12 @@ namespace GooglePlayGames
             callback((kept ?? new Dictionary<string, double>()).Select(a => (IAchievement)new Achievement(a.Key, a.Value >= 100.0)).ToArray());
         }
 
-        // There is no screen for Play Games' own UI: the achievements it would show are written to the log.
+        // Play Games' own achievements screen opens over the game: what it lists goes to standard output, where the
+        // host shows the screen.
         public void ShowAchievementsUI()
         {
             Dictionary<string, double> kept = LocalCloud.Read<Dictionary<string, double>>(AchievementsPath) ?? new Dictionary<string, double>();
-            UnityEngine.Debug.Log("[PlayGames] achievements UI: " + string.Join(", ", kept.Select(a => a.Key + " " + a.Value + "%")));
+            System.Console.WriteLine("Play Games achievements: " + string.Join(", ", kept.Select(a => a.Key + (a.Value >= 100.0 ? " unlocked" : " " + a.Value + "%"))));
         }
 
         private string PlayersPath { get { return LocalCloud.PathOf("playgames", "players.json"); } }

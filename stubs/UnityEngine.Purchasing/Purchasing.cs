@@ -3,6 +3,8 @@
 // available, priced, with no receipt); every purchase ends in OnPurchaseFailed(PaymentDeclined); restoring
 // finds nothing. Only a test's own call to StandardPurchasingModule.TestGrantNext(productId) makes the next
 // purchase of that product go through ProcessPurchase, with a receipt signed by this store (see Security.cs).
+// The store outlives the app within the process, as the user's store account does: a product so bought that
+// is not consumable keeps its receipt, which Initialize lists again on the app's next start.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -73,7 +75,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
-            Products.Add(new ProductDefinition(id, (storeIDs == null ? null : storeIDs.For(GooglePlay.Name)) ?? id));
+            Products.Add(new ProductDefinition(id, (storeIDs == null ? null : storeIDs.For(GooglePlay.Name)) ?? id, type));
             return this;
         }
     }
@@ -82,10 +84,12 @@ namespace UnityEngine.Purchasing
     {
         public string id { get; private set; }
         public string storeSpecificId { get; private set; }
-        internal ProductDefinition(string id, string storeSpecificId)
+        internal readonly ProductType type;
+        internal ProductDefinition(string id, string storeSpecificId, ProductType type)
         {
             this.id = id;
             this.storeSpecificId = storeSpecificId;
+            this.type = type;
         }
     }
 
@@ -167,7 +171,7 @@ namespace UnityEngine.Purchasing
         {
             List<Product> products = new List<Product>();
             foreach (ProductDefinition d in builder.Products)
-                products.Add(new Product(d, new ProductMetadata(Price)));
+                products.Add(new Product(d, new ProductMetadata(Price)) { receipt = LocalStore.OwnedReceipt(d.storeSpecificId) });
             LocalStore store = new LocalStore(listener, new ProductCollection(products.ToArray()));
             listener.OnInitialized(store, store);
         }
@@ -177,6 +181,8 @@ namespace UnityEngine.Purchasing
     {
         // The store's signing key: receipts it issues carry an HMAC with it, and GooglePlayTangle hands it to the validator.
         internal static readonly byte[] Key = RandomNumberGenerator.GetBytes(32);
+        // Receipts of the products the account owns (bought, not consumable), by store-specific id.
+        private static readonly Dictionary<string, string> Owned = new Dictionary<string, string>();
 
         private readonly IStoreListener listener;
 
@@ -203,7 +209,15 @@ namespace UnityEngine.Purchasing
                 return;
             }
             product.receipt = MakeReceipt(product.definition.storeSpecificId);
+            if (product.definition.type != ProductType.Consumable)
+                lock (Owned) Owned[product.definition.storeSpecificId] = product.receipt;
             listener.ProcessPurchase(new PurchaseEventArgs(product));
+        }
+
+        internal static string OwnedReceipt(string storeSpecificId)
+        {
+            string receipt;
+            lock (Owned) return Owned.TryGetValue(storeSpecificId, out receipt) ? receipt : null;
         }
 
         public T GetExtension<T>() where T : IStoreExtension
@@ -211,7 +225,7 @@ namespace UnityEngine.Purchasing
             return this is T ? (T)(object)this : default(T);
         }
 
-        // Nothing was bought through this store, so a restore succeeds and hands back no purchase.
+        // Owned products are already listed with their receipts at Initialize, so a restore just succeeds.
         public void RestoreTransactions(Action<bool> callback)
         {
             if (callback != null) callback(true);

@@ -1,5 +1,7 @@
 // Stand-in for UnityEngine.Events (Unity engine): UnityAction delegates and UnityEvent with runtime
-// listeners. Runtime listeners are not serialized, so Instantiate does not copy them (as in Unity).
+// listeners. Runtime listeners are not serialized, so Instantiate does not copy them (as in Unity); persistent
+// calls (a script, a method name, an optional int, as the editor stores them in a scene or prefab) are, with
+// their script re-pointed into the copy. Persistent calls run first.
 using System;
 using System.Collections.Generic;
 
@@ -14,6 +16,13 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         [NonSerialized] readonly List<Delegate> listeners = new List<Delegate>();
+        List<PersistentCall> calls = new List<PersistentCall>();
+
+        [Serializable]
+        class PersistentCall { public MonoBehaviour target; public string method; public int arg; public bool hasArg; }
+
+        internal void AddPersistent(Delegate d, int? arg) =>
+            calls.Add(new PersistentCall { target = (MonoBehaviour)d.Target, method = d.Method.Name, arg = arg ?? 0, hasArg = arg.HasValue });
 
         protected void Add(Delegate d) { if (d != null) listeners.Add(d); }
         protected void Remove(Delegate d) { int i = listeners.LastIndexOf(d); if (i >= 0) listeners.RemoveAt(i); }
@@ -22,6 +31,8 @@ namespace UnityEngine.Events
 
         protected void Call(Action<Delegate> call)
         {
+            foreach (PersistentCall c in calls.ToArray())
+                if (Object.Alive(c.target)) Messages.Send(c.target, c.method, c.hasArg ? new object[] { c.arg } : null);
             foreach (Delegate d in listeners.ToArray()) call(d);
         }
     }
@@ -40,5 +51,17 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call) => Add(call);
         public void RemoveListener(UnityAction<T0> call) => Remove(call);
         public void Invoke(T0 arg0) => Call(d => ((UnityAction<T0>)d)(arg0));
+    }
+}
+
+namespace UnityEditor.Events
+{
+    using UnityEngine.Events;
+
+    // Stand-in for UnityEditor.Events.UnityEventTools (Unity editor): how a scene or prefab gets a persistent call.
+    public static class UnityEventTools
+    {
+        public static void AddPersistentListener(UnityEvent unityEvent, UnityAction call) => unityEvent.AddPersistent(call, null);
+        public static void AddIntPersistentListener(UnityEventBase unityEvent, UnityAction<int> call, int argument) => unityEvent.AddPersistent(call, argument);
     }
 }

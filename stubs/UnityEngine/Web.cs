@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.WWW and UnityEngine.Networking.UnityWebRequest (Unity engine), as on a phone with
-// no connection: a file path or a file:// url reads the file; any network address fails with an error.
+// no connection: a file path or a file:// url reads the file; any network address fails with an error, except
+// the addresses the host made reachable (EngineHost.RegisterUrl), which answer what the host returns.
 // A request completes at the start of the next frame.
 using System;
 using System.IO;
@@ -13,6 +14,7 @@ namespace UnityEngine
         {
             error = null;
             string path = url;
+            if (EngineHost.urls.TryGetValue(url, out Func<string> answer)) return Encoding.UTF8.GetBytes(answer());
             if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) path = Uri.UnescapeDataString(url.Substring(7));
             else if (url.Contains("://")) { error = "Cannot resolve destination host"; return null; }
             if (File.Exists(path)) return File.ReadAllBytes(path);

@@ -87,14 +87,14 @@ public class FacebookManager : MonoBehaviour
         {
             myToken = result.AccessToken.TokenString;
 
-            FbLoginCallback(true);
+            FbLoginCallback?.Invoke(true);
             FetchHighscore(false);
 
             Debug.Log("My facebook UserID: " + result.AccessToken.UserId);
         }
         else
         {
-            FbLoginCallback(false);
+            FbLoginCallback?.Invoke(false);
         }
     }
 

@@ -1,8 +1,22 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Facebook.Unity;
+using Firebase.Auth;
+using Firebase.Database;
+using Firebase.Extensions;
+using Firebase.Storage;
+using UnityEngine;
 
 // The game's server side over Firebase (auth, database, storage): versus rooms and messages, the friends
 // list, and the downloads of word lists and string tables. A lazy singleton, like MultiplayerController.
+//
+// Database: users/<uid> {name, number, won, lost, friends/<uid>: games played together}; userNumbers/<number>:
+// uid, the number other players type; langFiles/<table>: the version of a string table in storage;
+// suggestions/<lang>/<key>: a word; rooms/<variation>/<room> {p1, p2: the players' uids, p2 once one joins;
+// left: the slot of the one who left}; msgs/<room>/<slot>/<key>: the messages of that slot's player, in order.
 public class FirebaseManager
 {
     static FirebaseManager _instance = null;
@@ -19,30 +33,255 @@ public class FirebaseManager
         }
     }
 
-    #region MATCH (#9)
-    public string myDisplayname; // TODO(#9)
-    public long myUserNumber; // TODO(#9)
-    public bool lostRoomConnection; // TODO(#9)
+    readonly FirebaseAuth auth;
+    readonly DatabaseReference db;
+    readonly FirebaseStorage storage;
 
-    public void AuthWithToken(string provider, string token) { } // TODO(#9)
-    public void NewGame(int variation) { } // TODO(#9)
-    public void SearchGame(int modeIndex) { } // TODO(#9)
-    public void CreateNewRoom(int variation) { } // TODO(#9)
-    public void DisconnectMeFromRoom(bool opLeft) { } // TODO(#9)
-    public string GetCurRoomKey() { return null; } // TODO(#9)
-    public string GetCurRoomKeyForAnalytics() { return null; } // TODO(#9)
-    public void SendMessage(object[] message) { } // TODO(#9)
-    public void SendMessageWithCallback(object[] message, Action onSuccess) { } // TODO(#9)
-    public void ResetAllCallbacks() { } // TODO(#9)
-    public void TryRefreshConnection() { } // TODO(#9)
-    public void UpdateGamesOnUserData(bool won, int games) { } // TODO(#9)
+    private FirebaseManager()
+    {
+        auth = FirebaseAuth.DefaultInstance;
+        db = FirebaseDatabase.DefaultInstance.RootReference;
+        storage = FirebaseStorage.DefaultInstance;
+        init = true;
+    }
+
+    #region MATCH (#9)
+    public bool signedIn;
+    public string myDisplayname;
+    public long myUserNumber;
+    public bool lostRoomConnection;
+    public long currentOpponentUserNum;
+
+    string uid, mySlot, opUid;
+    bool signingIn, roomFull;
+    DatabaseReference room, inbox, outbox;
+    int search, callbacks;
+
+    // Signs in through Facebook when logged in there, else through Google Play Games; both answer AuthWithToken.
+    public void TryRefreshConnection()
+    {
+        if (signedIn || signingIn) return;
+        signingIn = true;
+        if (FB.IsLoggedIn) FacebookManager.instance.GetAuthForFirebase();
+        else MultiplayerController.Instance.GetAuthForFirebase();
+    }
+
+    public void AuthWithToken(string provider, string token)
+    {
+        if (string.IsNullOrEmpty(token))
+        {
+            signingIn = false;
+            return;
+        }
+        Credential credential = provider == "f" ? FacebookAuthProvider.GetCredential(token) : GoogleAuthProvider.GetCredential(token, null);
+        auth.SignInWithCredentialAsync(credential).ContinueWithOnMainThread(t =>
+        {
+            if (t.IsFaulted)
+            {
+                signingIn = false;
+                return;
+            }
+            uid = t.Result.UserId;
+            myDisplayname = t.Result.DisplayName;
+            string number = null;
+            // One number a player, given in turn: the transaction finds mine or takes the next.
+            db.Child("userNumbers").RunTransaction(data =>
+            {
+                Dictionary<string, object> numbers = data.Value as Dictionary<string, object> ?? new Dictionary<string, object>();
+                number = numbers.FirstOrDefault(n => uid.Equals(n.Value)).Key ?? (10001 + numbers.Count).ToString();
+                numbers[number] = uid;
+                data.Value = numbers;
+                return TransactionResult.Success(data);
+            }).ContinueWithOnMainThread(n =>
+            {
+                signingIn = false;
+                if (n.IsFaulted) return;
+                myUserNumber = long.Parse(number);
+                db.Child("users").Child(uid).UpdateChildrenAsync(new Dictionary<string, object> { { "name", myDisplayname }, { "number", myUserNumber } });
+                signedIn = true;
+            });
+        });
+    }
+
+    public void NewGame(int variation)
+    {
+        Search(variation, false);
+    }
+
+    // MultiplayerController.SearchWithNewMode hands its mode index here (not the variation).
+    public void SearchGame(int variation)
+    {
+        Search(variation, false);
+    }
+
+    public void CreateNewRoom(int variation)
+    {
+        Search(variation, true);
+    }
+
+    // Takes the oldest open room of the variation, in a transaction, so that two players never take one room and
+    // two who search at once do not both open one. With none open it opens one when asked to, else
+    // MultiplayerController searches on. A search given up meanwhile (DisconnectMeFromRoom) leaves what it got.
+    void Search(int variation, bool open)
+    {
+        int attempt = ++search;
+        DatabaseReference rooms = db.Child("rooms").Child(variation.ToString());
+        string key = null, creator = null;
+        rooms.RunTransaction(data =>
+        {
+            Dictionary<string, object> all = data.Value as Dictionary<string, object> ?? new Dictionary<string, object>();
+            key = creator = null;
+            foreach (KeyValuePair<string, object> r in all)
+            {
+                Dictionary<string, object> players = (Dictionary<string, object>)r.Value;
+                if (players.ContainsKey("p2")) continue;
+                key = r.Key;
+                creator = (string)players["p1"];
+                players["p2"] = uid;
+                break;
+            }
+            if (key == null && open)
+            {
+                key = rooms.Push().Key;
+                all[key] = new Dictionary<string, object> { { "p1", uid } };
+            }
+            data.Value = all;
+            return TransactionResult.Success(data);
+        }).ContinueWithOnMainThread(t =>
+        {
+            if (t.IsFaulted) key = null;
+            if (key != null) Enter(rooms.Child(key), creator == null ? "p1" : "p2", creator);
+            if (attempt != search)
+            {
+                if (key != null) Leave(false);
+            }
+            else if (t.IsFaulted) MultiplayerController.Instance.OnLeftRoom();
+            else if (key == null) MultiplayerController.Instance.SearchWithNewMode();
+            else if (creator != null) MultiplayerController.Instance.OnRoomConnected(true);
+        });
+    }
+
+    void Enter(DatabaseReference r, string slot, string opponent)
+    {
+        room = r;
+        mySlot = slot;
+        opUid = opponent;
+        roomFull = opponent != null;
+        DatabaseReference msgs = db.Child("msgs").Child(r.Key);
+        outbox = msgs.Child(slot);
+        inbox = msgs.Child(slot == "p1" ? "p2" : "p1");
+        // If this app goes away, the room and its messages go with it.
+        r.OnDisconnect().RemoveValue();
+        msgs.OnDisconnect().RemoveValue();
+        r.ValueChanged += RoomChanged;
+        inbox.ChildAdded += MessageReceived;
+    }
+
+    DatabaseReference Detach()
+    {
+        DatabaseReference r = room;
+        room.ValueChanged -= RoomChanged;
+        inbox.ChildAdded -= MessageReceived;
+        room = inbox = outbox = null;
+        return r;
+    }
+
+    // The last one out, or one alone in the room, removes it and its messages; else it is marked left, so that
+    // the opponent hears.
+    Task Leave(bool opLeft)
+    {
+        bool last = opLeft || !roomFull;
+        DatabaseReference r = Detach();
+        if (!last) return r.Child("left").SetValueAsync(mySlot);
+        db.Child("msgs").Child(r.Key).RemoveValueAsync();
+        return r.RemoveValueAsync();
+    }
+
+    void RoomChanged(object sender, ValueChangedEventArgs e)
+    {
+        DataSnapshot s = e.Snapshot;
+        if (!s.Exists)
+        {
+            if (!roomFull) return;
+            Detach();
+            MultiplayerController.Instance.OpponentDestroyedRoom();
+        }
+        else if (!roomFull && s.HasChild("p2"))
+        {
+            roomFull = true;
+            opUid = (string)s.Child("p2").Value;
+            MultiplayerController.Instance.OnRoomConnected(true);
+        }
+        else if (s.HasChild("left") && !mySlot.Equals(s.Child("left").Value))
+        {
+            MultiplayerController.Instance.OpponentLeft();
+        }
+    }
+
+    void MessageReceived(object sender, ChildChangedEventArgs e)
+    {
+        MultiplayerController.Instance.OnRealTimeMessageReceived((List<object>)e.Snapshot.Value);
+    }
+
+    public void DisconnectMeFromRoom(bool opLeft)
+    {
+        search++;
+        if (room == null) MultiplayerController.Instance.OnLeftRoom();
+        else Leave(opLeft).ContinueWithOnMainThread(t => MultiplayerController.Instance.OnLeftRoom());
+    }
+
+    public string GetCurRoomKey()
+    {
+        return room == null ? null : room.Key;
+    }
+
+    public string GetCurRoomKeyForAnalytics()
+    {
+        return GetCurRoomKey();
+    }
+
+    public void SendMessage(object[] message)
+    {
+        SendMessageWithCallback(message, null);
+    }
+
+    // Out of a room the message goes nowhere. The callback comes once it is stored, unless the scene it was
+    // given in has gone since (ResetAllCallbacks).
+    public void SendMessageWithCallback(object[] message, Action onSuccess)
+    {
+        if (outbox == null) return;
+        int set = callbacks;
+        outbox.Push().SetValueAsync(message).ContinueWithOnMainThread(t =>
+        {
+            if (!t.IsFaulted && set == callbacks && onSuccess != null) onSuccess();
+        });
+    }
+
+    public void ResetAllCallbacks()
+    {
+        callbacks++;
+    }
+
+    public void UpdateGamesOnUserData(bool won, int games)
+    {
+        if (uid != null) db.Child("users").Child(uid).Child(won ? "won" : "lost").SetValueAsync(games);
+    }
+
+    // One more game with the opponent, when a friend (won: the caller's result, not kept).
+    public void UpdateNumOfGamesWithFriend(bool won)
+    {
+        if (!currentOpponentIsInFriendlist || uid == null || opUid == null) return;
+        db.Child("users").Child(uid).Child("friends").Child(opUid).RunTransaction(data =>
+        {
+            data.Value = Convert.ToInt64(data.Value ?? 0L) + 1;
+            return TransactionResult.Success(data);
+        });
+    }
     #endregion
 
     #region FRIENDS (#10)
-    public bool signedIn; // TODO(#10)
     public List<FriendReference> friendsReferences; // TODO(#10)
     public bool importedFriendsThisSession; // TODO(#10)
-    public long currentOpponentUserNum; // TODO(#10)
     public bool currentOpponentIsInFriendlist; // TODO(#10)
 
     public void GetFriendList(Action<List<FriendReference>> callback) { } // TODO(#10)
@@ -52,14 +291,48 @@ public class FirebaseManager
     public void CheckFacebookFriendsOnDB(List<string> facebookIds) { } // TODO(#10)
     public void CheckIfCurrentOpponentIsInFriendsList(bool fromHandshake) { } // TODO(#10)
     public void AddFriendAtMidGame(Action<bool> callback) { } // TODO(#10)
-    public void UpdateNumOfGamesWithFriend(bool won) { } // TODO(#10)
     #endregion
 
     #region STORAGE AND SUGGESTIONS (#13)
-    public bool init; // TODO(#13)
+    public bool init;
 
-    public void GetAssetFromStorage(string fileName) { } // TODO(#13)
-    public void CheckForLatestLangFile(string fileName, int localVer, Action<int> callback) { } // TODO(#13)
-    public void WriteSuggestionsToDatabase(List<object> suggestions) { } // TODO(#13)
+    // Into persistentDataPath, where DataControl looks for the word lists it downloaded.
+    public void GetAssetFromStorage(string fileName)
+    {
+        storage.GetReference(fileName).GetFileAsync(Path.Combine(Application.persistentDataPath, fileName))
+            .ContinueWithOnMainThread(t => DataControl.Instance.WordListDownloaded(!t.IsFaulted));
+    }
+
+    // A string table newer on the server (langFiles/<table>) than the device's is downloaded into
+    // persistentDataPath and its version kept. Answers -1 failed, 0 up to date, 1 downloaded.
+    public void CheckForLatestLangFile(string fileName, int localVer, Action<int> callback)
+    {
+        string table = Path.GetFileNameWithoutExtension(fileName);
+        db.Child("langFiles").Child(table).GetValueAsync().ContinueWithOnMainThread(t =>
+        {
+            int version = t.IsFaulted || !t.Result.Exists ? 0 : Convert.ToInt32(t.Result.Value);
+            if (t.IsFaulted || version <= localVer)
+            {
+                callback(t.IsFaulted ? -1 : 0);
+                return;
+            }
+            storage.GetReference(fileName).GetFileAsync(Path.Combine(Application.persistentDataPath, fileName)).ContinueWithOnMainThread(d =>
+            {
+                if (!d.IsFaulted) PlayerPrefs.SetInt("local" + table.Replace("Lang", "") + "FileVer", version);
+                callback(d.IsFaulted ? -1 : 1);
+            });
+        });
+    }
+
+    public void WriteSuggestionsToDatabase(List<object> suggestions)
+    {
+        DatabaseReference words = db.Child("suggestions").Child(DataControl.Instance.GetLang().ToString());
+        Dictionary<string, object> added = new Dictionary<string, object>();
+        foreach (object word in suggestions) added[words.Push().Key] = word;
+        words.UpdateChildrenAsync(added).ContinueWithOnMainThread(t =>
+        {
+            if (!t.IsFaulted) DataControl.Instance.SendSuggestionsSuccess();
+        });
+    }
     #endregion
 }

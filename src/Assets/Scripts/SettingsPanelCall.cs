@@ -34,7 +34,7 @@ public class SettingsPanelCall : MonoBehaviour
     public void Press()
     {
         IsPress = true;
-        GetComponent<Image>().sprite = Pressed;
+        GetComponent<Image>().sprite = P;
         AudioManager.Instance.AudioTouch();
     }
 
@@ -43,7 +43,7 @@ public class SettingsPanelCall : MonoBehaviour
         if (IsPress)
         {
             IsPress = false;
-            GetComponent<Image>().sprite = Unpressed;
+            GetComponent<Image>().sprite = R;
             PopupBlock.gameObject.SetActive(true);
             SettingsPopup.IsOut = true;
             AudioManager.Instance.PlaySingle(PopIn);
@@ -57,7 +57,7 @@ public class SettingsPanelCall : MonoBehaviour
         if (IsPress)
         {
             IsPress = false;
-            GetComponent<Image>().sprite = Unpressed;
+            GetComponent<Image>().sprite = R;
         }
     }
 }

@@ -1,0 +1,305 @@
+// Scene 6, "singleplayerGame": the round. The camera holds gameConstructor and its neighbours; the world holds
+// the well (floor on layer 8, walls on layer 9), the tile pool's holder and the prefabs (tiles on layer 0, the
+// word bar's letters on layer 13); the canvas holds the score, the word bar's buttons, the badge bar, the badge
+// panel with its Done button, the pause menu and the game-over panel. Parts of the panels this round does not
+// show are left inactive (FillRest).
+using System;
+using System.Reflection;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Baikoh.Example
+{
+    static class SingleplayerGame
+    {
+        static readonly Type[] Filled = { typeof(GameObject), typeof(RectTransform), typeof(Transform), typeof(Image), typeof(Text), typeof(TextMeshProUGUI), typeof(CanvasGroup), typeof(ParticleSystem), typeof(Animator) };
+
+        public static void Build()
+        {
+            Camera cam = B.Cam();
+            GameObject c = cam.gameObject;
+            RectTransform canvas = B.Canvas();
+            gameConstructor gc = c.AddComponent<gameConstructor>();
+            TilesController tiles = c.AddComponent<TilesController>();
+            OpTilesController op = c.AddComponent<OpTilesController>();
+            selectedController word = c.AddComponent<selectedController>();
+            StackManager stack = c.AddComponent<StackManager>();
+            c.AddComponent<TilesetManager>();
+            NewMouseTouch touch = c.AddComponent<NewMouseTouch>();
+            LostHandler lost = c.AddComponent<LostHandler>();
+            BadgeManager badges = c.AddComponent<BadgeManager>();
+            gc.BetC = c.AddComponent<BetController>();
+            animateSingleplayerIntro intro = c.AddComponent<animateSingleplayerIntro>();
+            c.AddComponent<AudioSource>();
+            gc.Drums = c.GetComponent<AudioSource>();
+
+            // The well, the tiles and the word bar's letters.
+            Collider("Floor", 0f, -3.45f, new Vector3(6f, 0.5f, 1f), 8);
+            Collider("WallL", -2.85f, 0f, new Vector3(0.3f, 14f, 1f), 9);
+            Collider("WallR", 2.85f, 0f, new Vector3(0.3f, 14f, 1f), 9);
+            tiles.TilesHolder = B.Go("TilesHolder");
+            tiles.TilePrefab = Tile();
+            gc.BoomMask = 1 << 0;
+            touch.TouchesMask = 1 << 0 | 1 << 13 | 1 << 23 | 1 << 29;
+            stack.StackLayers = 1 << 0;
+            GameObject letter = B.Go("Selected", null, 0f, 0f, false);
+            letter.layer = 13;
+            letter.tag = "selected";
+            letter.AddComponent<SpriteRenderer>();
+            letter.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.6f, 1f);
+            letter.AddComponent<touchController>();
+            word.selectedDefault = EngineHost.MakePrefab(letter);
+            touch.SimpleTile = Fx<SpriteRenderer>("SimpleTile");
+            touch.SimpleLetter = Fx<SpriteRenderer>("SimpleLetter");
+            op.Tile = Fx<SpriteRenderer>("OpTile");
+            op.OpTilesHolder = B.Go("OpTilesHolder");
+            gc.MagnetSparks = B.Go("MagnetSparks", null, 0f, 0f, false);
+            gc.MagnetSparks.AddComponent<ParticleSystem>();
+
+            // The top: score, skill bar, pause button, tier change and speed-up signs.
+            RectTransform top = B.Ui("TopUI", canvas, 0f, 1217f);
+            RectTransform skill = B.Img("SkillHolder", top, 0f, -40f).rectTransform;
+            skill.sizeDelta = new Vector2(600f, 15f);
+            gc.SkillBar = B.Img("SkillBar", skill).gameObject.AddComponent<SkillBarScript>();
+            RectTransform score = B.Ui("ScoreHolder", canvas, 0f, 760f);
+            word.scoreText = B.Ui<Text>("Score", score);
+            word.scoreText.text = "0";
+            gc.gameScore = word.scoreText;
+            word.PlusPoints = B.Ui<Text>("PlusPoints", canvas, 0f, -1150f);
+            gc.TierAnim = B.Ui<TierAnimHandler>("TierAnim", canvas, 0f, 0f, false);
+            gc.TierAnim.gameObject.AddComponent<Animator>();
+            FillRest(gc.TierAnim, gc.TierAnim.transform, true);
+            gc.FasterSign = B.Ui<FasterSignHandler>("FasterSign", canvas, 0f, 300f, false);
+            gc.FasterSign.gameObject.AddComponent<Animator>();
+            gc.FasterSign.BigArrow = B.Img("BigArrow", gc.FasterSign.transform).rectTransform;
+            gc.BombRadial = B.Img("BombRadial", canvas, 0f, 0f, false);
+            gc.Blob = B.Ui<TextBlobScript>("TxtBlob", canvas, 0f, 0f, false);
+
+            // The bottom: the word bar's erase button, the badge bar; the length banner and the colour flash.
+            GameObject bottom = B.Img("BottomUI", canvas, 0f, -1100f).gameObject;
+            RectTransform buttons = B.Ui("ButtonUI", canvas, 0f, -1100f);
+            Image erase = B.Img("EraseBtn", buttons, 420f, 0f);
+            clearUIscript clear = erase.gameObject.AddComponent<clearUIscript>();
+            B.On(erase.gameObject, clear.OnButtonDown, clear.OnButtonUp, clear.OnButtonExit);
+            Image bar = B.Img("BadgesBar", canvas, 0f, -1175f);
+            for (int i = 1; i <= 6; i++)
+            {
+                Image b = B.Img("b" + i, bar.transform, -400f + 160f * i, 0f);
+                badgeSelectionController sel = b.gameObject.AddComponent<badgeSelectionController>();
+                sel.BvText = B.Ui<Text>("BvText", b.transform);
+                sel.Timer = B.Img("Timer", b.transform);
+                b.gameObject.AddComponent<BadgeBehavior>();
+                b.gameObject.AddComponent<fillBadges>();
+                typeof(BadgeManager).GetField("b" + i).SetValue(badges, b.gameObject);
+            }
+            tiles.LengthBanner = B.Ui("LengthBanner", canvas, 0f, 620f, false);
+            tiles.BannerImg = B.Img("BannerImg", tiles.LengthBanner);
+            tiles.BannerTxt = B.Txt("BannerTxt", tiles.LengthBanner, "");
+            FillRest(tiles, canvas, false);
+            tiles.LengthEmmiter1.AddComponent<ParticleSystem>();
+            tiles.LengthEmmiter2.AddComponent<ParticleSystem>();
+            B.Ui("Circ", canvas).gameObject.SetActive(false);
+            tiles.TypeCandyCirc.transform.SetParent(canvas.Find("Circ"), false);
+            stack.StackObject = B.Img("Stack", B.Ui("StackHolder", canvas, -460f, -600f, false));
+            B.Img("Timer", stack.StackObject.transform.parent);
+            FillRest(stack, stack.StackObject.transform.parent, false);
+            stack.FireParent.AddComponent<AudioSource>();
+
+            // The badge panel (the badges themselves: TODO(#6)) and its Done button.
+            RectTransform panel = B.Img("BadgeSelector", canvas, 0f, -1800f).rectTransform;
+            Button done = B.Btn("DoneBtn", panel, "DONE", null, 0f, -600f);
+            badgeDoneButtonScript doneScript = done.gameObject.AddComponent<badgeDoneButtonScript>();
+            done.onClick.AddListener(doneScript.DoneBtnPressed);
+            doneScript.badgeSelectGroupObject = panel.gameObject;
+            doneScript.DoneBtnText = done.GetComponentInChildren<TextMeshProUGUI>();
+            doneScript.TopUI = top.gameObject;
+            doneScript.BadgesDescPop = B.Ui("BadgesDescPop", canvas, 0f, 0f, false).gameObject;
+            badges.UnlockDescPop = doneScript.BadgesDescPop.AddComponent<BadgesDescHandler>();
+            doneScript.CoinBg01 = B.Ui("CoinBg01", B.Ui("CoinBg", top, 400f, 0f));
+            FillRest(doneScript, top, false);
+            badges.BaikoinsText = B.Ui<Text>("Baikoins", panel, 0f, 700f);
+            for (int i = 1; i <= 18; i++)
+            {
+                BadgeSlotComponent slot = B.Ui<BadgeSlotComponent>("Slot" + i, panel, -450f + 100f * ((i - 1) % 9), (i - 1) / 9 * -150f);
+                slot.BadgeType = i;
+                slot.BadgeSlot = B.Img("Badge", slot.transform).gameObject;
+                slot.BadgeValueText = B.Ui<Text>("Value", slot.transform);
+                FillRest(slot, slot.transform, false);
+                slot.ConfetiPrefab = B.Go("Confeti");
+                typeof(BadgeManager).GetField("Slot" + i).SetValue(badges, slot);
+            }
+            badges.BadgeInfo = Panels.Info(canvas, "BadgeInfo");
+            badges.AdPanelCoin = B.Img("AdPanelCoin", canvas, 0f, 0f, false);
+            B.Ui("Bar", badges.AdPanelCoin.transform);
+            FillRest(badges, canvas, false);
+            intro.badgeSelector = panel.gameObject;
+            intro.bottomUI = bottom;
+            intro.buttonUI = buttons.gameObject;
+            intro.BadgesUi = bar.gameObject;
+            intro.DoneBtn = doneScript;
+            intro.TxtBlob = gc.Blob;
+            FillRest(intro, canvas, false);
+
+            // The pause button and menu (restart and quit ask again before they act), the game-over panel with
+            // retry and back; the device's back key pauses the round, or leaves the badge panel and the end.
+            RectTransform anchor = B.Ui("Top", canvas, 0f, 960f);
+            Image pauseImg = B.Img("PauseBtn", anchor, -370f, 70f);
+            MoreOptionsToggle pause = pauseImg.gameObject.AddComponent<MoreOptionsToggle>();
+            B.On(pause.gameObject, pause.TouchedDown, pause.TouchedUp, pause.TouchedExit);
+            gc.PauseBtn = pause;
+            RectTransform options = B.Img("PauseOptions", anchor, 0f, -30f).rectTransform;
+            pause.MoreOptions = options.gameObject;
+            pause.HideGame = B.Img("HideGame", canvas, 0f, 0f, false);
+            pause.TouchBlock = B.Ui<CanvasGroup>("TouchBlock", canvas, 0f, 0f, false);
+            pause.PauseMenu = B.Ui<CanvasGroup>("PauseMenu", canvas, 0f, 0f, false);
+            pause.PauseMenu.alpha = 0f;
+            pause.lastWord = B.Txt("LastWord", pause.PauseMenu.transform, "-", 0f, 300f);
+            pause.SuggestBtnTxt = B.Btn("SuggestBtn", pause.PauseMenu.transform, null, pause.SuggestWord, 0f, 150f).gameObject.AddComponent<TextMeshProUGUI>();
+            pause.SuggestBtnTxt.text = "SUGGEST";
+            B.Btn("ResumeBtn", pause.PauseMenu.transform, "RESUME", () => pause.ResumeFromBtn(0), 0f, 0f);
+            FillRest(pause, canvas, false);
+            TextMeshProUGUI confirm = B.Txt("QuitConfirmTxt", B.Ui("ConfirmHolder", canvas, 0f, 600f), "", 0f, 660f);
+
+            RectTransform lostGroup = LostPanel(lost, canvas, pause.gameObject, erase, bar);
+            backButtonScript quit = null;
+            string[] names = { "BackBtn", "RetryBtn", "RestartBtn", "QuitBtn", "BadgesBackBtn" };
+            Transform[] parents = { lostGroup, lostGroup, pause.PauseMenu.transform, pause.PauseMenu.transform, panel };
+            for (int type = 0; type < names.Length; type++)
+            {
+                backButtonScript back = BackButton(names[type], parents[type], type, type == 1 ? 200f : -200f);
+                back.uiBottom = bottom;
+                back.uiButton = buttons.gameObject;
+                back.scoreTextHolder = score.gameObject;
+                back.TopUi = top.gameObject;
+                back.BadgesBar = bar.gameObject;
+                back.BadgesPopup = panel.gameObject;
+                back.LostPopup = lostGroup.gameObject;
+                back.Mot = pause;
+                back.QuitConfirmTxt = confirm;
+                if (type == 3) quit = back;
+            }
+            B.Go("AndroidBackBtn").AddComponent<AndroidBackBtn>().GameBackBtn = quit;
+        }
+
+        static void Collider(string name, float x, float y, Vector3 size, int layer)
+        {
+            GameObject go = B.Go(name, null, x, y);
+            go.layer = layer;
+            go.AddComponent<BoxCollider>().size = size;
+        }
+
+        // A prefab of one component (the effects that remove themselves carry their script).
+        static GameObject Fx<T>(string name) where T : Component
+        {
+            GameObject go = B.Go(name);
+            go.AddComponent<T>();
+            if (typeof(T) != typeof(SpriteRenderer)) go.AddComponent<SpriteRenderer>();
+            return EngineHost.MakePrefab(go);
+        }
+
+        static GameObject Fx(string name) { return EngineHost.MakePrefab(B.Go(name)); }
+
+        // The letter tile: its child "sprite" draws it; the traps' effects are its prefabs.
+        static GameObject Tile()
+        {
+            GameObject tile = B.Go("Tile", null, 0f, 0f, false);
+            tile.AddComponent<BoxCollider>().size = new Vector3(1.2f, 1.4f, 1f);
+            tile.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ;
+            GameObject sprite = B.Go("sprite", tile.transform);
+            sprite.AddComponent<SpriteRenderer>();
+            tile.AddComponent<letterProperties>();
+            touchController tc = tile.AddComponent<touchController>();
+            tc.ChildSprite = sprite;
+            tc.TilePop = Fx<TilePopScript>("TilePop");
+            tc.IceKillPart = Fx<IceKilledScript>("IceKill");
+            tc.PunchedAnim = Fx<IcePunchedScript>("Punched");
+            tc.MagnetKill = Fx<MagnetKill>("MagnetKill");
+            tc.BoomKillAnim = tc.BulletKillAnim = tc.CuttedSprite = tc.TilePop;
+            GameObject spy = B.Go("SpyKill");
+            spy.AddComponent<SpyKillAnim>().SpyAudio = spy.AddComponent<AudioSource>();
+            tc.SpyKillAnim = EngineHost.MakePrefab(spy);
+            changeTileset ts = tile.AddComponent<changeTileset>();
+            ts.ChildSprite = sprite;
+            foreach (string f in new[] { "TrapLetterPrefab", "BombFlag", "SpyFace", "SummonPress", "PillShineVoc", "PillShineCons", "RedCross", "SummonFire", "SummonPartic", "SummonSmoke" })
+                typeof(changeTileset).GetField(f).SetValue(ts, Fx<SpriteRenderer>(f));
+            GameObject dots = B.Go("IceDots");
+            foreach (string side in new[] { "left", "right", "up", "down" }) B.Go(side, dots.transform, 0f, 0f, false);
+            ts.IceDotsObject = EngineHost.MakePrefab(dots);
+            ts.BigFace = Fx<Animator>("BigFace");
+            ts.MagnetLoop = Fx<Animator>("MagnetLoop");
+            ts.BigPunchPartPrefab = Fx<ParticleSystem>("BigPunchPart");
+            ts.IcePunchPrefab = Fx<ParticleSystem>("IcePunch");
+            ts.IceLoop = Fx("IceLoop");
+            ts.SummonSwap = Fx<SummonBasicScript>("SummonSwap");
+            ObstacleBehavior ob = tile.AddComponent<ObstacleBehavior>();
+            ob.ObsMask = 1 << 0;
+            ob.BigFx = Fx<ParticleSystem>("BigFx");
+            ob.BigDeathFx = Fx<GigantDeathScript>("BigDeath");
+            ob.IceFreezeFx = Fx<FreezeAnimScript>("IceFreeze");
+            GameObject tap = B.Ui("BigTapTxt", null).gameObject;
+            tap.AddComponent<TextMeshPro>().text = "TAP";
+            ob.BigTapTxtPrefab = (RectTransform)EngineHost.MakePrefab(tap).transform;
+            return EngineHost.MakePrefab(tile);
+        }
+
+        // LostHandler's panel: the round's figures, the coins and the buttons; hidden below the screen.
+        static RectTransform LostPanel(LostHandler lost, RectTransform canvas, GameObject pause, Image erase, Image bar)
+        {
+            RectTransform g = B.Img("LostGroup", canvas, 0f, -1900f, false).rectTransform;
+            lost.LostGroup = g;
+            lost.MoreOptions = pause;
+            lost.TopUI = canvas.Find("TopUI").gameObject;
+            lost.EraseBtn = erase;
+            lost.BadgesUi = bar;
+            lost.BottomDown = canvas.Find("BottomUI").gameObject;
+            lost.TitleText = B.Txt("Title", g, "", 0f, 700f);
+            lost.TitleBannerText = B.Txt("Subtitle", g, "", 0f, 600f);
+            lost.GameScore = B.Ui<Text>("Score", g, 0f, 450f);
+            lost.BestWordHolder = B.Ui("BestWordHolder", g, 0f, 300f);
+            lost.BestWord = B.Ui<Text>("BestWord", lost.BestWordHolder);
+            string[] rows = { "TilesText", "TilesValue", "TrapsText", "TrapsValue", "TypedText", "TypedValue" };
+            for (int i = 0; i < rows.Length; i++)
+            {
+                Component t = i % 2 == 0 ? B.Txt(rows[i], g, "", -200f, 150f - 60f * (i / 2)) : (Component)B.Ui<Text>(rows[i], g, 250f, 150f - 60f * (i / 2));
+                typeof(LostHandler).GetField(rows[i]).SetValue(lost, t);
+            }
+            lost.TotalScoreText = B.Ui<Text>("TotalCoins", g, 0f, -100f);
+            B.Img("Coin", lost.TotalScoreText.transform, -120f, 0f);
+            lost.BaikoinsWonTxt = B.Ui<Text>("CoinsWon", g, 0f, -180f);
+            lost.RematchBtn = B.Txt("RematchTxt", g, "", 200f, -400f);
+            lost.ScoreToCoin = B.Go("ScoreToCoin", g, 0f, 450f, false).AddComponent<ParticleSystem>();
+            lost.Confeti = B.Go("Confeti", g, 0f, 0f, false);
+            lost.Confeti.AddComponent<ParticleSystem>();
+            lost.BadgeUnlockScript = B.Ui<GameOverBadgeUnlock>("BadgeUnlock", g, 0f, 0f, false);
+            FillRest(lost.BadgeUnlockScript, lost.BadgeUnlockScript.transform, false);
+            lost.BadgeUnlockScript.BadgeSprites = canvas.Find("BadgesBar/b1").GetComponent<fillBadges>();
+            lost.BadgeUnlockScript.Confeti.AddComponent<ParticleSystem>();
+            lost.SkullBg = B.Img("SkullBg", g, 0f, 900f, false).gameObject;
+            FillRest(lost, g, false);
+            return g;
+        }
+
+        // A backButtonScript button (0 back, 1 retry, 2 restart, 3 quit, 4 the badge panel's back).
+        static backButtonScript BackButton(string name, Transform parent, int type, float x)
+        {
+            Image img = B.Img(name, parent, x, -400f);
+            B.Txt("Text", img.transform, name.Replace("Badges", "").Replace("Btn", "").ToUpperInvariant());
+            backButtonScript b = img.gameObject.AddComponent<backButtonScript>();
+            B.On(img.gameObject, () => b.TouchedDown(type), b.TouchedUp, b.TouchedExit);
+            return b;
+        }
+
+        // Every reference field of c still unset (of the kinds in Filled) gets an object of its own under
+        // parent, inactive unless active is set: the parts of a panel this round does not show.
+        static void FillRest(Component c, Transform parent, bool active)
+        {
+            foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+            {
+                if (Array.IndexOf(Filled, f.FieldType) < 0 || (UnityEngine.Object)f.GetValue(c) != null) continue;
+                RectTransform rt = B.Ui(f.Name, parent, 0f, 0f, active);
+                f.SetValue(c, f.FieldType == typeof(GameObject) ? rt.gameObject : f.FieldType == typeof(RectTransform) || f.FieldType == typeof(Transform) ? rt : (object)rt.gameObject.AddComponent(f.FieldType));
+            }
+        }
+    }
+}

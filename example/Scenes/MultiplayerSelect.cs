@@ -1,0 +1,75 @@
+// Scene 2, "multiplayerSelect": the versus menu. VersusMenuManager on the camera; every button is a
+// MultiplayerButtons calling its BtnSelected with the button's code: the modes (1 classic, 2 bet), cancel (3),
+// accept (4), the message's OK (5). The search, handshake and message panels start hidden; the skulls (one a
+// life, tapped: RefillLives) and the countdown to the next life stay in view. PutTitleAfterMpGame brings the
+// title back after a match, which drops it. TODO(#10): the friends panel and the invitation bar.
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Baikoh.Example
+{
+    static class MultiplayerSelect
+    {
+        static GameObject titlePrefab;
+
+        public static void Build()
+        {
+            RectTransform c = B.Canvas();
+            Camera cam = B.Cam();
+            B.BackKey();
+            VersusMenuManager v = cam.gameObject.AddComponent<VersusMenuManager>();
+            B.Banner(cam, c, "V E R S U S");
+            if (titlePrefab == null) titlePrefab = EngineHost.MakePrefab(Prefabs.Title("Title"));
+            B.Go("PutTitle").AddComponent<PutTitleAfterMpGame>().TitlePrefab = titlePrefab;
+
+            RectTransform modes = B.Ui("Modes", c);
+            v.ModesPanel = modes.gameObject;
+            Btn(modes, "Classic", 1, "CLASSIC", 250f);
+            Btn(modes, "Bet", 2, "BET", 50f);
+
+            RectTransform lives = B.Img("Lives", c, 0f, -450f).rectTransform;
+            lives.gameObject.AddComponent<RefillLives>();
+            v.Skulls = new GameObject[3];
+            for (int i = 0; i < 3; i++) v.Skulls[i] = B.Txt("Skull" + (i + 1), lives, "☠", -120f + 120f * i).gameObject;
+            v.RefillTxt = B.Txt("RefillTxt", lives, "", 0f, -110f);
+
+            RectTransform search = B.Img("SearchPanel", c, 0f, 0f, false).rectTransform;
+            v.SearchPanel = search.gameObject;
+            B.Txt("Text", search, "S E A R C H I N G   F O R\nA N   O P P O N E N T", 0f, 200f);
+            Btn(search, "CancelSearch", 3, "CANCEL", -150f);
+
+            RectTransform hand = B.Img("HandshakePanel", c, 0f, 0f, false).rectTransform;
+            v.HandshakePanel = hand.gameObject;
+            B.Txt("Title", hand, "O P P O N E N T   F O U N D", 0f, 500f);
+            v.OpNameTxt = B.Txt("OpName", hand, "", 0f, 380f);
+            v.OpTierTxt = B.Txt("OpTier", hand, "", 0f, 280f);
+            v.OpCoinsTxt = Stat(hand, "OpCoins", "BAIKOINS", 180f);
+            v.OpCrownsTxt = Stat(hand, "OpCrowns", "CROWNS", 100f);
+            v.OpLostTxt = Stat(hand, "OpLost", "LOST", 20f);
+            v.OpChicken = B.Txt("OpChicken", hand, "CHICKEN", 0f, -60f, false).gameObject;
+            v.AcceptTxt = Btn(hand, "Accept", 4, "ACCEPT", -200f);
+            Btn(hand, "Decline", 3, "DECLINE", -350f);
+
+            RectTransform status = B.Img("StatusPanel", c, 0f, 0f, false).rectTransform;
+            v.StatusPanel = status.gameObject;
+            string[] msgs = { "NoLives", "NO LIVES LEFT", "OpLeft", "YOUR OPPONENT LEFT", "ILeft", "YOU LEFT THE MATCH",
+                "ConnectionLost", "CONNECTION LOST", "NoServer", "COULD NOT CONNECT" };
+            v.StatusMsgs = new GameObject[msgs.Length / 2];
+            for (int i = 0; i < v.StatusMsgs.Length; i++) v.StatusMsgs[i] = B.Txt(msgs[2 * i], status, msgs[2 * i + 1], 0f, 100f, false).gameObject;
+            Btn(status, "StatusOk", 5, "OK", -150f);
+        }
+
+        static TMPro.TextMeshProUGUI Btn(Transform parent, string name, int code, string label, float y)
+        {
+            Image img = B.Img(name, parent, 0f, y);
+            img.gameObject.AddComponent<MultiplayerButtons>().code = code;
+            return B.Txt("Text", img.transform, label);
+        }
+
+        static TMPro.TextMeshProUGUI Stat(Transform parent, string name, string label, float y)
+        {
+            B.Txt(name + "Label", parent, label, -150f, y);
+            return B.Txt(name, parent, "", 150f, y);
+        }
+    }
+}

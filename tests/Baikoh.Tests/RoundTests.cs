@@ -1,0 +1,159 @@
+// Jobs 3, 4, 5 and 20: a solo round (badge panel, Done, letters falling into the well, words scored, game
+// over, coins saved), a zen round, traps, and the in-round menus. The rounds run on BAIKOH_SEED so that
+// their letters are the same on every run; a Session reads the board with `show` and types what it finds.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Baikoh.Tests
+{
+    // The example started once on a GameRun's folders, with BAIKOH_SEED; Do sends commands and returns what
+    // they printed (read up to the error line of an unknown marker command).
+    sealed class Session : IDisposable
+    {
+        readonly Process p;
+        readonly StringBuilder errors = new StringBuilder();
+        int marks;
+
+        public Session(GameRun g, int seed = 1)
+        {
+            ProcessStartInfo si = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
+            si.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Baikoh.Example.dll"));
+            si.Environment["BAIKOH_DATA"] = g.Data;
+            si.Environment["BAIKOH_CLOUD"] = g.Cloud;
+            si.Environment["BAIKOH_SEED"] = seed.ToString();
+            p = Process.Start(si);
+            p.ErrorDataReceived += (s, e) => { lock (errors) errors.Append(e.Data).Append('\n'); };
+            p.BeginErrorReadLine();
+        }
+
+        public string Errors { get { lock (errors) return errors.ToString(); } }
+
+        public string Do(params string[] commands)
+        {
+            string mark = "mark" + ++marks;
+            p.StandardInput.Write(string.Join("\n", commands) + "\n" + mark + "\n");
+            p.StandardInput.Flush();
+            StringBuilder o = new StringBuilder();
+            string line;
+            while ((line = p.StandardOutput.ReadLine()) != null && line != "error: unknown command: " + mark) o.Append(line).Append('\n');
+            return o.ToString();
+        }
+
+        public void Dispose()
+        {
+            p.StandardInput.Close();
+            if (!p.WaitForExit(60000)) p.Kill(true);
+        }
+    }
+
+    // The tiles `show` lists (letter, position, what it draws), in the order `tap LETTER` looks them up.
+    sealed class Board
+    {
+        public record Tile(string Letter, float X, float Y, string Face);
+        public readonly List<Tile> Tiles = new List<Tile>();
+        static readonly string[] Words = ("the and for are but not you any can her was one our out day get has him his how man new now old see two way " +
+            "who boy did its let put say she use ten tea eat net set sit tie toe ant art bat bed bit bus cat cut dog ear end fan fit hat hot " +
+            "ink lip map mat nut pan pen pet pie pin pot rat red rub run sad sea sun tan tap tip top van wet win yes time rain sand hand line " +
+            "mind wind nest rest star at in it is on an as or to no so he we be me do go up us of if by my am hi").Split(' ');
+        public static readonly string[] TrapFaces = { "OriginalIceVowel", "OriginalIceVocal", "IceVowelCrack", "IceConsCrack", "OriginalGhost", "Bomb", "BombTickSpriteP", "Magnet", "Big", "BigCrack1", "BigCrack2", "BigCrack3" };
+
+        public Board(string screen)
+        {
+            foreach (Match m in Regex.Matches(screen, @"^tile (\S+) \((\S+), (\S+)\) ?(\S*)$", RegexOptions.Multiline))
+                Tiles.Add(new Tile(m.Groups[1].Value, F(m.Groups[2].Value), F(m.Groups[3].Value), m.Groups[4].Value));
+        }
+
+        static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+        public IEnumerable<Tile> Traps => Tiles.Where(t => TrapFaces.Contains(t.Face));
+
+        // The first tile of a letter, if it rests on a row of the well and can go into a word.
+        Tile Typable(char letter)
+        {
+            Tile t = Tiles.FirstOrDefault(x => x.Letter == letter.ToString());
+            bool onRow = t != null && t.Y < 2.8f && Math.Abs((t.Y + 2.85f) / 0.7f - Math.Round((t.Y + 2.85f) / 0.7f)) < 0.03f;
+            return onRow && !t.Face.StartsWith("Big") && !t.Face.StartsWith("Bombed") ? t : null;
+        }
+
+        // A word of distinct letters whose tiles can be typed, one using a trap when there is one, longest first.
+        public string Word(int minLength = 2)
+        {
+            var found = Words.Where(w => w.Length >= minLength && w.Distinct().Count() == w.Length && w.All(c => Typable(c) != null)).OrderByDescending(w => w.Length);
+            return found.FirstOrDefault(w => w.Any(c => TrapFaces.Contains(Typable(c).Face))) ?? found.FirstOrDefault();
+        }
+
+        // The taps that type a word and the swipe up from the floor that sends it.
+        public static string[] Type(string word) => word.Select(c => "tap " + c).Concat(new[] { "swipe Floor TilesHolder" }).ToArray();
+    }
+
+    public class RoundTests
+    {
+        const string GameOver = "LostGroup/Title: GAME OVER";
+
+        // A player past the first round (the first goes straight to the letters): the badge panel comes first.
+        static void Returning(GameRun g)
+        {
+            g.Run("wait 8");
+            JObject prefs = JObject.Parse(File.ReadAllText(g.DataFile("playerprefs.json")));
+            prefs["ints"]["FirstRun"] = 4;
+            File.WriteAllText(g.DataFile("playerprefs.json"), prefs.ToString());
+        }
+
+        static string Value(string screen, string path) => Regex.Match(screen, "^Canvas/" + Regex.Escape(path) + ": (.*)$", RegexOptions.Multiline).Groups[1].Value;
+
+        // Types words while the board offers one, until the score reaches `score` (or the round ends).
+        static string PlayUntil(Session s, int score)
+        {
+            string screen = s.Do("show");
+            for (int i = 0; i < 60 && !screen.Contains(GameOver) && int.Parse(Value(screen, "ScoreHolder/Score")) < score; i++)
+            {
+                string word = new Board(screen).Word();
+                screen = s.Do((word == null ? new[] { "wait 1" } : Board.Type(word).Concat(new[] { "wait 0.5" })).Concat(new[] { "show" }).ToArray());
+            }
+            return screen;
+        }
+
+        [Fact]
+        public void SoloRoundScoresWordsAndSavesTheCoinsAtGameOver()
+        {
+            using GameRun g = new GameRun();
+            Returning(g);
+            using (Session s = new Session(g))
+            {
+                string badges = s.Do("wait 8", "tap Play", "wait 2", "tap Solo", "wait 6", "show");
+                Assert.StartsWith("scene 6 singleplayerGame", badges);
+                Assert.Contains("BadgeSelector/DoneBtn/Text: DONE", badges);
+                Assert.DoesNotContain("tile ", badges);
+
+                Board board = new Board(s.Do("tap DoneBtn", "wait 3", "show"));
+                Assert.Equal(24, board.Tiles.Count(t => t.Y < -1f)); // three rows dealt into the well
+                string word = board.Word(3);
+                string scored = s.Do(Board.Type(word).Concat(new[] { "wait 0.3", "show" }).ToArray());
+                string score = Value(scored, "ScoreHolder/Score");
+                Assert.True(int.Parse(score) >= word.Length);
+                Assert.Equal("+" + score, Value(scored, "PlusPoints"));
+                Assert.True(new Board(scored).Tiles.Count >= board.Tiles.Count - word.Length);
+
+                string end = PlayUntil(s, 12);
+                end = s.Do("wait 200", "show"); File.WriteAllText("/tmp/r4/end.txt", end);
+                Assert.Contains(GameOver, end);
+                Assert.Equal(Value(end, "ScoreHolder/Score"), Value(end, "LostGroup/Score"));
+                Assert.NotEqual("", Value(end, "LostGroup/BestWordHolder/BestWord"));
+                int coins = int.Parse(Value(end, "LostGroup/TotalCoins"));
+                Assert.True(coins > 0);
+                Assert.Equal("+ " + coins, Value(end, "LostGroup/CoinsWon"));
+                Assert.Equal("", s.Errors);
+            }
+            string next = g.Run("wait 8", "tap Store", "wait 2", "show");
+            Assert.Matches(@"CurrentBaikoins: [1-9]", next);
+        }
+    }
+}

@@ -1,0 +1,190 @@
+// Jobs 18, 19 (and the word lists of job 21's languages): settings (sound, music, vibration, theme, tile set,
+// consent and storage panels, wipe), the language download from the server stand-in's storage, the scores
+// screen per language, and the shipped word lists spelt as the game's tiles spell.
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Text.Json;
+using Xunit;
+
+namespace Baikoh.Tests
+{
+    public class SettingsTests
+    {
+        static readonly string[] ToSettings = { "wait 8", "tap Settings", "wait 2" };
+
+        static int Pref(GameRun g, string key)
+        {
+            JsonElement ints = JsonDocument.Parse(File.ReadAllText(g.DataFile("playerprefs.json"))).RootElement.GetProperty("ints");
+            return ints.TryGetProperty(key, out JsonElement v) ? v.GetInt32() : int.MinValue;
+        }
+
+        static string[] Then(string[] first, params string[] more)
+        {
+            List<string> all = new List<string>(first);
+            all.AddRange(more);
+            return all.ToArray();
+        }
+
+        static GameRun Phone()
+        {
+            GameRun g = new GameRun();
+            g.Run("wait 8");
+            return g;
+        }
+
+        [Fact]
+        public void SoundMusicAndVibrationStayToggledAfterARestart()
+        {
+            using GameRun g = Phone();
+            string[] toggle = Then(ToSettings, "tap audioTxt", "wait 1", "tap sfxText", "tap musicText", "tap VibrateTxt", "wait 1");
+            g.Run(toggle);
+            Assert.Equal(new[] { 0, 0, 0 }, new[] { Pref(g, "sfxMode"), Pref(g, "musicMode"), Pref(g, "Vibrate") });
+            g.Run(toggle); // the switches start from what was kept, so the same taps turn them back on
+            Assert.Equal(new[] { 1, 1, 1 }, new[] { Pref(g, "sfxMode"), Pref(g, "musicMode"), Pref(g, "Vibrate") });
+        }
+
+        [Fact]
+        public void ThemeAndTileSetAreKept()
+        {
+            using GameRun g = Phone();
+            var s = GameRun.Screens(g.Run(Then(ToSettings, "tap themeTxt", "wait 1", "show", "tap lightTheme", "wait 1",
+                "tap themeTxt", "wait 1", "tap tilesTxt", "wait 1", "show", "tap ThemeNext", "wait 1")));
+            Assert.Contains("themeHolder/lightTheme/Text: LIGHT", s[0]);
+            Assert.Contains("tilesHolder/ThemeNext: >", s[1]);
+            Assert.Equal(1, Pref(g, "themeMode"));
+            Assert.Equal(1, Pref(g, "tilemode")); // what TilesetManager reads next round
+            g.Run(Then(ToSettings, "tap tilesTxt", "wait 1", "tap ThemePrev", "wait 1", "tap ThemePrev", "wait 1", "tap ThemeNext", "wait 1"));
+            Assert.Equal(0, Pref(g, "tilemode")); // two sets: each step goes to the other
+            Assert.Equal(1, Pref(g, "themeMode"));
+        }
+
+        [Fact]
+        public void ChoosingSpanishDownloadsItsWordsAndTurnsTheMenuSpanish()
+        {
+            using GameRun g = Phone();
+            string menu = GameRun.Screens(g.Run("wait 8", "tap LangFlag", "wait 1", "tap Spanish", "wait 5", "show"))[0];
+            Assert.Contains("Play/Text: JUGAR", menu);
+            Assert.Contains("Settings/Text: AJUSTES", menu);
+            Assert.Contains("FeedbackTxt: ¡Dinos qué piensas!", menu);
+            Assert.Equal(1, Pref(g, "lang"));
+            Assert.True(File.Exists(g.DataFile("WordsEs.bin")));
+            menu = GameRun.Screens(g.Run("wait 8", "show"))[0]; // kept, and the downloaded words load
+            Assert.Contains("Play/Text: JUGAR", menu);
+            Assert.DoesNotContain("LangSelectPanel", menu);
+        }
+
+        [Fact]
+        public void ADownloadFromAnEmptyStorageFailsAndTheLanguageStays()
+        {
+            using GameRun g = new GameRun();
+            Directory.CreateDirectory(Path.Combine(g.Cloud, "storage"));
+            g.Run("wait 8");
+            string menu = GameRun.Screens(g.Run("wait 8", "tap LangFlag", "wait 1", "tap German", "wait 2", "show", "tap LangBack", "wait 2", "show"))[0];
+            Assert.Contains("DownloadFailPanel/DfTitle: D O W N L O A D   F A I L E D", menu);
+            Assert.Contains("DownloadFailPanel/DfDesc: <color=#e54c58>OOPS! Something went wrong, human.", menu);
+            Assert.Equal(0, Pref(g, "lang"));
+            Assert.False(File.Exists(g.DataFile("WordsDe.bin")));
+            Assert.Contains("Play/Text: PLAY", GameRun.Screens(g.Run("wait 8", "show"))[0]);
+        }
+
+        [Fact]
+        public void ConsentAndStoragePanelsAnswerAndRemember()
+        {
+            using GameRun g = Phone();
+            var s = GameRun.Screens(g.Run(Then(ToSettings, "tap privacyBtn", "wait 1", "tap PrivacyConsentBtn", "wait 1", "show",
+                "tap AcceptBtn", "wait 1", "show", "tap StorageBtn", "wait 1", "show", "tap DeclineBtn", "wait 1")));
+            Assert.Contains("ConsentPanel(Clone)/Panel/Consent/Title: P R I V A C Y", s[0]);
+            Assert.DoesNotContain("ConsentPanel", s[1]);
+            Assert.Contains("ConsentPanel(Clone)/Panel/Storage/Title: S T O R A G E", s[2]);
+            Assert.DoesNotContain("Consent/Title", s[2]);
+            Assert.Equal(1, Pref(g, "GdprConsent"));
+            Assert.Equal(-1, Pref(g, "AskedWritePerms"));
+            g.Run(Then(ToSettings, "tap privacyBtn", "wait 1", "tap PrivacyConsentBtn", "wait 1", "tap DeclineBtn", "wait 1", "tap DeclineBtn", "wait 1"));
+            Assert.Equal(-1, Pref(g, "GdprConsent"));
+        }
+
+        static BaikohData Profile(GameRun g)
+        {
+            using FileStream f = File.OpenRead(g.DataFile("BaikohData.dat"));
+            return (BaikohData)new BinaryFormatter().Deserialize(f);
+        }
+
+        static void Save(GameRun g, BaikohData d)
+        {
+            using FileStream f = File.Create(g.DataFile("BaikohData.dat"));
+            new BinaryFormatter().Serialize(f, d);
+        }
+
+        [Fact]
+        public void WipeDataResetsTheProfile()
+        {
+            using GameRun g = Phone();
+            BaikohData d = Profile(g);
+            d.TotalScore = 500; d.BestScore = 321; d.VersusLives = 1;
+            Save(g, d);
+            string popup = GameRun.Screens(g.Run(Then(ToSettings, "tap ResetBtn", "wait 1", "tap WipeBtn", "wait 0.6", "show")))[0];
+            Assert.Contains("Popup/Desc: Your data has been wiped.", popup);
+            d = Profile(g);
+            Assert.Equal(new[] { 0, 0, 3 }, new[] { d.TotalScore, d.BestScore, d.VersusLives });
+        }
+
+        [Fact]
+        public void ScoresShowTheCurrentLanguagesStatsAndTheRankings()
+        {
+            using GameRun g = Phone();
+            BaikohData d = Profile(g);
+            d.BestScore = 111;
+            d.LangData = new List<LangScoreData> { new LangScoreData { lang = 1, BsScore = 222, BsWords = 7 } };
+            Save(g, d);
+            string[] best = { "wait 8", "tap Scores", "wait 2", "tap Best", "wait 1", "show" };
+            Assert.Contains("BestScore: 111\n", GameRun.Screens(g.Run(best))[0]);
+            g.Run("wait 8", "tap LangFlag", "wait 1", "tap Spanish", "wait 5");
+            var s = GameRun.Screens(g.Run(Then(best, "tap RankingTxt", "wait 2", "show", "back", "wait 2", "show")));
+            Assert.Contains("BestScore: 222\n", s[0]);
+            Assert.Contains("BsWords: 7\n", s[0]);
+            Assert.Contains("Leaderboards/LeaderboardsTitle: RANKING DE AMIGOS", s[1]);
+            Assert.Contains("RankingBtn/RankingTxt", s[2]);
+        }
+
+        // ---- rules: the shipped data ----
+
+        static BloomFilter.Filter<string> Words(string lang)
+        {
+            using FileStream f = File.OpenRead(Path.Combine(System.AppContext.BaseDirectory, "FirebaseStorage", "Words" + lang + ".bin"));
+            return (BloomFilter.Filter<string>)new BinaryFormatter().Deserialize(f);
+        }
+
+        [Theory]
+        [InlineData("Es", "casa cancion niño pinguino", "house")]       // accents dropped, ñ kept
+        [InlineData("Ru", "дом ёлка елка ещё еще", "house")]            // both ё and е spellings
+        [InlineData("Br", "casa coraçao voce", "house")]                 // ç kept, other accents dropped
+        [InlineData("Fr", "maison garçon ecole coeur", "house")]         // œ spelt oe
+        [InlineData("De", "haus straße mädchen übung", "house")]         // nouns lowercased, ä ö ü ß kept
+        [InlineData("It", "casa citta perche", "house")]                 // accents dropped
+        public void WordListsAreSpeltWithTheTilesLetters(string lang, string words, string notThere)
+        {
+            BloomFilter.Filter<string> f = Words(lang);
+            foreach (string w in words.Split(' ')) Assert.True(f.Contains(w), w);
+            Assert.False(f.Contains(notThere));
+        }
+
+        [Fact]
+        public void StringTablesHaveEveryEnglishKeyAndCommonListsFitTheirBuckets()
+        {
+            string dir = Path.Combine(System.AppContext.BaseDirectory, "StreamingAssets");
+            var en = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(Path.Combine(dir, "EnglishLang.txt")));
+            foreach (string t in new[] { "Spanish", "Russian", "Portuguese", "French", "German", "Italian" })
+            {
+                var table = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(Path.Combine(dir, t + "Lang.txt")));
+                Assert.Equal(new SortedSet<string>(en.Keys), new SortedSet<string>(table.Keys));
+            }
+            foreach (string c in new[] { "Es", "Ru", "Br", "Fr", "De", "It" })
+            {
+                string[] lines = File.ReadAllText(Path.Combine(dir, c + "Common.txt")).TrimEnd('\n').Split('\n');
+                Assert.All(lines, w => Assert.InRange(w.Length, 3, 12)); // DataControl buckets lengths 3..12, stops at a blank line
+                for (int len = 3; len <= 12; len++) Assert.Contains(lines, w => w.Length == len);
+            }
+        }
+    }
+}
