@@ -96,7 +96,7 @@ namespace Baikoh.Tests
 
     public class RoundTests
     {
-        const string GameOver = "LostGroup/Title: GAME OVER";
+        const string GameOver = "LostGroup/RetryBtn/Text: RETRY";
 
         // A player past the first round (the first goes straight to the letters): the badge panel comes first.
         static void Returning(GameRun g)
@@ -143,7 +143,7 @@ namespace Baikoh.Tests
                 Assert.True(new Board(scored).Tiles.Count >= board.Tiles.Count - word.Length);
 
                 string end = PlayUntil(s, 12);
-                end = s.Do("wait 200", "show"); File.WriteAllText("/tmp/r4/end.txt", end);
+                end = s.Do("wait 200", "show");
                 Assert.Contains(GameOver, end);
                 Assert.Equal(Value(end, "ScoreHolder/Score"), Value(end, "LostGroup/Score"));
                 Assert.NotEqual("", Value(end, "LostGroup/BestWordHolder/BestWord"));
