@@ -118,9 +118,12 @@ namespace Baikoh.Example
             return InView(go);
         }
 
-        // A CanvasGroup up the chain that is not interactable or lets raycasts through blocks the touch.
+        // A CanvasGroup up the chain that is not interactable or lets raycasts through blocks the touch, and so
+        // does an object whose graphics are all left out of raycasts.
         static bool Blocked(GameObject go)
         {
+            Graphic[] gs = go.GetComponents<Graphic>();
+            if (gs.Length > 0 && Array.TrueForAll(gs, g => !g.raycastTarget)) return true;
             for (Transform t = go.transform; t != null; t = t.parent)
                 foreach (CanvasGroup g in t.GetComponents<CanvasGroup>())
                     if (!g.interactable || !g.blocksRaycasts) return true;
@@ -202,6 +205,7 @@ namespace Baikoh.Example
             GameObject press = HandlerOf<IPointerDownHandler>(a), drag = HandlerOf<IDragHandler>(a);
             Send<IPointerDownHandler>(press, h => h.OnPointerDown(e));
             if (press == null) press = HandlerOf<IPointerClickHandler>(a);
+            EngineHost.SetTouch(TouchPhase.Began, pa); // the same finger is on the touch screen too
             Frames(1);
             for (int i = 1; i <= SwipeSteps; i++)
             {
@@ -210,14 +214,18 @@ namespace Baikoh.Example
                 e.position = p;
                 if (i == 1) Send<IBeginDragHandler>(drag, h => h.OnBeginDrag(e));
                 Send<IDragHandler>(drag, h => h.OnDrag(e));
+                EngineHost.SetTouch(TouchPhase.Moved, p);
                 Frames(1);
             }
             e.delta = Vector2.zero;
+            EngineHost.SetTouch(TouchPhase.Ended, pb);
             Exit(a, b, e);
             Send<IPointerUpHandler>(press, h => h.OnPointerUp(e));
             if (drag == null && press != null && press == HandlerOf<IPointerClickHandler>(b)) Send<IPointerClickHandler>(press, h => h.OnPointerClick(e));
             Send<IEndDragHandler>(drag, h => h.OnEndDrag(e));
             Exit(b, null, e);
+            Frames(1);
+            EngineHost.ClearTouches();
         }
 
         // ---- the touch screen's part: a finger down at one point, moved over a few frames, lifted ----

@@ -276,6 +276,13 @@ namespace Baikoh.Example
             lost.BadgeUnlockScript.BadgeSprites = canvas.Find("BadgesBar/b1").GetComponent<fillBadges>();
             lost.BadgeUnlockScript.Confeti.AddComponent<ParticleSystem>();
             lost.SkullBg = B.Img("SkullBg", g, 0f, 900f, false).gameObject;
+            // The share row: Share slides in the share buttons, whose Facebook button shares the score.
+            lost.SocialBtns = B.Ui("SocialBtns", g, 0f, -280f);
+            B.Btn("ShareBtn", lost.SocialBtns, "SHARE", () => lost.ShowShareBtns(true));
+            lost.ShareBtns = B.Ui("ShareBtns", g, 1190f, -280f, false);
+            ShareBtnScript fb = B.Img("FacebookShare", lost.ShareBtns, -150f, 0f).gameObject.AddComponent<ShareBtnScript>();
+            B.On(fb.gameObject, fb.Down, () => { fb.Up(); lost.ShowShareDialog(1); }, fb.Exit);
+            B.Btn("ShareBack", lost.ShareBtns, "<", () => lost.ShowShareBtns(false), 150f, 0f);
             FillRest(lost, g, false);
             return g;
         }

@@ -15,8 +15,6 @@ namespace Facebook.Unity
 {
     public delegate void InitDelegate();
 
-    public delegate void HideUnityDelegate(bool isUnityShown);
-
     public delegate void FacebookDelegate<T>(T result) where T : IResult;
 
     public enum HttpMethod { GET, POST }
@@ -62,7 +60,7 @@ namespace Facebook.Unity
 
         public static string AppId { get { return "100000000000000"; } }
 
-        public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
+        public static void Init(InitDelegate onInitComplete = null)
         {
             IsInitialized = true;
             if (File.Exists(TokenPath)) AccessToken.CurrentAccessToken = JsonConvert.DeserializeObject<AccessToken>(File.ReadAllText(TokenPath));

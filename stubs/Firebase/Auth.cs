@@ -61,21 +61,18 @@ namespace Firebase.Auth
             }
         }
 
-        public FirebaseUser CurrentUser { get; private set; }
-
         public Task<FirebaseUser> SignInWithCredentialAsync(Credential credential)
         {
             JObject claims = LocalCloud.TokenClaims(credential.token);
             string sub = claims == null ? null : (string)claims["sub"];
             if (string.IsNullOrEmpty(sub))
-                return Task.FromException<FirebaseUser>(new FirebaseException(17004, "The supplied auth credential is malformed or has expired."));
+                return Task.FromException<FirebaseUser>(new FirebaseException("The supplied auth credential is malformed or has expired."));
             string account = credential.provider + ":" + sub, uid = null;
             LocalCloud.Update<Dictionary<string, string>>(LocalCloud.PathOf("firebase", "accounts.json"), accounts =>
             {
                 if (!accounts.TryGetValue(account, out uid)) accounts[account] = uid = Guid.NewGuid().ToString("N").Substring(0, 28);
             });
-            CurrentUser = new FirebaseUser(uid, (string)claims["name"]);
-            return Task.FromResult(CurrentUser);
+            return Task.FromResult(new FirebaseUser(uid, (string)claims["name"]));
         }
     }
 }

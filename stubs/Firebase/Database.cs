@@ -172,7 +172,7 @@ namespace Firebase.Database
             }
             catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is JsonException)
             {
-                return Task.FromException<T>(new FirebaseException(-1, e.Message));
+                return Task.FromException<T>(new FirebaseException(e.Message));
             }
         }
     }
@@ -238,13 +238,13 @@ namespace Firebase.Database
 
         public Task<DataSnapshot> GetValueAsync()
         {
-            return FirebaseDatabase.Do(() => new DataSnapshot(Key, FirebaseDatabase.Read(path)));
+            return FirebaseDatabase.Do(() => new DataSnapshot(FirebaseDatabase.Read(path)));
         }
 
         // The handler sees the node as it is, under the lock, and its result is written before anyone else writes.
         public Task<DataSnapshot> RunTransaction(Func<MutableData, TransactionResult> transaction)
         {
-            return FirebaseDatabase.Do(() => new DataSnapshot(Key, FirebaseDatabase.Change(path, old =>
+            return FirebaseDatabase.Do(() => new DataSnapshot(FirebaseDatabase.Change(path, old =>
             {
                 MutableData data = new MutableData(FirebaseDatabase.Plain(old));
                 return FirebaseDatabase.ToToken(transaction(data).data.Value);
@@ -291,10 +291,10 @@ namespace Firebase.Database
         {
             JToken now = FirebaseDatabase.At(tree, path);
             if (started && JToken.DeepEquals(last, now)) return;
-            if (!children) Fire(new ValueChangedEventArgs(new DataSnapshot(sender.Key, now)));
+            if (!children) Fire(new ValueChangedEventArgs(new DataSnapshot(now)));
             else
                 foreach (JProperty p in FirebaseDatabase.Sorted(now))
-                    if (!(last is JObject o && o.ContainsKey(p.Name))) Fire(new ChildChangedEventArgs(new DataSnapshot(p.Name, p.Value)));
+                    if (!(last is JObject o && o.ContainsKey(p.Name))) Fire(new ChildChangedEventArgs(new DataSnapshot(p.Value)));
             last = now;
             started = true;
         }
@@ -314,20 +314,17 @@ namespace Firebase.Database
     {
         readonly JToken value;
 
-        internal DataSnapshot(string key, JToken value)
+        internal DataSnapshot(JToken value)
         {
-            Key = key;
             this.value = value;
         }
 
-        public string Key { get; private set; }
         public object Value { get { return FirebaseDatabase.Plain(value); } }
         public bool Exists { get { return value != null; } }
 
         public DataSnapshot Child(string path)
         {
-            string[] keys = path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
-            return new DataSnapshot(keys.Last(), FirebaseDatabase.At(value, keys));
+            return new DataSnapshot(FirebaseDatabase.At(value, path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries)));
         }
 
         public bool HasChild(string path)

@@ -11,12 +11,9 @@ namespace Firebase
 {
     public class FirebaseException : Exception
     {
-        public FirebaseException(int errorCode, string message) : base(message)
+        public FirebaseException(string message) : base(message)
         {
-            ErrorCode = errorCode;
         }
-
-        public int ErrorCode { get; private set; }
     }
 
     // The main-thread loop: each frame it runs the queued continuations, polls the database and hands its

@@ -43,18 +43,18 @@ namespace Firebase.Storage
 
     public sealed class StorageReference
     {
+        readonly string path;
+
         internal StorageReference(string path)
         {
-            Path = path;
+            this.path = path;
         }
-
-        public string Path { get; private set; }
 
         // Written whole: the destination holds the file or is left as it was.
         public Task GetFileAsync(string destinationFilePath)
         {
-            string source = System.IO.Path.Combine(FirebaseStorage.Root, Path);
-            if (!File.Exists(source)) return Task.FromException(new FirebaseException(-13010, "Object does not exist at location."));
+            string source = Path.Combine(FirebaseStorage.Root, path);
+            if (!File.Exists(source)) return Task.FromException(new FirebaseException("Object does not exist at location."));
             try
             {
                 File.Copy(source, destinationFilePath + ".download", true);
@@ -63,7 +63,7 @@ namespace Firebase.Storage
             }
             catch (IOException e)
             {
-                return Task.FromException(new FirebaseException(-13000, e.Message));
+                return Task.FromException(new FirebaseException(e.Message));
             }
         }
     }

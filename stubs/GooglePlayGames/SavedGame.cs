@@ -5,7 +5,6 @@
 // the device's copy (original) and the cloud's (unmerged); the chosen one becomes the cloud's current save.
 using System;
 using System.IO;
-using System.Linq;
 using UnityEngine;
 
 namespace GooglePlayGames.BasicApi.SavedGame
@@ -145,14 +144,10 @@ namespace GooglePlayGames
             LocalCloud.Delete(DevicePath(filename));
         }
 
-        // There is no screen to pick a save on: the saves it would list are written to the log, and it closes.
+        // There is no screen to pick a save on: the player closes it.
         public void ShowSelectSavedGameUI(string uiTitle, uint maxDisplayedSavedGames, bool showCreateSaveUI, bool showDeleteSaveUI,
             Action<SelectUIStatus, ISavedGameMetadata> callback)
         {
-            string dir = Path.GetDirectoryName(CloudPath("x"));
-            var saves = Directory.Exists(dir) ? Directory.GetFiles(dir, "*.json").Select(f => LocalCloud.Read<Snapshot>(f)) : Enumerable.Empty<Snapshot>();
-            UnityEngine.Debug.Log("[PlayGames] " + uiTitle + ": " + string.Join(", ", saves.OrderByDescending(s => s.LastModifiedTimestamp)
-                .Take((int)maxDisplayedSavedGames).Select(s => s.Filename + " (" + s.Description + ", " + s.LastModifiedTimestamp.ToString("u") + ")")));
             callback(SelectUIStatus.UserClosedUI, null);
         }
 

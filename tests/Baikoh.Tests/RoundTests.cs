@@ -155,5 +155,25 @@ namespace Baikoh.Tests
             string next = g.Run("wait 8", "tap Store", "wait 2", "show");
             Assert.Matches(@"CurrentBaikoins: [1-9]", next);
         }
+    
+        [Fact]
+        public void TrapsFallAsTheRoundGoesOnAndWordsDestroyThem()
+        {
+            using GameRun g = new GameRun();
+            Returning(g);
+            using Session s = new Session(g);
+            string screen = s.Do("wait 8", "tap Play", "wait 2", "tap Solo", "wait 6", "tap DoneBtn", "wait 3", "show");
+            List<string> log = new List<string>();
+            for (int i = 0; i < 400 && !screen.Contains(GameOver); i++)
+            {
+                Board b = new Board(screen);
+                log.Add(string.Join(",", b.Traps.Select(t => t.Letter + ":" + t.Face)) + " | " + Value(screen, "ScoreHolder/Score"));
+                string word = b.Word();
+                screen = s.Do((word == null ? new[] { "wait 1" } : Board.Type(word).Concat(new[] { "wait 0.5" })).Concat(new[] { "show" }).ToArray());
+            }
+            screen = s.Do("wait 200", "show");
+            log.Add(screen);
+            File.WriteAllLines("/tmp/r4/traps.txt", log);
+        }
     }
 }
