@@ -12,8 +12,6 @@ namespace Baikoh.Example
             string seed = System.Environment.GetEnvironmentVariable("BAIKOH_SEED");
             if (seed != null) Random.InitState(int.Parse(seed)); // BAIKOH_SEED: the same letters on every run
             Scenes.Register();
-            // The game's server: its time stamp function answers the server's clock (ms since 1970, UTC).
-            EngineHost.RegisterUrl("https://us-central1-YOUR_PROJECT_ID.cloudfunctions.net/stamp", () => System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds().ToString());
             EngineHost.StartGame(0);
             Commands commands = new Commands(System.Console.Out);
             string line;

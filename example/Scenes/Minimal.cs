@@ -17,14 +17,4 @@ namespace Baikoh.Example
             B.Txt("AboutTxt", c, "BAIKOH\nA word game by BraviTia.");
         }
     }
-
-    // Scene 8, "VsTutorial": the versus tutorial. TODO(#5): VsTutorialHandler and its slides.
-    static class VsTutorial
-    {
-        public static void Build()
-        {
-            B.Cam();
-            B.BackKey();
-        }
-    }
 }

@@ -1,20 +1,25 @@
 // Stand-in for UnityEngine.AndroidJavaObject and AndroidJavaClass (Unity's bridge to Java on Android): there
 // is no Java here, so nothing throws and every call answers nothing: an object result is an inert
-// AndroidJavaObject, a string null, a number 0, a bool false (the callers fall back).
+// AndroidJavaObject, a string null, a number 0, a bool false (the callers fall back). The one exception is
+// the phone's own clock, android.os.SystemClock.elapsedRealtime: the time since the phone started (ms),
+// from the simulated clock.
 using System;
 
 namespace UnityEngine
 {
     public class AndroidJavaObject : IDisposable
     {
+        internal readonly string className;
         internal AndroidJavaObject() { }
-        public AndroidJavaObject(string className, params object[] args) { }
+        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
 
         static T Nothing<T>() =>
             typeof(AndroidJavaObject).IsAssignableFrom(typeof(T)) ? (T)Activator.CreateInstance(typeof(T), true) : default(T);
 
         public ReturnType Call<ReturnType>(string methodName, params object[] args) => Nothing<ReturnType>();
-        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) => Nothing<ReturnType>();
+        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) =>
+            className == "android.os.SystemClock" && methodName == "elapsedRealtime" && typeof(ReturnType) == typeof(long)
+                ? (ReturnType)(object)(long)(Time.realtimeSinceStartup * 1000f) : Nothing<ReturnType>();
         public FieldType Get<FieldType>(string fieldName) => Nothing<FieldType>();
         public FieldType GetStatic<FieldType>(string fieldName) => Nothing<FieldType>();
         public void Dispose() { }
@@ -23,6 +28,6 @@ namespace UnityEngine
     public class AndroidJavaClass : AndroidJavaObject
     {
         internal AndroidJavaClass() { }
-        public AndroidJavaClass(string className) { }
+        public AndroidJavaClass(string className) : base(className) { }
     }
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
         internal static readonly List<string> errors = new List<string>();
         internal static readonly List<string> openedUrls = new List<string>();
         internal static readonly List<string> analyticsEvents = new List<string>();
-        internal static readonly Dictionary<string, Func<string>> urls = new Dictionary<string, Func<string>>();
 
         // Set by Application.Quit.
         public static bool QuitRequested { get; internal set; }
@@ -35,9 +34,6 @@ namespace UnityEngine
 
         // What Resources.Load(path) returns (loaded once, with lifecycle held; a GameObject becomes a prefab asset).
         public static void RegisterResource(string path, Func<Object> load) => resourceLoaders[path] = load;
-
-        // A network address the phone reaches (a server's endpoint): WWW and UnityWebRequest get what answer returns.
-        public static void RegisterUrl(string url, Func<string> answer) => urls[url] = answer;
 
         internal static Object LoadResource(string path)
         {
@@ -98,7 +94,6 @@ namespace UnityEngine
             SceneManager.Reset();
             resourceLoaders.Clear();
             loadedResources.Clear();
-            urls.Clear();
             errors.Clear();
             openedUrls.Clear();
             analyticsEvents.Clear();

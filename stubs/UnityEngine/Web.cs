@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.WWW and UnityEngine.Networking.UnityWebRequest (Unity engine), as on a phone with
 // no connection: a file path or a file:// url reads the file; any network address fails with an error, except
-// the addresses the host made reachable (EngineHost.RegisterUrl), which answer what the host returns.
+// the game's own server functions (the Firebase stand-in's CloudFunctions), which answer.
 // A request completes at the start of the next frame.
 using System;
 using System.IO;
@@ -14,7 +14,8 @@ namespace UnityEngine
         {
             error = null;
             string path = url;
-            if (EngineHost.urls.TryGetValue(url, out Func<string> answer)) return Encoding.UTF8.GetBytes(answer());
+            string answer = Firebase.Functions.CloudFunctions.Answer(url); // the game's server functions
+            if (answer != null) return Encoding.UTF8.GetBytes(answer);
             if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) path = Uri.UnescapeDataString(url.Substring(7));
             else if (url.Contains("://")) { error = "Cannot resolve destination host"; return null; }
             if (File.Exists(path)) return File.ReadAllBytes(path);

@@ -62,7 +62,10 @@ namespace Baikoh.Tests
         static readonly string[] Words = ("the and for are but not you any can her was one our out day get has him his how man new now old see two way " +
             "who boy did its let put say she use ten tea eat net set sit tie toe ant art bat bed bit bus cat cut dog ear end fan fit hat hot " +
             "ink lip map mat nut pan pen pet pie pin pot rat red rub run sad sea sun tan tap tip top van wet win yes time rain sand hand line " +
-            "mind wind nest rest star at in it is on an as or to no so he we be me do go up us of if by my am hi").Split(' ');
+            "mind wind nest rest star that with this from they what when your said word some make like more many then them most over know than " +
+            "down side find long made part name just hate date late rate seat heat neat tone note rose nose lost cost post host coat boat goat road " +
+            "load read lead dear fear hear near year tear wear bear tile mile pile file rise wise dine fine mine nine pine wine hint mint stone heart " +
+            "earth notes atone alert later water after often at in it is on an as or to no so he we be me do go up us of if by my am hi").Split(' ');
         public static readonly string[] TrapFaces = { "OriginalIceVowel", "OriginalIceVocal", "IceVowelCrack", "IceConsCrack", "OriginalGhost", "Bomb", "BombTickSpriteP", "Magnet", "Big", "BigCrack1", "BigCrack2", "BigCrack3" };
 
         public Board(string screen)
@@ -80,7 +83,7 @@ namespace Baikoh.Tests
         {
             Tile t = Tiles.FirstOrDefault(x => x.Letter == letter.ToString());
             bool onRow = t != null && t.Y < 2.8f && Math.Abs((t.Y + 2.85f) / 0.7f - Math.Round((t.Y + 2.85f) / 0.7f)) < 0.03f;
-            return onRow && !t.Face.StartsWith("Big") && !t.Face.StartsWith("Bombed") ? t : null;
+            return onRow && !t.Face.StartsWith("Big") && !t.Face.StartsWith("Bombed") && !t.Face.EndsWith("p", StringComparison.Ordinal) ? t : null;
         }
 
         // A word of distinct letters whose tiles can be typed, one using a trap when there is one, longest first.
@@ -156,24 +159,168 @@ namespace Baikoh.Tests
             Assert.Matches(@"CurrentBaikoins: [1-9]", next);
         }
     
+        // Plays the round out: a word while the board offers one (or a wait), each trap seen is noted.
+        static string PlayOut(Session s, HashSet<string> traps, int turns = 400)
+        {
+            string screen = s.Do("show");
+            for (int i = 0; i < turns && !screen.Contains(GameOver); i++)
+            {
+                Board b = new Board(screen);
+                traps.UnionWith(b.Traps.Select(t => t.Face.StartsWith("Big") ? "Big" : t.Face));
+                string word = b.Word();
+                screen = s.Do((word == null ? new[] { "wait 1" } : Board.Type(word).Concat(new[] { "wait 0.5" })).Concat(new[] { "show" }).ToArray());
+            }
+            return s.Do("wait 200", "show");
+        }
+
         [Fact]
         public void TrapsFallAsTheRoundGoesOnAndWordsDestroyThem()
         {
             using GameRun g = new GameRun();
             Returning(g);
             using Session s = new Session(g);
-            string screen = s.Do("wait 8", "tap Play", "wait 2", "tap Solo", "wait 6", "tap DoneBtn", "wait 3", "show");
-            List<string> log = new List<string>();
-            for (int i = 0; i < 400 && !screen.Contains(GameOver); i++)
+            string first = s.Do("wait 8", "tap Play", "wait 2", "tap Solo", "wait 6", "tap DoneBtn", "wait 3", "show");
+            Assert.Empty(new Board(first).Traps);
+            HashSet<string> traps = new HashSet<string>();
+            string end = PlayOut(s, traps);
+            Assert.Contains(GameOver, end);
+            Assert.True(traps.Count >= 3, string.Join(",", traps)); // bombs, ghosts, magnets, big stones...
+            Assert.True(int.Parse(Value(end, "LostGroup/TrapsValue")) > 0);
+            Assert.Equal("", s.Errors);
+        }
+
+        [Fact]
+        public void ZenRoundDealsNoTrapsSavesNoCoinsAndEndsOnItsGameOver()
+        {
+            using GameRun g = new GameRun();
+            g.Run("wait 8");
+            using (Session s = new Session(g))
             {
-                Board b = new Board(screen);
-                log.Add(string.Join(",", b.Traps.Select(t => t.Letter + ":" + t.Face)) + " | " + Value(screen, "ScoreHolder/Score"));
-                string word = b.Word();
-                screen = s.Do((word == null ? new[] { "wait 1" } : Board.Type(word).Concat(new[] { "wait 0.5" })).Concat(new[] { "show" }).ToArray());
+                string start = s.Do("wait 8", "tap Play", "wait 2", "tap Zen", "wait 6", "show");
+                Assert.StartsWith("scene 6 singleplayerGame", start);
+                Assert.DoesNotContain("DoneBtn", start); // zen starts without badges
+                Assert.True(new Board(start).Tiles.Count >= 24);
+                HashSet<string> traps = new HashSet<string>();
+                string end = PlayOut(s, traps, 150);
+                Assert.Empty(traps);
+                Assert.Contains(GameOver, end);
+                Assert.True(int.Parse(Value(end, "LostGroup/Score")) > 0);
+                Assert.Equal("0", Value(end, "LostGroup/TotalCoins"));
+                Assert.Equal("", Value(end, "LostGroup/CoinsWon"));
             }
-            screen = s.Do("wait 200", "show");
-            log.Add(screen);
-            File.WriteAllLines("/tmp/r4/traps.txt", log);
+            Assert.Contains("CurrentBaikoins: 0\n", g.Run("wait 8", "tap Store", "wait 2", "show"));
+        }
+
+        [Fact]
+        public void PauseRestartQuitAndTheBackKeyDoWhatTheirButtonsSay()
+        {
+            using GameRun g = new GameRun();
+            Returning(g);
+            using Session s = new Session(g);
+            s.Do("wait 8", "tap Play", "wait 2", "tap Solo", "wait 6", "tap DoneBtn", "wait 3");
+            string paused = s.Do("tap PauseBtn", "wait 1", "show");
+            Assert.Contains("PauseMenu/ResumeBtn/Text: RESUME", paused);
+            Assert.Equal(new Board(paused).Tiles, new Board(s.Do("wait 3", "show")).Tiles); // nothing falls
+            Assert.DoesNotContain("PauseMenu/", s.Do("tap ResumeBtn", "wait 1", "show"));
+            Assert.Contains("PauseMenu/", s.Do("back", "wait 1", "show"));
+            Assert.DoesNotContain("PauseMenu/", s.Do("back", "wait 1", "show"));
+
+            string once = s.Do("tap PauseBtn", "wait 1", "tap RestartBtn", "wait 0.5", "show");
+            Assert.Contains("QuitConfirmTxt: Restart the game?", once); // asks again first
+            Assert.Contains("tile ", once);
+            string restarted = s.Do("tap RestartBtn", "wait 3", "show");
+            Assert.StartsWith("scene 6 singleplayerGame", restarted);
+            Assert.Contains("BadgeSelector/DoneBtn/Text: DONE", restarted);
+
+            s.Do("tap DoneBtn", "wait 3", "tap PauseBtn", "wait 1", "tap QuitBtn", "wait 3"); // the confirm lapses
+            Assert.StartsWith("scene 6 ", s.Do("tap QuitBtn", "wait 0.5", "show"));
+            Assert.StartsWith("scene 1 titlescreen", s.Do("tap QuitBtn", "wait 3", "show"));
+
+            Assert.Contains(GameOver, s.Do("tap Play", "wait 2", "tap Solo", "wait 6", "tap DoneBtn", "wait 200", "show"));
+            string retried = s.Do("tap RetryBtn", "wait 3", "show");
+            Assert.Contains("BadgeSelector/DoneBtn/Text: DONE", retried);
+            Assert.DoesNotContain("LostGroup/", retried);
+            Assert.StartsWith("scene 1 titlescreen", s.Do("tap DoneBtn", "wait 200", "back", "wait 3", "show"));
+            Assert.Equal("", s.Errors);
+        }
+
+        // ---- the rules the round rests on ----
+
+        static string StartRound(Session s)
+        {
+            return s.Do("wait 8", "tap Play", "wait 2", "tap Solo", "wait 6", "tap DoneBtn", "wait 3", "show");
+        }
+
+        [Fact]
+        public void AWordScoresItsLetterValuesTimesTheLengthFactor()
+        {
+            spawnProbability letters = new spawnProbability();
+            letters.Initialize(0);
+            using GameRun g = new GameRun();
+            Returning(g);
+            using Session s = new Session(g);
+            string screen = StartRound(s);
+            foreach (int length in new[] { 3, 4 })
+            {
+                string word = new Board(screen).Word(length);
+                float value = word.Sum(c => letters.GetLetterValue(c));
+                value = value * (word.Length > 3 ? 0.0371f * (word.Length * word.Length) - 0.197f * word.Length + 1.26f : 1f);
+                screen = s.Do(Board.Type(word).Concat(new[] { "wait 0.3", "show" }).ToArray());
+                Assert.Equal("+" + (int)Math.Round(value), Value(screen, "PlusPoints"));
+                screen = s.Do("wait 1", "show");
+            }
+        }
+
+        [Fact]
+        public void AnInvalidWordScoresNothingKeepsItsLettersAndDropsPenaltyTiles()
+        {
+            using GameRun g = new GameRun();
+            Returning(g);
+            using Session s = new Session(g);
+            Board before = new Board(StartRound(s));
+            string bad = new string("bcdfgjkpqvwxz".Where(c => before.Tiles.Any(t => t.Letter == c.ToString() && t.Y < 0f)).Take(2).ToArray());
+            Assert.Equal(2, bad.Length);
+            string screen = s.Do(Board.Type(bad).Concat(new[] { "show" }).ToArray());
+            Board after = new Board(screen);
+            Assert.Equal("0", Value(screen, "ScoreHolder/Score"));
+            Assert.True(after.Tiles.Count >= before.Tiles.Count + 2);
+            Assert.All(bad, c => Assert.EndsWith("p", after.Tiles.First(t => t.Letter == c.ToString()).Face)); // still pressed
+        }
+
+        [Fact]
+        public void ANewPlayersFirstRoundStartsWithoutTheBadgePanel()
+        {
+            using GameRun g = new GameRun();
+            g.Run("wait 8");
+            using Session s = new Session(g);
+            string screen = s.Do("wait 8", "tap Play", "wait 2", "tap Solo", "wait 8", "show");
+            Assert.DoesNotContain("DoneBtn", screen);
+            Assert.True(new Board(screen).Tiles.Count >= 24);
+        }
+
+        [Fact]
+        public void ThirtyPointsAtTierZeroRaiseTheTierAndTheRoundIsSaved()
+        {
+            using GameRun g = new GameRun();
+            Returning(g);
+            string end;
+            using (Session s = new Session(g))
+            {
+                StartRound(s);
+                PlayUntil(s, 40);
+                end = s.Do("wait 200", "show");
+            }
+            BaikohData saved;
+            using (FileStream f = File.OpenRead(g.DataFile("BaikohData.dat")))
+#pragma warning disable SYSLIB0011
+                saved = (BaikohData)new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(f);
+#pragma warning restore SYSLIB0011
+            Assert.Equal(1, saved.Tier);
+            Assert.Equal(Value(end, "LostGroup/Score"), saved.LastScore.ToString());
+            Assert.Equal(saved.LastScore, saved.BestScore);
+            Assert.Equal(Value(end, "LostGroup/TypedValue"), saved.LsWords.ToString());
+            Assert.Equal(Value(end, "LostGroup/TotalCoins"), saved.TotalScore.ToString());
+            Assert.Equal(1, saved.TsGames);
         }
     }
 }

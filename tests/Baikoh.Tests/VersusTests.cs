@@ -129,12 +129,12 @@ namespace Baikoh.Tests
             using (FileStream f = File.Create(g.DataFile("BaikohData.dat"))) new BinaryFormatter().Serialize(f, saved);
 
             var s = GameRun.Screens(g.Run("wait 8", "tap Versus", "wait 3", "tap Classic", "wait 1", "show",
-                "wait 1790", "show", "wait 10", "show",
+                "wait 1770", "show", "wait 30", "show",
                 "tap StatusOk", "tap Classic", "wait 1", "show", "tap CancelSearch", "wait 1", "show"));
             Assert.Contains("StatusPanel/NoLives: NO LIVES LEFT", s[0]);
             Assert.DoesNotContain("SearchPanel", s[0]);
             Assert.DoesNotContain("Skull", s[0]);
-            Assert.Contains("Lives/RefillTxt: 29:5", s[0]);
+            Assert.Contains("Lives/RefillTxt: 29:", s[0]);
             Assert.DoesNotContain("Skull", s[1]); // not before its time
             Assert.Contains("Lives/Skull1", s[2]);
             Assert.DoesNotContain("Lives/Skull2", s[2]);

@@ -108,7 +108,8 @@ public class FirebaseManager
         Search(variation, false);
     }
 
-    // MultiplayerController.SearchWithNewMode hands its mode index here (not the variation).
+    // Searched as a variation. MultiplayerController.SearchWithNewMode passes its index into its list of modes
+    // here; it does so only for a search over several modes, which the versus menu does not start.
     public void SearchGame(int variation)
     {
         Search(variation, false);

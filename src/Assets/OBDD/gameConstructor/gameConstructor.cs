@@ -118,7 +118,9 @@ public class gameConstructor : MonoBehaviour
     {
         int trap = NextTrap();
         int col = trap.Equals(6) ? Random.Range(2, boardSize.width) : Random.Range(1, boardSize.width + 1);
-        SpawnTile(col, trap, ReturnPosFromRand(col));
+        Vector3 pos = ReturnPosFromRand(col);
+        if (trap.Equals(6)) { pos.y = Mathf.Max(pos.y, Mathf.Max(ReturnPosFromRand(col - 1).y, ReturnPosFromRand(col + 1).y)) + 0.7f; } // three columns wide
+        SpawnTile(col, trap, pos);
         Invoke("SpawnLoop", SpawnTime);
     }
 
@@ -138,7 +140,7 @@ public class gameConstructor : MonoBehaviour
     // Solo only: the chance grows at each speed-up and with the tier; one magnet, big stone and spy at a time.
     int NextTrap()
     {
-        if (!GameMode.Equals(1) || Random.value >= 0.05f * SpeedUps + 0.01f * DataControl.selectedTier) { return 0; }
+        if (!GameMode.Equals(1) || Random.value >= 0.08f * SpeedUps + 0.01f * DataControl.selectedTier) { return 0; }
         int trap = Random.Range(1, 7);
         int[] onBoard = { 0, NumOfBombs, NumOfIce, NumOfSpy, NumOfGhost, NumOfMagnet, NumOfBig };
         return onBoard[trap] < (trap.Equals(3) || trap > 4 ? 1 : 2) ? trap : 0;
@@ -181,11 +183,15 @@ public class gameConstructor : MonoBehaviour
         return new Vector3((index % boardSize.width - (w - 1f) / 2f) * 5.44f / w, (index / boardSize.width + 0.5f) * 5.6f / w - 3.2f, 0f);
     }
 
-    // Above the top of the screen, over column col (1 to width).
+    // Above the top of the screen over column col (1 to width), and above the letters still falling there.
     public Vector3 ReturnPosFromRand(int col)
     {
         Vector3 pos = GetNewTilePosByIndex(col - 1);
         pos.y = GetComponent<Camera>().orthographicSize + 0.6f;
+        foreach (letterProperties lp in TilesC.ActiveTiles(false))
+        {
+            if (Mathf.Abs(lp.Column - col) <= (lp.IsBig ? 1 : 0)) { pos.y = Mathf.Max(pos.y, lp.transform.position.y + (lp.IsBig ? 1.4f : 0.7f)); }
+        }
         return pos;
     }
 
