@@ -22,7 +22,7 @@ namespace Baikoh.Example
             RectTransform canvas = B.Canvas();
             gameConstructor gc = c.AddComponent<gameConstructor>();
             TilesController tiles = c.AddComponent<TilesController>();
-            OpTilesController op = c.AddComponent<OpTilesController>();
+            c.AddComponent<OpTilesController>(); // TODO(#9): the opponent's board
             selectedController word = c.AddComponent<selectedController>();
             StackManager stack = c.AddComponent<StackManager>();
             c.AddComponent<TilesetManager>();
@@ -31,8 +31,7 @@ namespace Baikoh.Example
             BadgeManager badges = c.AddComponent<BadgeManager>();
             gc.BetC = c.AddComponent<BetController>();
             animateSingleplayerIntro intro = c.AddComponent<animateSingleplayerIntro>();
-            c.AddComponent<AudioSource>();
-            gc.Drums = c.GetComponent<AudioSource>();
+            gc.Drums = c.AddComponent<AudioSource>();
 
             // The well, the tiles and the word bar's letters.
             Collider("Floor", 0f, -3.45f, new Vector3(6f, 0.5f, 1f), 8);
@@ -52,8 +51,6 @@ namespace Baikoh.Example
             word.selectedDefault = EngineHost.MakePrefab(letter);
             touch.SimpleTile = Fx<SpriteRenderer>("SimpleTile");
             touch.SimpleLetter = Fx<SpriteRenderer>("SimpleLetter");
-            op.Tile = Fx<SpriteRenderer>("OpTile");
-            op.OpTilesHolder = B.Go("OpTilesHolder");
             gc.MagnetSparks = B.Go("MagnetSparks", null, 0f, 0f, false);
             gc.MagnetSparks.AddComponent<ParticleSystem>();
 
@@ -96,11 +93,10 @@ namespace Baikoh.Example
             tiles.LengthBanner = B.Ui("LengthBanner", canvas, 0f, 620f, false);
             tiles.BannerImg = B.Img("BannerImg", tiles.LengthBanner);
             tiles.BannerTxt = B.Txt("BannerTxt", tiles.LengthBanner, "");
+            tiles.TypeCandyCirc = B.Img("TypeCandyCirc", B.Ui("TypeCandy", canvas, 0f, 0f, false));
             FillRest(tiles, canvas, false);
             tiles.LengthEmmiter1.AddComponent<ParticleSystem>();
             tiles.LengthEmmiter2.AddComponent<ParticleSystem>();
-            B.Ui("Circ", canvas).gameObject.SetActive(false);
-            tiles.TypeCandyCirc.transform.SetParent(canvas.Find("Circ"), false);
             stack.StackObject = B.Img("Stack", B.Ui("StackHolder", canvas, -460f, -600f, false));
             B.Img("Timer", stack.StackObject.transform.parent);
             FillRest(stack, stack.StackObject.transform.parent, false);
@@ -119,6 +115,7 @@ namespace Baikoh.Example
             doneScript.CoinBg01 = B.Ui("CoinBg01", B.Ui("CoinBg", top, 400f, 0f));
             FillRest(doneScript, top, false);
             badges.BaikoinsText = B.Ui<Text>("Baikoins", panel, 0f, 700f);
+            GameObject confeti = Fx("SlotConfeti");
             for (int i = 1; i <= 18; i++)
             {
                 BadgeSlotComponent slot = B.Ui<BadgeSlotComponent>("Slot" + i, panel, -450f + 100f * ((i - 1) % 9), (i - 1) / 9 * -150f);
@@ -126,7 +123,7 @@ namespace Baikoh.Example
                 slot.BadgeSlot = B.Img("Badge", slot.transform).gameObject;
                 slot.BadgeValueText = B.Ui<Text>("Value", slot.transform);
                 FillRest(slot, slot.transform, false);
-                slot.ConfetiPrefab = B.Go("Confeti");
+                slot.ConfetiPrefab = confeti;
                 typeof(BadgeManager).GetField("Slot" + i).SetValue(badges, slot);
             }
             badges.BadgeInfo = Panels.Info(canvas, "BadgeInfo");
@@ -148,8 +145,7 @@ namespace Baikoh.Example
             MoreOptionsToggle pause = pauseImg.gameObject.AddComponent<MoreOptionsToggle>();
             B.On(pause.gameObject, pause.TouchedDown, pause.TouchedUp, pause.TouchedExit);
             gc.PauseBtn = pause;
-            RectTransform options = B.Img("PauseOptions", anchor, 0f, -30f).rectTransform;
-            pause.MoreOptions = options.gameObject;
+            pause.MoreOptions = B.Img("PauseOptions", anchor, 0f, -30f).gameObject;
             pause.HideGame = B.Img("HideGame", canvas, 0f, 0f, false);
             pause.TouchBlock = B.Ui<CanvasGroup>("TouchBlock", canvas, 0f, 0f, false);
             pause.PauseMenu = B.Ui<CanvasGroup>("PauseMenu", canvas, 0f, 0f, false);

@@ -15,8 +15,6 @@ public class PutTitleAfterMpGame : MonoBehaviour
             {
                 gameConstructor.IsMultiplayer = false;
             }
-
-            persistentTitle.started = true;
         }
     }
     

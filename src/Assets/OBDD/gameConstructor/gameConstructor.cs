@@ -113,7 +113,7 @@ public class gameConstructor : MonoBehaviour
         Invoke("SpawnLoop", SpawnTime);
     }
 
-    // A letter (or a trap) falls into a column; trap: 0 none, else a trap code.
+    // A letter (or a trap) falls into a column, then the next one after SpawnTime.
     void SpawnLoop()
     {
         int trap = NextTrap();
@@ -146,6 +146,7 @@ public class gameConstructor : MonoBehaviour
         return onBoard[trap] < (trap.Equals(3) || trap > 4 ? 1 : 2) ? trap : 0;
     }
 
+    // A letter from the pool at pos over column col; trap: 0 none, else a trap code.
     GameObject SpawnTile(int col, int trap, Vector3 pos)
     {
         GameObject tile = TilesC.GetFreeTile();
