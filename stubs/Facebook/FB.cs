@@ -116,7 +116,7 @@ namespace Facebook.Unity
             });
         }
 
-        // The login dialog is open for DialogSeconds (real time), then the local user accepts what is asked; the
+        // The login dialog is open for DialogSeconds (unscaled time), then the local user accepts what is asked; the
         // app keeps every permission the user ever granted it.
         private static void LogIn(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {

@@ -198,7 +198,7 @@ namespace UnityEngine
         {
             Time.Advance(1f / EngineHost.FrameRate);
             Input.BeginFrame();
-            foreach (Action a in atNextFrame.ToArray()) { atNextFrame.Remove(a); a(); }
+            foreach (Action a in atNextFrame.ToArray()) { atNextFrame.Remove(a); try { a(); } catch (Exception e) { Debug.EngineException(e); } }
             RunStarts();
             while (Time.fixedTime + Time.fixedDeltaTime <= Time.time + 1e-5f)
             {

@@ -112,17 +112,22 @@ namespace Baikoh.Tests
 
         static string Value(string screen, string path) => Regex.Match(screen, "^Canvas/" + Regex.Escape(path) + ": (.*)$", RegexOptions.Multiline).Groups[1].Value;
 
-        // Types words while the board offers one, until the score reaches `score` (or the round ends).
-        static string PlayUntil(Session s, int score)
+        // Types a word while the board offers one (else waits a second) for `turns` turns, until `done` holds for
+        // the screen or the round ends; notes the traps seen. Returns the last screen.
+        static string Play(Session s, Func<string, bool> done, HashSet<string> traps = null, int turns = 400)
         {
             string screen = s.Do("show");
-            for (int i = 0; i < 60 && !screen.Contains(GameOver) && int.Parse(Value(screen, "ScoreHolder/Score")) < score; i++)
+            for (int i = 0; i < turns && !screen.Contains(GameOver) && !done(screen); i++)
             {
-                string word = new Board(screen).Word();
+                Board b = new Board(screen);
+                traps?.UnionWith(b.Traps.Select(t => t.Face.StartsWith("Big") ? "Big" : t.Face));
+                string word = b.Word();
                 screen = s.Do((word == null ? new[] { "wait 1" } : Board.Type(word).Concat(new[] { "wait 0.5" })).Concat(new[] { "show" }).ToArray());
             }
             return screen;
         }
+
+        static int Score(string screen) => int.Parse(Value(screen, "ScoreHolder/Score"));
 
         [Fact]
         public void SoloRoundScoresWordsAndSavesTheCoinsAtGameOver()
@@ -145,8 +150,8 @@ namespace Baikoh.Tests
                 Assert.Equal("+" + score, Value(scored, "PlusPoints"));
                 Assert.True(new Board(scored).Tiles.Count >= board.Tiles.Count - word.Length);
 
-                string end = PlayUntil(s, 12);
-                end = s.Do("wait 200", "show");
+                Play(s, screen => Score(screen) >= 12);
+                string end = s.Do("wait 200", "show");
                 Assert.Contains(GameOver, end);
                 Assert.Equal(Value(end, "ScoreHolder/Score"), Value(end, "LostGroup/Score"));
                 Assert.NotEqual("", Value(end, "LostGroup/BestWordHolder/BestWord"));
@@ -158,20 +163,6 @@ namespace Baikoh.Tests
             string next = g.Run("wait 8", "tap Store", "wait 2", "show");
             Assert.Matches(@"CurrentBaikoins: [1-9]", next);
         }
-    
-        // Plays the round out: a word while the board offers one (or a wait), each trap seen is noted.
-        static string PlayOut(Session s, HashSet<string> traps, int turns = 400)
-        {
-            string screen = s.Do("show");
-            for (int i = 0; i < turns && !screen.Contains(GameOver); i++)
-            {
-                Board b = new Board(screen);
-                traps.UnionWith(b.Traps.Select(t => t.Face.StartsWith("Big") ? "Big" : t.Face));
-                string word = b.Word();
-                screen = s.Do((word == null ? new[] { "wait 1" } : Board.Type(word).Concat(new[] { "wait 0.5" })).Concat(new[] { "show" }).ToArray());
-            }
-            return s.Do("wait 200", "show");
-        }
 
         [Fact]
         public void TrapsFallAsTheRoundGoesOnAndWordsDestroyThem()
@@ -182,7 +173,8 @@ namespace Baikoh.Tests
             string first = s.Do("wait 8", "tap Play", "wait 2", "tap Solo", "wait 6", "tap DoneBtn", "wait 3", "show");
             Assert.Empty(new Board(first).Traps);
             HashSet<string> traps = new HashSet<string>();
-            string end = PlayOut(s, traps);
+            Play(s, screen => false, traps);
+            string end = s.Do("wait 200", "show");
             Assert.Contains(GameOver, end);
             Assert.True(traps.Count >= 3, string.Join(",", traps)); // bombs, ghosts, magnets, big stones...
             Assert.True(int.Parse(Value(end, "LostGroup/TrapsValue")) > 0);
@@ -201,7 +193,8 @@ namespace Baikoh.Tests
                 Assert.DoesNotContain("DoneBtn", start); // zen starts without badges
                 Assert.True(new Board(start).Tiles.Count >= 24);
                 HashSet<string> traps = new HashSet<string>();
-                string end = PlayOut(s, traps, 150);
+                Play(s, screen => false, traps, 150);
+                string end = s.Do("wait 200", "show");
                 Assert.Empty(traps);
                 Assert.Contains(GameOver, end);
                 Assert.True(int.Parse(Value(end, "LostGroup/Score")) > 0);
@@ -307,7 +300,7 @@ namespace Baikoh.Tests
             using (Session s = new Session(g))
             {
                 StartRound(s);
-                PlayUntil(s, 40);
+                Play(s, screen => Score(screen) >= 40);
                 end = s.Do("wait 200", "show");
             }
             BaikohData saved;

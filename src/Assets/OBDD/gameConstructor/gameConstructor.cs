@@ -316,21 +316,23 @@ public class gameConstructor : MonoBehaviour
     // A word that leaves less than the first rows on the board brings its letters back at once.
     public void UpdateSpawnFromWordSent(int letters)
     {
-        int missing = boardSize.width * StartRows - TilesC.ActiveTilesNum() + letters;
-        int col = Random.Range(0, boardSize.width);
-        for (int i = 0; i < missing && i < letters; i++)
-        {
-            SpawnTile((col + i) % boardSize.width + 1, 0, ReturnPosFromRand((col + i) % boardSize.width + 1));
-        }
+        DropLetters(Mathf.Min(letters, boardSize.width * StartRows - TilesC.ActiveTilesNum() + letters));
     }
 
     // An invalid word drops penalty letters.
     public void SpawnExtra()
     {
+        DropLetters(PenaltyTiles);
+    }
+
+    // Letters fall into neighbouring columns from a random one.
+    void DropLetters(int count)
+    {
         int col = Random.Range(0, boardSize.width);
-        for (int i = 0; i < PenaltyTiles; i++)
+        for (int i = 0; i < count; i++)
         {
-            SpawnTile((col + i * 3) % boardSize.width + 1, 0, ReturnPosFromRand((col + i * 3) % boardSize.width + 1));
+            int c = (col + i) % boardSize.width + 1;
+            SpawnTile(c, 0, ReturnPosFromRand(c));
         }
     }
     #endregion
