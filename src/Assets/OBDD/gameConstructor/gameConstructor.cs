@@ -10,7 +10,7 @@ using UnityEngine.UI;
 // into a column every SpawnTime seconds, faster at each SpeedUp. touchController scores the words through
 // GetLetterVal/StatsCount/GetSkill; a tile resting on the death line calls the LostHandle that ends the round
 // and hands it to LostHandler and DataControl.
-public class gameConstructor : MonoBehaviour
+public partial class gameConstructor : MonoBehaviour
 {
     public struct BoardSize
     {
