@@ -1,4 +1,4 @@
-// The example's commands (shared/design.md): wait, tap, swipe, back, show, quit. Taps and swipes do the
+// The example's commands (shared/design.md): wait, tap, swipe, type, back, show, quit. Taps and swipes do the
 // event system's part for UI objects (pointer handlers, bubbling to the nearest parent that handles the
 // event, as Unity does for a touch) and the touch screen's part for objects in the world (Input touches at
 // their screen point, which the game's own touch code raycasts).
@@ -41,6 +41,10 @@ namespace Baikoh.Example
                 case "swipe":
                     if (w.Length != 3) { o.WriteLine("error: usage: swipe NAME NAME"); break; }
                     Swipe(w[1], w[2]);
+                    break;
+                case "type": // the phone's keyboard: TEXT typed into the input field NAME
+                    if (w.Length < 3) { o.WriteLine("error: usage: type NAME TEXT"); break; }
+                    Type(w[1], line.Substring(line.IndexOf(w[1], 4, StringComparison.Ordinal) + w[1].Length).Trim());
                     break;
                 case "back":
                     EngineHost.PressKey(KeyCode.Escape);
@@ -192,6 +196,17 @@ namespace Baikoh.Example
             Send<IPointerUpHandler>(press, h => h.OnPointerUp(e));
             if (press != null && press == HandlerOf<IPointerClickHandler>(go)) Send<IPointerClickHandler>(press, h => h.OnPointerClick(e));
             Exit(go, null, e);
+        }
+
+        void Type(string name, string text)
+        {
+            GameObject go = Find(name);
+            TMP_InputField field = go == null ? null : go.GetComponent<TMP_InputField>();
+            if (go != null && field == null) o.WriteLine("error: " + name + " is no input field");
+            if (field == null) return;
+            field.text = text;
+            field.onEndEdit.Invoke(text);
+            Frames(1);
         }
 
         void Swipe(string from, string to)

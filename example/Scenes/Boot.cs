@@ -22,6 +22,7 @@ namespace Baikoh.Example
             data.AddComponent<AppodealManager>();
             data.AddComponent<FacebookManager>();
             data.AddComponent<PurchaseManager>();
+            Friends.InvitationBar(data.transform); // kept with it across scenes
 
             GameObject audio = B.Go("AudioManager");
             AudioManager am = audio.AddComponent<AudioManager>();

@@ -2,7 +2,7 @@
 // MultiplayerButtons calling its BtnSelected with the button's code: the modes (1 classic, 2 bet), cancel (3),
 // accept (4), the message's OK (5). The search, handshake and message panels start hidden; the skulls (one a
 // life, tapped: RefillLives) and the countdown to the next life stay in view. PutTitleAfterMpGame brings the
-// title back after a match, which drops it. TODO(#10): the friends panel and the invitation bar.
+// title back after a match, which drops it. The friends panel opens from the modes (Friends.cs).
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -26,6 +26,7 @@ namespace Baikoh.Example
             v.ModesPanel = modes.gameObject;
             Btn(modes, "Classic", 1, "CLASSIC", 250f);
             Btn(modes, "Bet", 2, "BET", 50f);
+            Friends.Panel(v, modes);
 
             RectTransform lives = B.Img("Lives", c, 0f, -450f).rectTransform;
             lives.gameObject.AddComponent<RefillLives>();
@@ -59,7 +60,7 @@ namespace Baikoh.Example
             Btn(status, "StatusOk", 5, "OK", -150f);
         }
 
-        static TMPro.TextMeshProUGUI Btn(Transform parent, string name, int code, string label, float y)
+        internal static TMPro.TextMeshProUGUI Btn(Transform parent, string name, int code, string label, float y)
         {
             Image img = B.Img(name, parent, 0f, y);
             img.gameObject.AddComponent<MultiplayerButtons>().code = code;

@@ -87,9 +87,9 @@ namespace Baikoh.Tests
         }
 
         // A word of distinct letters whose tiles can be typed, one using a trap when there is one, longest first.
-        public string Word(int minLength = 2)
+        public string Word(int minLength = 2, IEnumerable<string> from = null)
         {
-            var found = Words.Where(w => w.Length >= minLength && w.Distinct().Count() == w.Length && w.All(c => Typable(c) != null)).OrderByDescending(w => w.Length);
+            var found = (from ?? Words).Where(w => w.Length >= minLength && w.Distinct().Count() == w.Length && w.All(c => Typable(c) != null)).OrderByDescending(w => w.Length);
             return found.FirstOrDefault(w => w.Any(c => TrapFaces.Contains(Typable(c).Face))) ?? found.FirstOrDefault();
         }
 
@@ -102,7 +102,7 @@ namespace Baikoh.Tests
         const string GameOver = "LostGroup/RetryBtn/Text: RETRY";
 
         // A player past the first round (the first goes straight to the letters): the badge panel comes first.
-        static void Returning(GameRun g)
+        internal static void Returning(GameRun g)
         {
             g.Run("wait 8");
             JObject prefs = JObject.Parse(File.ReadAllText(g.DataFile("playerprefs.json")));
@@ -110,7 +110,7 @@ namespace Baikoh.Tests
             File.WriteAllText(g.DataFile("playerprefs.json"), prefs.ToString());
         }
 
-        static string Value(string screen, string path) => Regex.Match(screen, "^Canvas/" + Regex.Escape(path) + ": (.*)$", RegexOptions.Multiline).Groups[1].Value;
+        internal static string Value(string screen, string path) => Regex.Match(screen, "^Canvas/" + Regex.Escape(path) + ": (.*)$", RegexOptions.Multiline).Groups[1].Value;
 
         // Types a word while the board offers one (else waits a second) for `turns` turns, until `done` holds for
         // the screen or the round ends; notes the traps seen. Returns the last screen.

@@ -1,10 +1,13 @@
-// Jobs 18, 19 (and the word lists of job 21's languages): settings (sound, music, vibration, theme, tile set,
-// consent and storage panels, wipe), the language download from the server stand-in's storage, the scores
-// screen per language, and the shipped word lists spelt as the game's tiles spell.
+// Jobs 18, 19 and 21: settings (sound, music, vibration, theme, tile set, consent and storage panels, wipe),
+// the language download from the server stand-in's storage and a round in the language chosen, the scores
+// screen per language, the shipped word lists spelt as the game's tiles spell, and a word suggested in a round.
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text.Json;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Baikoh.Tests
@@ -72,6 +75,54 @@ namespace Baikoh.Tests
             menu = GameRun.Screens(g.Run("wait 8", "show"))[0]; // kept, and the downloaded words load
             Assert.Contains("Play/Text: JUGAR", menu);
             Assert.DoesNotContain("LangSelectPanel", menu);
+        }
+
+        [Fact]
+        public void InASpanishRoundASpanishWordScoresAndAnEnglishOneDoesNot()
+        {
+            BloomFilter.Filter<string> es = Words("Es"), en = Words("En");
+            string[] spanish = "madre regla lugar dieta miel sucia tigre usted greda mes sed tres pared".Split(' ').Where(w => !en.Contains(w)).ToArray();
+            string[] english = "get guilt sugar dust must smile trade great mice slice guest ride glad dream cream steam meat seat and the".Split(' ').Where(w => en.Contains(w) && !es.Contains(w)).ToArray();
+            using GameRun g = Phone();
+            g.Run("wait 8", "tap LangFlag", "wait 1", "tap Spanish", "wait 5");
+            using Session s = new Session(g);
+            string screen = s.Do("wait 8", "tap Play", "wait 2", "tap Solo", "wait 8", "show");
+            string word = new Board(screen).Word(3, spanish);
+            screen = s.Do(Board.Type(word).Concat(new[] { "wait 1", "show" }).ToArray());
+            string score = RoundTests.Value(screen, "ScoreHolder/Score");
+            Assert.True(int.Parse(score) >= word.Length, word);
+            word = new Board(screen).Word(3, english);
+            screen = s.Do(Board.Type(word).Concat(new[] { "wait 0.3", "show" }).ToArray());
+            Assert.Equal(score, RoundTests.Value(screen, "ScoreHolder/Score"));
+            Assert.Equal("", s.Errors);
+        }
+
+        // ---- job 21: suggest a word ----
+
+        [Fact]
+        public void AWordSuggestedInTheRoundIsSentAtGameOverAndKeptSoItIsNotSentTwice()
+        {
+            using GameRun g = new GameRun();
+            RoundTests.Returning(g);
+            string database = Path.Combine(g.Cloud, "firebase", "database.json");
+            for (int run = 0; run < 2; run++)
+            {
+                using Session s = new Session(g);
+                Board board = new Board(s.Do("wait 8", "tap Play", "wait 2", "tap Solo", "wait 6", "tap DoneBtn", "wait 3", "show"));
+                string word = new string("bcdfgjkpqvwxz".Where(c => board.Tiles.FirstOrDefault(t => t.Letter == c.ToString())?.Y < 0f).Take(2).ToArray());
+                string paused = s.Do(Board.Type(word).Concat(new[] { "wait 0.5", "tap PauseBtn", "wait 1", "tap SuggestBtn", "wait 0.5", "show" }).ToArray());
+                Assert.Contains("PauseMenu/LastWord: <i>" + string.Join(" ", word.ToUpper().ToCharArray()) + "</i>", paused);
+                Assert.Contains("PauseMenu/SuggestBtn: SUGGESTED!", paused);
+                if (run == 0)
+                    Assert.False(File.Exists(database) && JObject.Parse(File.ReadAllText(database))["suggestions"] != null); // sent at game over, not before
+                Assert.Contains("LostGroup/RetryBtn", s.Do("tap ResumeBtn", "wait 200", "show"));
+                Assert.Equal(new[] { word }, ((JObject)JObject.Parse(File.ReadAllText(database))["suggestions"]["0"]).Values().Select(v => (string)v));
+                object kept;
+                using (FileStream f = File.OpenRead(g.DataFile("SuggestedData.dat")))
+                    kept = new BinaryFormatter().Deserialize(f);
+                Assert.Equal(new[] { word }, ((IList)kept.GetType().GetField("SuggestedList").GetValue(kept)).Cast<string>());
+                Assert.Equal("", s.Errors);
+            }
         }
 
         [Fact]
@@ -151,7 +202,7 @@ namespace Baikoh.Tests
 
         static BloomFilter.Filter<string> Words(string lang)
         {
-            using FileStream f = File.OpenRead(Path.Combine(System.AppContext.BaseDirectory, "FirebaseStorage", "Words" + lang + ".bin"));
+            using FileStream f = File.OpenRead(Path.Combine(System.AppContext.BaseDirectory, lang == "En" ? "StreamingAssets" : "FirebaseStorage", "Words" + lang + ".bin"));
             return (BloomFilter.Filter<string>)new BinaryFormatter().Deserialize(f);
         }
 

@@ -14,7 +14,8 @@ using UnityEngine;
 // list, and the downloads of word lists and string tables. A lazy singleton, like MultiplayerController.
 //
 // Database: users/<uid> {name, number, won, lost, friends/<uid>: games played together}; userNumbers/<number>:
-// uid, the number other players type; langFiles/<table>: the version of a string table in storage;
+// uid, the number other players type; presence/<uid>: true while that player's app runs; facebookIds/<Facebook
+// id>: the player of that Facebook account; langFiles/<table>: the version of a string table in storage;
 // suggestions/<lang>/<key>: a word; rooms/<variation>/<room> {p1, p2: the players' uids, p2 once one joins;
 // left: the slot of the one who left}; msgs/<room>/<slot>/<key>: the messages of that slot's player, in order.
 public class FirebaseManager
@@ -99,6 +100,7 @@ public class FirebaseManager
                 myUserNumber = long.Parse(number);
                 db.Child("users").Child(uid).UpdateChildrenAsync(new Dictionary<string, object> { { "name", myDisplayname }, { "number", myUserNumber } });
                 signedIn = true;
+                FriendsSignedIn();
             });
         });
     }
@@ -162,7 +164,7 @@ public class FirebaseManager
         });
     }
 
-    void Enter(DatabaseReference r, string slot, string opponent)
+    public void Enter(DatabaseReference r, string slot, string opponent)
     {
         room = r;
         mySlot = slot;
@@ -281,17 +283,185 @@ public class FirebaseManager
     #endregion
 
     #region FRIENDS (#10)
-    public List<FriendReference> friendsReferences; // TODO(#10)
-    public bool importedFriendsThisSession; // TODO(#10)
-    public bool currentOpponentIsInFriendlist; // TODO(#10)
+    public List<FriendReference> friendsReferences;
+    public bool importedFriendsThisSession;
+    public bool currentOpponentIsInFriendlist;
+    Action<bool> importCallback;
 
-    public void GetFriendList(Action<List<FriendReference>> callback) { } // TODO(#10)
-    public void AddFriendFromNumber(int number, Action<FriendReference> callback) { } // TODO(#10)
-    public void DeleteFriendsFromList(List<string> friendIds, Action<bool> callback) { } // TODO(#10)
-    public void StartImportingFacebookFriends(Action<bool> callback) { } // TODO(#10)
-    public void CheckFacebookFriendsOnDB(List<string> facebookIds) { } // TODO(#10)
-    public void CheckIfCurrentOpponentIsInFriendsList(bool fromHandshake) { } // TODO(#10)
-    public void AddFriendAtMidGame(Action<bool> callback) { } // TODO(#10)
+    public string myUid { get { return uid; } }
+
+    // Signed in: online while the app runs (presence/<uid>), my friends' presence followed, invitations heard.
+    void FriendsSignedIn()
+    {
+        DatabaseReference me = db.Child("presence").Child(uid);
+        me.OnDisconnect().RemoveValue();
+        me.SetValueAsync(true);
+        db.Child("presence").ValueChanged += PresenceChanged;
+        FirebaseFriendMatch.Instance.ListenForInvitations(uid);
+        if (FB.IsLoggedIn) LinkFacebook();
+        GetFriendList(null);
+    }
+
+    // The same FriendReference objects the list shows change, and the list is told; a friend who comes online
+    // is shown on the invitation bar.
+    void PresenceChanged(object sender, ValueChangedEventArgs e)
+    {
+        if (friendsReferences == null) return;
+        foreach (FriendReference f in friendsReferences)
+        {
+            bool online = e.Snapshot.HasChild(f.GetFriendId());
+            if (online == f.presenceAsBool) continue;
+            f.SetPrescence(online ? "Online" : "Offline");
+            VersusMenuManager menu = Camera.main.GetComponent<VersusMenuManager>();
+            if (menu != null) menu.FriendList.FriendPresenceChanged(f.GetFriendId(), f.GetPrescence());
+            if (online) FirebaseFriendMatch.Instance.Bar.FriendIsOnline(f);
+        }
+    }
+
+    public void GetFriendList(Action<List<FriendReference>> callback)
+    {
+        if (!signedIn)
+        {
+            if (callback != null) callback(null);
+            return;
+        }
+        db.Child("users").Child(uid).Child("friends").GetValueAsync().ContinueWithOnMainThread(t =>
+        {
+            Dictionary<string, object> games = t.IsFaulted ? null : t.Result.Value as Dictionary<string, object> ?? new Dictionary<string, object>();
+            (t.IsFaulted ? Task.FromException<FriendReference[]>(t.Exception) : Task.WhenAll(games.Select(g => Friend(g.Key, g.Value)))).ContinueWithOnMainThread(f =>
+            {
+                if (!f.IsFaulted) friendsReferences = f.Result.ToList();
+                if (callback != null) callback(f.IsFaulted ? null : friendsReferences);
+            });
+        });
+    }
+
+    // A friend as the list shows it: users/<id> and presence/<id>.
+    Task<FriendReference> Friend(string id, object games)
+    {
+        return Task.WhenAll(db.Child("users").Child(id).GetValueAsync(), db.Child("presence").Child(id).GetValueAsync()).ContinueWith(t =>
+        {
+            DataSnapshot user = t.Result[0];
+            return new FriendReference(id, (string)user.Child("name").Value, Convert.ToInt64(user.Child("number").Value), t.Result[1].Exists, games.ToString())
+            {
+                won = Convert.ToInt64(user.Child("won").Value),
+                lost = Convert.ToInt64(user.Child("lost").Value)
+            };
+        }, TaskContinuationOptions.ExecuteSynchronously);
+    }
+
+    // Into users/<me>/friends, keeping the games played with those already there.
+    Task AddFriends(IEnumerable<string> ids)
+    {
+        return db.Child("users").Child(uid).Child("friends").RunTransaction(data =>
+        {
+            Dictionary<string, object> friends = data.Value as Dictionary<string, object> ?? new Dictionary<string, object>();
+            foreach (string id in ids)
+                if (!friends.ContainsKey(id)) friends[id] = 0L;
+            data.Value = friends;
+            return TransactionResult.Success(data);
+        });
+    }
+
+    void AddFriend(string id, Action<FriendReference> callback)
+    {
+        AddFriends(new[] { id }).ContinueWithOnMainThread(a =>
+        {
+            if (a.IsFaulted)
+            {
+                callback(null);
+                return;
+            }
+            Friend(id, 0L).ContinueWithOnMainThread(t =>
+            {
+                if (!t.IsFaulted && friendsReferences != null) friendsReferences.Add(t.Result);
+                callback(t.IsFaulted ? null : t.Result);
+            });
+        });
+    }
+
+    // The number another player typed (userNumbers/<number>); none, or mine, is no friend.
+    public void AddFriendFromNumber(int number, Action<FriendReference> callback)
+    {
+        if (!signedIn)
+        {
+            callback(null);
+            return;
+        }
+        db.Child("userNumbers").Child(number.ToString()).GetValueAsync().ContinueWithOnMainThread(t =>
+        {
+            string id = t.IsFaulted ? null : t.Result.Value as string;
+            if (id == null || id == uid) callback(null);
+            else AddFriend(id, callback);
+        });
+    }
+
+    public void AddFriendAtMidGame(Action<bool> callback)
+    {
+        if (!signedIn || opUid == null)
+        {
+            callback(false);
+            return;
+        }
+        AddFriend(opUid, f =>
+        {
+            currentOpponentIsInFriendlist = f != null;
+            callback(f != null);
+        });
+    }
+
+    public void DeleteFriendsFromList(List<string> friendIds, Action<bool> callback)
+    {
+        db.Child("users").Child(uid).Child("friends").UpdateChildrenAsync(friendIds.ToDictionary(id => id, id => (object)null)).ContinueWithOnMainThread(t =>
+        {
+            if (!t.IsFaulted) friendsReferences.RemoveAll(f => friendIds.Contains(f.GetFriendId()));
+            callback(!t.IsFaulted);
+        });
+    }
+
+    // Facebook finds the friends who play (FacebookManager.RequestBaikohFriends, logging in when needed), then
+    // CheckFacebookFriendsOnDB.
+    public void StartImportingFacebookFriends(Action<bool> callback)
+    {
+        importCallback = callback;
+        FacebookManager.instance.RequestBaikohFriends();
+    }
+
+    // facebookIds/<Facebook id>: the player of that Facebook account, so that friends find them.
+    void LinkFacebook()
+    {
+        db.Child("facebookIds").Child(FacebookManager.instance.GetFacebookId()).SetValueAsync(uid);
+    }
+
+    // The Facebook friends (null: not logged in) who have a player become friends; the list is read again.
+    public void CheckFacebookFriendsOnDB(List<string> facebookIds)
+    {
+        if (facebookIds == null || !signedIn)
+        {
+            importCallback(false);
+            return;
+        }
+        LinkFacebook();
+        Task.WhenAll(facebookIds.Select(id => db.Child("facebookIds").Child(id).GetValueAsync())).ContinueWithOnMainThread(t =>
+        {
+            Task added = t.IsFaulted ? t : AddFriends(t.Result.Where(p => p.Exists).Select(p => (string)p.Value).Where(id => id != uid).ToList());
+            added.ContinueWithOnMainThread(a =>
+            {
+                if (a.IsFaulted) importCallback(false);
+                else GetFriendList(list => importCallback(list != null));
+            });
+        });
+    }
+
+    public void CheckIfCurrentOpponentIsInFriendsList(bool fromHandshake)
+    {
+        currentOpponentIsInFriendlist = false;
+        if (uid == null || opUid == null) return;
+        db.Child("users").Child(uid).Child("friends").Child(opUid).GetValueAsync().ContinueWithOnMainThread(t =>
+        {
+            currentOpponentIsInFriendlist = !t.IsFaulted && t.Result.Exists;
+        });
+    }
     #endregion
 
     #region STORAGE AND SUGGESTIONS (#13)

@@ -3,8 +3,8 @@ using UnityEngine;
 
 // The versus menu (multiplayerSelect), on its main camera: matchmaking, handshake, lives and the friends panel.
 // Its buttons (MultiplayerButtons) call BtnSelected: 1 and 2 search a match of that game variation, 3 gives up
-// the search or the match found, 4 accepts the match, 5 closes the message. The skulls are the versus lives;
-// the next one comes back when its countdown ends.
+// the search or the match found, 4 accepts the match, 5 closes the message, 6 and 7 open and close the friends
+// panel. The skulls are the versus lives; the next one comes back when its countdown ends.
 public class VersusMenuManager : MonoBehaviour
 {
     public static bool IleftMidMatch;
@@ -13,14 +13,18 @@ public class VersusMenuManager : MonoBehaviour
     public static bool WillAutoMatch;
     public static bool canSearchAgain;
     public static bool versusMenuLogSent;
-    public static bool gotOpHandshakeInOtherScene; // TODO(#10)
-    public static bool invitationInBackgroundAccepted; // TODO(#10)
+    public static bool gotOpHandshakeInOtherScene;
+    public static bool invitationInBackgroundAccepted;
 
     public GameObject ModesPanel, SearchPanel, HandshakePanel, StatusPanel;
     public GameObject[] Skulls;
     public GameObject[] StatusMsgs; // 0 no lives, 1 the opponent left, 2 I left a match, 3 connection lost, 4 no server
     public TextMeshProUGUI RefillTxt, OpNameTxt, OpTierTxt, OpCoinsTxt, OpCrownsTxt, OpLostTxt, AcceptTxt;
     public GameObject OpChicken;
+    public GameObject FriendsPanel, DeleteConfirm;
+    public FriendListLayoutController FriendList;
+    public TextMeshProUGUI FriendInfoTxt;
+    public string[] FriendInfoTexts; // by ShowAddOrDeleteFriendInfo code, -3 to 6: {0} a name, {1} a number
 
     static int lastVariation = 1;
     int secToRefill = -1;
@@ -35,6 +39,9 @@ public class VersusMenuManager : MonoBehaviour
         else if (IleftMidMatch) ShowStatus(2);
         else if (IlostConnectionMidMatch) ShowStatus(3);
         else if (WarnOpLeft) ShowStatus(1);
+        if (invitationInBackgroundAccepted) ShowStatusPanelForBackgroundRoom();
+        if (gotOpHandshakeInOtherScene) MultiplayerController.Instance.RetrieveOphandshakeDataAfterSceneLoad();
+        invitationInBackgroundAccepted = gotOpHandshakeInOtherScene = false;
         IleftMidMatch = IlostConnectionMidMatch = WarnOpLeft = WillAutoMatch = canSearchAgain = false;
     }
 
@@ -79,6 +86,15 @@ public class VersusMenuManager : MonoBehaviour
         else if (code == 5)
         {
             StatusPanel.SetActive(false);
+        }
+        else if (code == 6)
+        {
+            FriendsPanel.SetActive(true);
+        }
+        else if (code == 7)
+        {
+            FriendList.FriendsPanelHidden();
+            FriendsPanel.SetActive(false);
         }
     }
 
@@ -191,9 +207,59 @@ public class VersusMenuManager : MonoBehaviour
         for (int i = 0; i < StatusMsgs.Length; i++) StatusMsgs[i].SetActive(i == msg);
     }
 
-    public void InputFieldUnselected(int field) { } // TODO(#10)
-    public void ShowAddOrDeleteFriendInfo(int code, string name = null, long number = 0) { } // TODO(#10)
-    public void TryCreateFriendRoom() { } // TODO(#10)
-    public void CreateRoomFromInvitationBar(string friendId) { } // TODO(#10)
-    public void ShowStatusPanelForBackgroundRoom() { } // TODO(#10)
+    // The add-friend field let go (cleared, or its bar closed): its message goes with it.
+    public void InputFieldUnselected(int field)
+    {
+        FriendInfoTxt.text = string.Empty;
+    }
+
+    // 1 adding, 2 added, 3 not added; -1 asks to confirm the delete, -2 deleted, -3 not; 4 importing, 5 imported, 6 not.
+    public void ShowAddOrDeleteFriendInfo(int code, string name = null, long number = 0)
+    {
+        FriendInfoTxt.text = string.Format(FriendInfoTexts[code + 3], name, number);
+        DeleteConfirm.SetActive(code == -1);
+    }
+
+    // The delete confirm's buttons.
+    public void ConfirmDelete(bool confirmed)
+    {
+        FriendInfoTxt.text = string.Empty;
+        DeleteConfirm.SetActive(false);
+        FriendList.DeleteConfirmCallback(confirmed);
+    }
+
+    // Invite, from the friend list: a room is made and the friend invited, as a search with lives.
+    public void TryCreateFriendRoom()
+    {
+        if (CanInvite()) FriendList.InviteFriendToPlay();
+    }
+
+    public void CreateRoomFromInvitationBar(string friendId)
+    {
+        if (CanInvite()) FirebaseFriendMatch.Instance.CreateNewRoomFromBtn(friendId);
+    }
+
+    bool CanInvite()
+    {
+        if (searching || onHandshake) return false;
+        if (!DataControl.Instance.UserHasLives())
+        {
+            ShowStatus(0);
+            return false;
+        }
+        searching = true;
+        ShowPanel(SearchPanel);
+        return true;
+    }
+
+    // The friend joined the room made in the background: the handshake starts here.
+    public void ShowStatusPanelForBackgroundRoom()
+    {
+        if (!onHandshake)
+        {
+            searching = true;
+            ShowPanel(SearchPanel);
+        }
+        MultiplayerController.Instance.OnFriendRoomConnected();
+    }
 }
