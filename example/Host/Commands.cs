@@ -274,10 +274,11 @@ namespace Baikoh.Example
             }
             foreach (GameObject go in all)
             {
-                if (go.GetComponent<letterProperties>() == null) continue;
+                bool op = go.GetComponent<OpTileScript>() != null; // a tile of the opponent's board (versus)
+                if (go.GetComponent<letterProperties>() == null && !op) continue;
                 Vector3 p = go.transform.position;
                 SpriteRenderer face = go.GetComponentInChildren<SpriteRenderer>(); // what the tile draws: the letter, a trap, pressed
-                o.WriteLine(string.Format(CultureInfo.InvariantCulture, "tile {0} ({1:F2}, {2:F2}){3}", go.name, p.x, p.y, face != null && face.sprite != null ? " " + face.sprite.name : ""));
+                o.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} {1} ({2:F2}, {3:F2}){4}", op ? "optile" : "tile", go.name, p.x, p.y, face != null && face.sprite != null ? " " + face.sprite.name : ""));
             }
         }
 

@@ -22,7 +22,7 @@ namespace Baikoh.Example
             RectTransform canvas = B.Canvas();
             gameConstructor gc = c.AddComponent<gameConstructor>();
             TilesController tiles = c.AddComponent<TilesController>();
-            c.AddComponent<OpTilesController>(); // TODO(#9): the opponent's board
+            c.AddComponent<OpTilesController>();
             selectedController word = c.AddComponent<selectedController>();
             StackManager stack = c.AddComponent<StackManager>();
             c.AddComponent<TilesetManager>();
@@ -79,17 +79,7 @@ namespace Baikoh.Example
             Image erase = B.Img("EraseBtn", buttons, 420f, 0f);
             clearUIscript clear = erase.gameObject.AddComponent<clearUIscript>();
             B.On(erase.gameObject, clear.OnButtonDown, clear.OnButtonUp, clear.OnButtonExit);
-            Image bar = B.Img("BadgesBar", canvas, 0f, -1175f);
-            for (int i = 1; i <= 6; i++)
-            {
-                Image b = B.Img("b" + i, bar.transform, -400f + 160f * i, 0f);
-                badgeSelectionController sel = b.gameObject.AddComponent<badgeSelectionController>();
-                sel.BvText = B.Ui<Text>("BvText", b.transform);
-                sel.Timer = B.Img("Timer", b.transform);
-                b.gameObject.AddComponent<BadgeBehavior>();
-                b.gameObject.AddComponent<fillBadges>();
-                typeof(BadgeManager).GetField("b" + i).SetValue(badges, b.gameObject);
-            }
+            Image bar = GameBadges.Bar(canvas, badges);
             tiles.LengthBanner = B.Ui("LengthBanner", canvas, 0f, 620f, false);
             tiles.BannerImg = B.Img("BannerImg", tiles.LengthBanner);
             tiles.BannerTxt = B.Txt("BannerTxt", tiles.LengthBanner, "");
@@ -102,7 +92,7 @@ namespace Baikoh.Example
             FillRest(stack, stack.StackObject.transform.parent, false);
             stack.FireParent.AddComponent<AudioSource>();
 
-            // The badge panel (the badges themselves: TODO(#6)) and its Done button.
+            // The badge panel (its badges, GameBadges) and its Done button.
             RectTransform panel = B.Img("BadgeSelector", canvas, 0f, -1800f).rectTransform;
             Button done = B.Btn("DoneBtn", panel, "DONE", null, 0f, -600f);
             badgeDoneButtonScript doneScript = done.gameObject.AddComponent<badgeDoneButtonScript>();
@@ -112,23 +102,9 @@ namespace Baikoh.Example
             doneScript.TopUI = top.gameObject;
             doneScript.BadgesDescPop = B.Ui("BadgesDescPop", canvas, 0f, 0f, false).gameObject;
             badges.UnlockDescPop = doneScript.BadgesDescPop.AddComponent<BadgesDescHandler>();
+            GameBadges.Build(gc, badges, panel, canvas, doneScript, intro);
             doneScript.CoinBg01 = B.Ui("CoinBg01", B.Ui("CoinBg", top, 400f, 0f));
             FillRest(doneScript, top, false);
-            badges.BaikoinsText = B.Ui<Text>("Baikoins", panel, 0f, 700f);
-            GameObject confeti = Fx("SlotConfeti");
-            for (int i = 1; i <= 18; i++)
-            {
-                BadgeSlotComponent slot = B.Ui<BadgeSlotComponent>("Slot" + i, panel, -450f + 100f * ((i - 1) % 9), (i - 1) / 9 * -150f);
-                slot.BadgeType = i;
-                slot.BadgeSlot = B.Img("Badge", slot.transform).gameObject;
-                slot.BadgeValueText = B.Ui<Text>("Value", slot.transform);
-                FillRest(slot, slot.transform, false);
-                slot.ConfetiPrefab = confeti;
-                typeof(BadgeManager).GetField("Slot" + i).SetValue(badges, slot);
-            }
-            badges.BadgeInfo = Panels.Info(canvas, "BadgeInfo");
-            badges.AdPanelCoin = B.Img("AdPanelCoin", canvas, 0f, 0f, false);
-            B.Ui("Bar", badges.AdPanelCoin.transform);
             FillRest(badges, canvas, false);
             intro.badgeSelector = panel.gameObject;
             intro.bottomUI = bottom;
@@ -158,6 +134,7 @@ namespace Baikoh.Example
             TextMeshProUGUI confirm = B.Txt("QuitConfirmTxt", B.Ui("ConfirmHolder", canvas, 0f, 600f), "", 0f, 660f);
 
             RectTransform lostGroup = LostPanel(lost, canvas, pause.gameObject, erase, bar);
+            GameChallenges.Build(gc, canvas, lost, badges);
             backButtonScript quit = null;
             string[] names = { "BackBtn", "RetryBtn", "RestartBtn", "QuitBtn", "BadgesBackBtn" };
             Transform[] parents = { lostGroup, lostGroup, pause.PauseMenu.transform, pause.PauseMenu.transform, panel };
@@ -176,6 +153,7 @@ namespace Baikoh.Example
                 if (type == 3) quit = back;
             }
             B.Go("AndroidBackBtn").AddComponent<AndroidBackBtn>().GameBackBtn = quit;
+            GameVersus.Build(cam, canvas);
         }
 
         static void Collider(string name, float x, float y, Vector3 size, int layer)
@@ -268,8 +246,8 @@ namespace Baikoh.Example
             lost.Confeti = B.Go("Confeti", g, 0f, 0f, false);
             lost.Confeti.AddComponent<ParticleSystem>();
             lost.BadgeUnlockScript = B.Ui<GameOverBadgeUnlock>("BadgeUnlock", g, 0f, 0f, false);
-            FillRest(lost.BadgeUnlockScript, lost.BadgeUnlockScript.transform, false);
-            lost.BadgeUnlockScript.BadgeSprites = canvas.Find("BadgesBar/b1").GetComponent<fillBadges>();
+            FillRest(lost.BadgeUnlockScript, lost.BadgeUnlockScript.transform, true);
+            lost.BadgeUnlockScript.BadgeSprites = bar.GetComponentInChildren<fillBadges>();
             lost.BadgeUnlockScript.Confeti.AddComponent<ParticleSystem>();
             lost.SkullBg = B.Img("SkullBg", g, 0f, 900f, false).gameObject;
             // The share row: Share slides in the share buttons, whose Facebook button shares the score.

@@ -59,7 +59,7 @@ namespace Baikoh.Tests
     {
         public record Tile(string Letter, float X, float Y, string Face);
         public readonly List<Tile> Tiles = new List<Tile>();
-        static readonly string[] Words = ("the and for are but not you any can her was one our out day get has him his how man new now old see two way " +
+        internal static readonly string[] Words = ("the and for are but not you any can her was one our out day get has him his how man new now old see two way " +
             "who boy did its let put say she use ten tea eat net set sit tie toe ant art bat bed bit bus cat cut dog ear end fan fit hat hot " +
             "ink lip map mat nut pan pen pet pie pin pot rat red rub run sad sea sun tan tap tip top van wet win yes time rain sand hand line " +
             "mind wind nest rest star that with this from they what when your said word some make like more many then them most over know than " +
@@ -114,7 +114,7 @@ namespace Baikoh.Tests
 
         // Types a word while the board offers one (else waits a second) for `turns` turns, until `done` holds for
         // the screen or the round ends; notes the traps seen. Returns the last screen.
-        static string Play(Session s, Func<string, bool> done, HashSet<string> traps = null, int turns = 400)
+        internal static string Play(Session s, Func<string, bool> done, HashSet<string> traps = null, int turns = 400)
         {
             string screen = s.Do("show");
             for (int i = 0; i < turns && !screen.Contains(GameOver) && !done(screen); i++)

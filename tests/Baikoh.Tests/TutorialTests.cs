@@ -1,7 +1,9 @@
 // Job 7, the tutorials: the first run's language choice and solo slides (TutoEnded, then the first game; a
 // replay from the menu ends on the menu), a language that is downloaded first, and the versus tutorial
-// (first from the versus button, into the versus menu; later from Tutorials, back to the main menu).
+// (first from the versus button, into the versus menu; later from Tutorials, back to the main menu); the first
+// game's swipe practice and a trap's tutorial in a new player's round.
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace Baikoh.Tests
@@ -37,6 +39,67 @@ namespace Baikoh.Tests
             Assert.StartsWith("scene 7 Tutorial", s[0]);
             Assert.Contains("Canvas/Text01: H O W   T O   P L A Y", s[0]);
             Assert.StartsWith("scene 1 titlescreen", s[2]);
+        }
+
+        [Fact]
+        public void TheFirstGamePractisesTheSwipeThenTheMenuComes()
+        {
+            using GameRun g = new GameRun();
+            using (Session s = new Session(g))
+            {
+                string screen = s.Do(Then(new[] { "wait 8", "tap English", "wait 3" }, Slides));
+                Assert.StartsWith("scene 6 singleplayerGame", GameRun.Screens(screen)[1]);
+                Assert.DoesNotContain("DoneBtn", screen); // no badges yet
+                string word = new Board(s.Do("wait 2", "show")).Word(3);
+                string built = s.Do(word.Select(c => "tap " + c).Concat(new[] { "wait 1", "show" }).ToArray());
+                Assert.Contains("Canvas/SwipeTuto/SwipeTxt: Swipe up to send the word", built); // a word: the hand shows the swipe
+                Assert.DoesNotContain("SwipeTxt", s.Do("tap EraseBtn", "wait 1", "show"));
+                string sent = s.Do(Board.Type(word).Concat(new[] { "wait 1", "show" }).ToArray());
+                Assert.NotEqual("0", RoundTests.Value(sent, "ScoreHolder/Score"));
+                Assert.DoesNotContain("SwipeTxt", sent);
+                string again = new Board(sent).Word(3);
+                Assert.DoesNotContain("SwipeTxt", s.Do(again.Select(c => "tap " + c).Concat(new[] { "wait 1", "show" }).ToArray())); // once only
+                Assert.StartsWith("scene 1 titlescreen", s.Do("tap PauseBtn", "wait 1", "tap QuitBtn", "wait 0.5", "tap QuitBtn", "wait 3", "show"));
+                Assert.Equal("", s.Errors);
+            }
+            Assert.Contains("\"TutoEnded\": 1", File.ReadAllText(g.DataFile("playerprefs.json")));
+        }
+
+        // The first trap of its kind in a new player's round: letters stop falling, the board takes no touch
+        // while its card shows; then only a word with the trap counts, and once it is gone the letters fall again.
+        [Fact]
+        public void ATrapsTutorialStopsTheRoundUntilTheTrapIsDestroyed()
+        {
+            using GameRun g = new GameRun();
+            g.Run("wait 8");
+            using (Session s = new Session(g))
+            {
+                string screen = s.Do("wait 8", "tap Play", "wait 2", "tap Solo", "wait 6", "show");
+                for (int i = 0; i < 90 && !screen.Contains("BadgeInfo/Popup/Title"); i++) screen = s.Do("wait 1", "show");
+                Assert.Equal("GHOST", RoundTests.Value(screen, "BadgeInfo/Popup/Title"));
+                screen = s.Do("wait 2", "show");
+                Board board = new Board(screen);
+                Board.Tile ghost = Assert.Single(board.Traps);
+                string letter = board.Tiles.First(t => !board.Traps.Contains(t) && t.Y < 0f).Letter;
+                Board held = new Board(s.Do("tap " + letter, "wait 3", "show"));
+                Assert.Equal(board.Tiles.Count, held.Tiles.Count); // nothing falls
+                Assert.DoesNotContain(held.Tiles, t => t.Face.EndsWith("p")); // the ray blocker takes the tap
+
+                screen = s.Do("tap OKbtn", "wait 1", "show");
+                Assert.DoesNotContain("BadgeInfo/Popup/Title", screen);
+                string without = new Board(screen).Word(3, Board.Words.Where(w => !w.Contains(ghost.Letter)));
+                screen = s.Do(Board.Type(without).Concat(new[] { "wait 1", "show" }).ToArray());
+                Assert.Equal("0", RoundTests.Value(screen, "ScoreHolder/Score")); // refused
+                screen = s.Do("tap EraseBtn", "wait 1", "show");
+                string with = new Board(screen).Word(2);
+                Assert.Contains(ghost.Letter, with);
+                screen = s.Do(Board.Type(with).Concat(new[] { "wait 1", "show" }).ToArray());
+                Assert.NotEqual("0", RoundTests.Value(screen, "ScoreHolder/Score"));
+                Assert.Empty(new Board(screen).Traps);
+                Assert.True(new Board(s.Do("wait 6", "show")).Tiles.Count > new Board(screen).Tiles.Count); // letters fall again
+                Assert.Equal("", s.Errors);
+            }
+            Assert.Contains("\"killedEye\": 1", File.ReadAllText(g.DataFile("playerprefs.json")));
         }
 
         [Fact]

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Firebase.Database;
 using Firebase.Extensions;
-using UnityEngine;
 using UnityEngine.SceneManagement;
 
 // Versus rooms between friends over Firebase: invitations sent and received, rooms created from the friend

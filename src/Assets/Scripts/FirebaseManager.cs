@@ -456,7 +456,7 @@ public class FirebaseManager
     public void CheckIfCurrentOpponentIsInFriendsList(bool fromHandshake)
     {
         currentOpponentIsInFriendlist = false;
-        if (uid == null || opUid == null) return;
+        if (opUid == null) return;
         db.Child("users").Child(uid).Child("friends").Child(opUid).GetValueAsync().ContinueWithOnMainThread(t =>
         {
             currentOpponentIsInFriendlist = !t.IsFaulted && t.Result.Exists;

@@ -18,14 +18,9 @@ public partial class gameConstructor : MonoBehaviour
     }
 
     #region STATICS
-    public static int GameMode; // 1 solo (tier mode), 2 zen and challenges
-    public static BoardSize boardSize; // columns of the well: 8 in solo and zen
+    public static int GameMode = 1; // 1 solo (tier mode), 2 zen and challenges; the tutorial's first round sets none
+    public static BoardSize boardSize = new BoardSize { width = 8 }; // columns of the well: 8 in solo and zen
     public static bool startedOnLastTier; // the round started on the player's top tier: its end keeps the skill
-    public static bool IsMultiplayer; // TODO(#9)
-    public static bool onChallenge; // TODO(#5)
-    public static ChallengeType curChallengeType; // TODO(#5)
-    public static bool deadlyMode; // TODO(#5)
-    public static bool OnContinuePanel; // TODO(#6)
     #endregion
 
     #region ROUND
@@ -72,6 +67,8 @@ public partial class gameConstructor : MonoBehaviour
         touchController.SpyActive = 0;
         touchController.wordFormed.Clear();
         touchController.wordFormedObjects.Clear();
+        if (onChallenge) { ChallengeAwake(); }
+        if (IsMultiplayer) { GameMode = 1; boardSize.width = 8; } // versus: the solo well
     }
 
     void Start()
@@ -97,11 +94,14 @@ public partial class gameConstructor : MonoBehaviour
         PauseBtn.AnimInBtn();
         SkillBar.SetBar();
         gameScore.text = "0";
+        if (onChallenge) { StartChallenge(); return; }
+        StartTutos();
         TilesC.SetGravity(true);
         if (GameMode.Equals(2)) { SpawnTime = ZenSpawnTime; }
         else { InvokeRepeating("SpeedUp", SpeedUpTime, SpeedUpTime); }
         Invoke("DealBoard", 0.6f);
-        // #6: the badge bar (BadgeManager.HideLockedSlots/ActivateSelectables) starts here
+        if (IsMultiplayer) { StartMpGame(); }
+        StartBadges(noBadgePopup);
     }
 
     void DealBoard()
@@ -116,12 +116,16 @@ public partial class gameConstructor : MonoBehaviour
     // A letter (or a trap) falls into a column, then the next one after SpawnTime.
     void SpawnLoop()
     {
-        int trap = NextTrap();
+        if (!onTrapTuto) { DropTile(NextTrap()); } // a trap's tutorial holds the letters
+        Invoke("SpawnLoop", SpawnTime);
+    }
+
+    void DropTile(int trap)
+    {
         int col = trap.Equals(6) ? Random.Range(2, boardSize.width) : Random.Range(1, boardSize.width + 1);
         Vector3 pos = ReturnPosFromRand(col);
         if (trap.Equals(6)) { pos.y = Mathf.Max(pos.y, Mathf.Max(ReturnPosFromRand(col - 1).y, ReturnPosFromRand(col + 1).y)) + 0.7f; } // three columns wide
         SpawnTile(col, trap, pos);
-        Invoke("SpawnLoop", SpawnTime);
     }
 
     void SpeedUp()
@@ -140,7 +144,7 @@ public partial class gameConstructor : MonoBehaviour
     // Solo only: the chance grows at each speed-up and with the tier; one magnet, big stone and spy at a time.
     int NextTrap()
     {
-        if (!GameMode.Equals(1) || Random.value >= 0.08f * SpeedUps + 0.01f * DataControl.selectedTier) { return 0; }
+        if (Shielded || !GameMode.Equals(1) || IsMultiplayer || Random.value >= 0.08f * SpeedUps + 0.01f * DataControl.selectedTier) { return 0; }
         int trap = Random.Range(1, 7);
         int[] onBoard = { 0, NumOfBombs, NumOfIce, NumOfSpy, NumOfGhost, NumOfMagnet, NumOfBig };
         return onBoard[trap] < (trap.Equals(3) || trap > 4 ? 1 : 2) ? trap : 0;
@@ -174,6 +178,7 @@ public partial class gameConstructor : MonoBehaviour
             if (trap.Equals(3)) { tileset.InfectedSpy(); }
             TrapsSpawned[trap]++;
             DataControl.Instance.TrapSeen(SeenCode[trap]);
+            TrapTutoCheck(trap);
         }
         return tile;
     }
@@ -213,7 +218,7 @@ public partial class gameConstructor : MonoBehaviour
 
     public bool CanType()
     {
-        return GameHasStarted && !GameOver;
+        return GameHasStarted && !GameOver && !RerollingBoard;
     }
 
     public void OnMute(bool mute)
@@ -316,12 +321,15 @@ public partial class gameConstructor : MonoBehaviour
     // A word that leaves less than the first rows on the board brings its letters back at once.
     public void UpdateSpawnFromWordSent(int letters)
     {
+        if (OnSkillbarTuto) { EndSwipeTuto(); }
+        if (onChallenge) { return; } // a challenge deals its board again in CheckChallengeWin
         DropLetters(Mathf.Min(letters, boardSize.width * StartRows - TilesC.ActiveTilesNum() + letters));
     }
 
     // An invalid word drops penalty letters.
     public void SpawnExtra()
     {
+        if (onChallenge) { if (deadlyMode) { ChallengeStrike(); } return; }
         DropLetters(PenaltyTiles);
     }
 
@@ -380,6 +388,7 @@ public partial class gameConstructor : MonoBehaviour
     // The bomb's time is up: it burns the letters around it. False while it still falls (asked again).
     public bool BombBehavior(GameObject bomb)
     {
+        if (onChallenge) { return ChallengeBomb(bomb); }
         if (!bomb.GetComponent<touchController>().collided) { return false; }
         int burned = 0;
         foreach (Collider c in Physics.OverlapSphere(bomb.transform.position, BombRadius, BoomMask))
@@ -422,6 +431,7 @@ public partial class gameConstructor : MonoBehaviour
     public void AddDeathObj(GameObject tile)
     {
         if (!DeathObjs.Contains(tile)) { DeathObjs.Add(tile); }
+        CutIfCharged();
         if (!IsInvoking("ShakeDeathObjs")) { InvokeRepeating("ShakeDeathObjs", 0f, 1f); }
     }
 
@@ -452,74 +462,21 @@ public partial class gameConstructor : MonoBehaviour
         TilesC.SetGravity(false);
         TilesC.ReturAllTiles();
         GetComponent<selectedController>().ResetTypingZone();
+        if (IsMultiplayer) { MpGameOver(); return; }
         int score = touchController.score;
         bool solo = GameMode.Equals(1) && !onChallenge;
         bool high = solo && score > DataControl.Instance.GetLangBestScore();
         LostHandler lost = GetComponent<LostHandler>();
-        lost.GetScores(Tiles, Traps, Words, BestWord, score, GetComponent<BadgeManager>().CheckUnusedBadges(), BestWordTxt, false); // #6: paid to continue
+        lost.GetScores(Tiles, Traps, Words, BestWord, score, GetComponent<BadgeManager>().CheckUnusedBadges(), BestWordTxt, PaidToContinue);
         DataControl.Instance.GetGameData(Words);
         DataControl.Instance.GetTrapData(TrapsSpawned[1], TrapsSpawned[2], TrapsSpawned[3], TrapsSpawned[4], TrapsSpawned[5], TrapsSpawned[6],
             TrapsTyped[1], TrapsTyped[2], TrapsTyped[3], TrapsTyped[4], TrapsTyped[5], TrapsTyped[6]);
         if (solo)
         {
-            DataControl.Instance.SaveLastSp(Tiles, Traps, Words, BestWord, score, high, CreditBadge, BestWordTxt, false);
+            DataControl.Instance.SaveLastSp(Tiles, Traps, Words, BestWord, score, high, CreditBadge, BestWordTxt, PaidToContinue);
             MultiplayerController.Instance.ScoreToLeaderboards(score, true);
         }
         lost.AnimateLostPop(high);
     }
-    #endregion
-
-    #region CHALLENGES AND TUTORIALS (#5)
-    public bool onTrapTuto; // TODO(#5)
-    public bool OnSkillbarTuto; // TODO(#5)
-    public bool WillShowBadgeTutoPop; // TODO(#5)
-    public bool RerollingBoard; // TODO(#5)
-    public string wordForChallenge; // TODO(#5)
-    public int pointsToWinChallenge; // TODO(#5)
-    public List<int> posOfChallengeTraps; // TODO(#5)
-
-    public bool OnWordChallenge() { return false; } // TODO(#5)
-    public bool OnListChallenge() { return false; } // TODO(#5)
-    public bool OnTrapChallenge() { return false; } // TODO(#5)
-    public bool WordIsValidForChallenge(string word) { return false; } // TODO(#5)
-    public void CheckChallengeWin(string word, bool timeOut, bool wrongWord) { } // TODO(#5)
-    public void BoardRerollOutFinished() { } // TODO(#5)
-    public void CheckSwipeAnimOnTuto(bool swiped) { } // TODO(#5)
-    public void TrapOnTrapTutoDestroyed() { } // TODO(#5)
-    public void TrapTutoInfoPanelDismissed() { } // TODO(#5)
-    public void HideTutoRayBlocker() { } // TODO(#5)
-    #endregion
-
-    #region BADGES AND CONTINUE (#6)
-    public bool DoneB, badgesAreSelectable; // TODO(#6)
-    public bool StackBadge, BonusBadge, CreditBadge, HasDouble, HasQuad; // TODO(#6)
-    public bool SaverOnGame, SaverPause, ShownRevive, Shielded, TankOut, WildOnWord; // TODO(#6)
-    public GameObject DoubleB, TankB, PunchObj, Lucky, QuadB, BasketB, KnuckleObj, SaverBadge, PinballB, CutB; // TODO(#6)
-    public string[] WildWords; // TODO(#6)
-    public float KilledByBadges; // TODO(#6)
-
-    public void PayToContinue() { LostHandle(); } // TODO(#6): the last-chance panel before the round ends
-    public void ContinueGame(int answer) { } // TODO(#6)
-    public void ContinueAfterAd(bool watched) { } // TODO(#6)
-    public void SaverBehavior(GameObject tile) { } // TODO(#6)
-    public void CoinCandy(bool quad, int letters) { } // TODO(#6)
-    public void GenerateWildWords(string start) { } // TODO(#6)
-    public void AddToWords(string letter) { } // TODO(#6)
-    public void ActivateTank(int type) { } // TODO(#6)
-    public void TankFired(int type) { } // TODO(#6)
-    public void BigBoomStart() { } // TODO(#6)
-    public void LuckyCut() { } // TODO(#6)
-    public void LuckySpawnLine() { } // TODO(#6)
-    public void LuckyTrapSpawn(int trap) { } // TODO(#6)
-    #endregion
-
-    #region VERSUS (#9)
-    public BetController BetC; // TODO(#9)
-    public int TrapsSent; // TODO(#9)
-
-    public void MpSpawnTrap(int trap) { } // TODO(#9)
-    public void MpSummonChance(float wordValue) { } // TODO(#9)
-    public void WonMpGame(int opScore) { } // TODO(#9)
-    public void GetWinnerScore(int opScore) { } // TODO(#9)
     #endregion
 }

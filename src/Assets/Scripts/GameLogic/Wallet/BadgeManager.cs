@@ -1587,7 +1587,7 @@ public class BadgeManager : MonoBehaviour
         if (credit)
         {//badge continue panel
             ContinuePrice.gameObject.SetActive(false);
-            Image creditImg = BoostpriceDesc.GetComponentInChildren<Image>();
+            Image creditImg = BoostpriceDesc.GetComponentInChildren<Image>(true);
             creditImg.GetComponent<RectTransform>().anchoredPosition = new Vector2(97, -2);
             creditImg.sprite = CreditWithSlash;
             creditImg.SetNativeSize();
