@@ -114,7 +114,8 @@ namespace Baikoh.Example
             intro.TxtBlob = gc.Blob;
             FillRest(intro, canvas, false);
 
-            // The pause button and menu (restart and quit ask again before they act), the game-over panel with
+            // The pause button, its options (restart and quit ask again before they act; a versus round goes on
+            // behind them) and the solo pause menu (last word, suggest, resume), the game-over panel with
             // retry and back; the device's back key pauses the round, or leaves the badge panel and the end.
             RectTransform anchor = B.Ui("Top", canvas, 0f, 960f);
             Image pauseImg = B.Img("PauseBtn", anchor, -370f, 70f);
@@ -137,7 +138,7 @@ namespace Baikoh.Example
             GameChallenges.Build(gc, canvas, lost, badges);
             backButtonScript quit = null;
             string[] names = { "BackBtn", "RetryBtn", "RestartBtn", "QuitBtn", "BadgesBackBtn" };
-            Transform[] parents = { lostGroup, lostGroup, pause.PauseMenu.transform, pause.PauseMenu.transform, panel };
+            Transform[] parents = { lostGroup, lostGroup, pause.MoreOptions.transform, pause.MoreOptions.transform, panel };
             for (int type = 0; type < names.Length; type++)
             {
                 backButtonScript back = BackButton(names[type], parents[type], type, type == 1 ? 200f : -200f);

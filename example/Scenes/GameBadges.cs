@@ -241,7 +241,7 @@ namespace Baikoh.Example
                 f.FlipCol = B.Go("FlipCol" + side, null, 2f * x, -2.9f);
                 f.FlipCol.transform.position = new Vector3(2f * x, -2.9f, -0.66f);
                 GameObject col = B.Go("Collider", f.FlipCol.transform);
-                col.layer = 29;
+                col.layer = 25; // out of the touches' way
                 col.AddComponent<BoxCollider>().size = new Vector3(1.4f, 0.2f, 0.2f);
                 col.AddComponent<FlipperCollider>();
                 B.On(img.gameObject, f.Tdown, f.Tup, f.Exit);

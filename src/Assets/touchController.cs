@@ -175,7 +175,6 @@ public class touchController : MonoBehaviour {
         }
     }
     public void OnTouchUp() {
-        System.Console.Error.WriteLine("DBG touchup " + name + " summon=" + (letterPropertiesScript != null && letterPropertiesScript.IsSummon) + " click=" + clickable + " y=" + transform.position.y + " destroying=" + Destroying + " words=" + string.Join("", wordFormed));
         if (!gameConstructorScript.CanType()) { return; }
         if (wordFormed.Count != wordFormedObjects.Count)
         {
@@ -364,7 +363,6 @@ public class touchController : MonoBehaviour {
     }
 
     public void checkForMatch() {
-        System.Console.Error.WriteLine("DBG check " + string.Join("", wordFormed));
         if (gameConstructorScript.OnGameOver()) { return; }
         string wordToCheck = string.Empty;
         float WordVal = 0;

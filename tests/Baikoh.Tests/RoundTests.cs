@@ -151,7 +151,7 @@ namespace Baikoh.Tests
                 Assert.True(new Board(scored).Tiles.Count >= board.Tiles.Count - word.Length);
 
                 Play(s, screen => Score(screen) >= 12);
-                string end = s.Do("wait 200", "show");
+                string end = s.Do("wait 200", "tap DismissBtn", "wait 30", "show");
                 Assert.Contains(GameOver, end);
                 Assert.Equal(Value(end, "ScoreHolder/Score"), Value(end, "LostGroup/Score"));
                 Assert.NotEqual("", Value(end, "LostGroup/BestWordHolder/BestWord"));
@@ -174,7 +174,7 @@ namespace Baikoh.Tests
             Assert.Empty(new Board(first).Traps);
             HashSet<string> traps = new HashSet<string>();
             Play(s, screen => false, traps);
-            string end = s.Do("wait 200", "show");
+            string end = s.Do("wait 200", "tap DismissBtn", "wait 30", "show");
             Assert.Contains(GameOver, end);
             Assert.True(traps.Count >= 3, string.Join(",", traps)); // bombs, ghosts, magnets, big stones...
             Assert.True(int.Parse(Value(end, "LostGroup/TrapsValue")) > 0);
@@ -229,11 +229,11 @@ namespace Baikoh.Tests
             Assert.StartsWith("scene 6 ", s.Do("tap QuitBtn", "wait 0.5", "show"));
             Assert.StartsWith("scene 1 titlescreen", s.Do("tap QuitBtn", "wait 3", "show"));
 
-            Assert.Contains(GameOver, s.Do("tap Play", "wait 2", "tap Solo", "wait 6", "tap DoneBtn", "wait 200", "show"));
+            Assert.Contains(GameOver, s.Do("tap Play", "wait 2", "tap Solo", "wait 6", "tap DoneBtn", "wait 200", "tap DismissBtn", "wait 30", "show"));
             string retried = s.Do("tap RetryBtn", "wait 3", "show");
             Assert.Contains("BadgeSelector/DoneBtn/Text: DONE", retried);
             Assert.DoesNotContain("LostGroup/", retried);
-            Assert.StartsWith("scene 1 titlescreen", s.Do("tap DoneBtn", "wait 200", "back", "wait 3", "show"));
+            Assert.StartsWith("scene 1 titlescreen", s.Do("tap DoneBtn", "wait 200", "tap DismissBtn", "wait 30", "back", "wait 3", "show"));
             Assert.Equal("", s.Errors);
         }
 
@@ -301,7 +301,7 @@ namespace Baikoh.Tests
             {
                 StartRound(s);
                 Play(s, screen => Score(screen) >= 40);
-                end = s.Do("wait 200", "show");
+                end = s.Do("wait 200", "tap DismissBtn", "wait 30", "show");
             }
             BaikohData saved;
             using (FileStream f = File.OpenRead(g.DataFile("BaikohData.dat")))

@@ -115,7 +115,7 @@ namespace Baikoh.Tests
                 Assert.Contains("PauseMenu/SuggestBtn: SUGGESTED!", paused);
                 if (run == 0)
                     Assert.False(File.Exists(database) && JObject.Parse(File.ReadAllText(database))["suggestions"] != null); // sent at game over, not before
-                Assert.Contains("LostGroup/RetryBtn", s.Do("tap ResumeBtn", "wait 200", "show"));
+                Assert.Contains("LostGroup/RetryBtn", s.Do("tap ResumeBtn", "wait 200", "tap DismissBtn", "wait 30", "show"));
                 Assert.Equal(new[] { word }, ((JObject)JObject.Parse(File.ReadAllText(database))["suggestions"]["0"]).Values().Select(v => (string)v));
                 object kept;
                 using (FileStream f = File.OpenRead(g.DataFile("SuggestedData.dat")))

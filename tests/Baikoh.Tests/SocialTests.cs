@@ -90,7 +90,7 @@ namespace Baikoh.Tests
                 string word = new Board(screen).Word();
                 screen = p.Do((word == null ? new[] { "wait 1" } : Board.Type(word).Append("wait 0.5")).Append("show").ToArray());
             }
-            string end = p.Do(new[] { "wait 200", "show" }.Concat(after).ToArray());
+            string end = p.Do(new[] { "wait 200", "tap DismissBtn", "wait 30", "show" }.Concat(after).ToArray());
             Assert.Contains("LostGroup/Score: ", end);
             Assert.Equal("", p.Errors);
             return end;

@@ -65,41 +65,47 @@ namespace Baikoh.Tests
             Assert.Contains("\"TutoEnded\": 1", File.ReadAllText(g.DataFile("playerprefs.json")));
         }
 
-        // The first trap of its kind in a new player's round: letters stop falling, the board takes no touch
-        // while its card shows; then only a word with the trap counts, and once it is gone the letters fall again.
+        // From the menu, a trap's card (Tutorials, Traps); then the first trap of its kind in a round of the
+        // first-run tutorial: letters stop falling and the board takes no touch while its card shows, then only a
+        // word with the trap counts; once it is gone the letters fall again (the first ice unlocks a badge).
         [Fact]
-        public void ATrapsTutorialStopsTheRoundUntilTheTrapIsDestroyed()
+        public void TrapTutorialsFromTheMenuAndInTheFirstRounds()
         {
             using GameRun g = new GameRun();
-            g.Run("wait 8");
-            using (Session s = new Session(g))
+            g.Run(Then(new[] { "wait 8", "tap English", "wait 3" }, Slides));
+            using (Session s = new Session(g, 5))
             {
-                string screen = s.Do("wait 8", "tap Play", "wait 2", "tap Solo", "wait 6", "show");
-                for (int i = 0; i < 90 && !screen.Contains("BadgeInfo/Popup/Title"); i++) screen = s.Do("wait 1", "show");
-                Assert.Equal("GHOST", RoundTests.Value(screen, "BadgeInfo/Popup/Title"));
-                screen = s.Do("wait 2", "show");
-                Board board = new Board(screen);
-                Board.Tile ghost = Assert.Single(board.Traps);
-                string letter = board.Tiles.First(t => !board.Traps.Contains(t) && t.Y < 0f).Letter;
-                Board held = new Board(s.Do("tap " + letter, "wait 3", "show"));
+                string card = s.Do("wait 8", "tap Tutorials", "wait 2", "tap TrapsTuto", "wait 2", "tap EyeTuto", "wait 2", "show");
+                Assert.Equal("GHOST", RoundTests.Value(card, "TrapsInfoCanvas/Popup/Title"));
+                Assert.Equal("A ghost hides the letter of a tile.", RoundTests.Value(card, "TrapsInfoCanvas/Popup/TopDesc"));
+                string screen = s.Do("tap OKbtn", "wait 1", "back", "wait 2", "back", "wait 2", "tap Play", "wait 2", "tap Solo", "wait 6", "show");
+                for (int i = 0; i < 60 && !screen.Contains("BadgeInfo/Popup/Title"); i++) screen = s.Do("wait 1", "show");
+                Assert.Equal("ICE", RoundTests.Value(screen, "BadgeInfo/Popup/Title"));
+                Board board = new Board(s.Do("wait 2", "show"));
+                Board.Tile ice = Assert.Single(board.Traps);
+                Board held = new Board(s.Do("tap " + board.Tiles.First(t => t.Letter != ice.Letter && t.Y < 0f).Letter, "wait 3", "show"));
                 Assert.Equal(board.Tiles.Count, held.Tiles.Count); // nothing falls
                 Assert.DoesNotContain(held.Tiles, t => t.Face.EndsWith("p")); // the ray blocker takes the tap
 
                 screen = s.Do("tap OKbtn", "wait 1", "show");
                 Assert.DoesNotContain("BadgeInfo/Popup/Title", screen);
-                string without = new Board(screen).Word(3, Board.Words.Where(w => !w.Contains(ghost.Letter)));
-                screen = s.Do(Board.Type(without).Concat(new[] { "wait 1", "show" }).ToArray());
+                string without = new Board(screen).Word(3, Board.Words.Where(w => !w.Contains(ice.Letter)));
+                screen = s.Do(Board.Type(without).Concat(new[] { "wait 1", "tap EraseBtn", "wait 1", "show" }).ToArray());
                 Assert.Equal("0", RoundTests.Value(screen, "ScoreHolder/Score")); // refused
-                screen = s.Do("tap EraseBtn", "wait 1", "show");
-                string with = new Board(screen).Word(2);
-                Assert.Contains(ghost.Letter, with);
-                screen = s.Do(Board.Type(with).Concat(new[] { "wait 1", "show" }).ToArray());
+                for (int i = 0; i < 2; i++) // the first word cracks the ice, the second breaks it
+                {
+                    string with = new Board(screen).Word(2);
+                    Assert.Contains(ice.Letter, with);
+                    screen = s.Do(Board.Type(with).Concat(new[] { "wait 1", "show" }).ToArray());
+                }
                 Assert.NotEqual("0", RoundTests.Value(screen, "ScoreHolder/Score"));
                 Assert.Empty(new Board(screen).Traps);
                 Assert.True(new Board(s.Do("wait 6", "show")).Tiles.Count > new Board(screen).Tiles.Count); // letters fall again
                 Assert.Equal("", s.Errors);
             }
-            Assert.Contains("\"killedEye\": 1", File.ReadAllText(g.DataFile("playerprefs.json")));
+            string prefs = File.ReadAllText(g.DataFile("playerprefs.json"));
+            Assert.Contains("\"killedIce\": 1", prefs);
+            Assert.Contains("\"FirstRun\": 2", prefs);
         }
 
         [Fact]

@@ -1,12 +1,15 @@
-// Job 14, versus (its first part): two phones on one server search, meet in one room, see each other's
-// handshake and both load the game; one turning the match down is reported to the other; without lives versus
-// is refused until the refill countdown brings one back.
+// Job 14, versus: two phones on one server search, meet in one room, see each other's handshake and both load
+// the game; one turning the match down is reported to the other; each board is mirrored on the other's screen,
+// summon tiles typed land as traps on the other board, the first well full ends the match for both (result,
+// coins, lives saved), a rematch starts a new round; a bet is offered and answered; one leaving mid-match is
+// reported to the other, who wins the bet; without lives versus is refused until the refill brings one back.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -26,6 +29,17 @@ namespace Baikoh.Tests
             return g;
         }
 
+        // A phone's saved data (BaikohData.dat, as DataControl keeps it), changed first when asked.
+        static BaikohData Saved(GameRun g, Action<BaikohData> change = null)
+        {
+            BaikohData d;
+            using (FileStream f = File.OpenRead(g.DataFile("BaikohData.dat"))) d = (BaikohData)new BinaryFormatter().Deserialize(f);
+            if (change == null) return d;
+            change(d);
+            using (FileStream f = File.Create(g.DataFile("BaikohData.dat"))) new BinaryFormatter().Serialize(f, d);
+            return d;
+        }
+
         static string Database(string cloud)
         {
             return File.ReadAllText(Path.Combine(cloud, "firebase", "database.json"));
@@ -37,13 +51,16 @@ namespace Baikoh.Tests
             readonly Process p;
             readonly List<string> lines = new List<string>();
 
-            public Live(GameRun phone, string cloud, string player)
+            int marks;
+
+            public Live(GameRun phone, string cloud, string player, int seed = 0)
             {
                 ProcessStartInfo si = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
                 si.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Baikoh.Example.dll"));
                 si.Environment["BAIKOH_DATA"] = phone.Data;
                 si.Environment["BAIKOH_CLOUD"] = cloud;
                 si.Environment["BAIKOH_PLAYER"] = player;
+                if (seed > 0) si.Environment["BAIKOH_SEED"] = seed.ToString();
                 p = Process.Start(si);
                 p.OutputDataReceived += (s, e) => { if (e.Data != null) lock (lines) lines.Add(e.Data); };
                 p.ErrorDataReceived += (s, e) => { };
@@ -58,6 +75,21 @@ namespace Baikoh.Tests
             }
 
             public int Mark { get { lock (lines) return lines.Count; } }
+
+            // Runs the commands and returns what they printed (up to the error line of an unknown marker command).
+            public string Do(params string[] commands)
+            {
+                int mark = Mark;
+                string end = "error: unknown command: mark" + ++marks;
+                foreach (string c in commands.Append("mark" + marks)) Send(c);
+                for (int i = 0; i < 6000; i++, Thread.Sleep(10))
+                    lock (lines)
+                    {
+                        int at = lines.FindIndex(mark, l => l == end);
+                        if (at >= 0) return string.Join("\n", lines.GetRange(mark, at - mark));
+                    }
+                throw new TimeoutException(string.Join(", ", commands));
+            }
 
             public bool Showed(int mark, string text)
             {
@@ -87,6 +119,69 @@ namespace Baikoh.Tests
             }
             Assert.True(a.Showed(ma, textA) && b.Showed(mb, textB), "not shown: " + textA + " / " + textB);
         }
+
+        // Both search the mode, meet (each sees `seen` on the handshake), accept and load the game.
+        static void Meet(Live a, Live b, string mode, string seen)
+        {
+            foreach (Live x in new[] { a, b })
+            {
+                x.Send("wait 8");
+                x.Send("tap Versus");
+                x.Send("wait 2");
+            }
+            Until(a, "Modes/" + mode, b, "Modes/" + mode);
+            a.Send("tap " + mode);
+            b.Send("tap " + mode);
+            Until(a, seen, b, seen);
+            a.Send("tap Accept");
+            b.Send("tap Accept");
+            Until(a, "scene 6 singleplayerGame", b, "scene 6 singleplayerGame");
+        }
+
+        // The tiles resting in the lowest rows of a board, and those the other screen shows there of it.
+        static string[] Low(string screen, string kind)
+        {
+            return Regex.Matches(screen, "^" + kind + @" \S+ (\(\S+, (\S+)\) \S+)$", RegexOptions.Multiline)
+                .Where(m => float.Parse(m.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture) < -1.2f).Select(m => m.Groups[1].Value).OrderBy(t => t).ToArray();
+        }
+
+        // b's screen comes to show a's lowest rows as a's screen does: each letter pressed, a summon tile as one.
+        static void Mirrored(Live a, Live b)
+        {
+            string[] mine = null, shown = null;
+            for (int i = 0; i < 20 && (mine == null || mine.Length == 0 || !mine.SequenceEqual(shown)); i++)
+            {
+                b.Send("wait 0.5");
+                mine = Low(a.Do("wait 0.5", "show"), "tile").Select(t => Regex.Replace(t, @" (Summon\S*|(\S+?)p?)$", m => " " + (m.Groups[2].Success ? m.Groups[2].Value + "p" : "sum"))).OrderBy(t => t).ToArray();
+                shown = Low(b.Do("show"), "optile");
+            }
+            Assert.Equal(mine, shown);
+        }
+
+        // The trap each summon tile sends, as the board draws it.
+        static readonly Dictionary<string, string> TrapOf = new Dictionary<string, string> { { "OriginalIce", "SummonIce" }, { "IceVowel", "SummonIce" },
+            { "IceCons", "SummonIce" }, { "OriginalGhost", "SummonGhost" }, { "Bomb", "SummonBomb" }, { "Magnet", "SummonMagnet" }, { "Big", "SummonBig" } };
+
+        // Ann types words while Bob does nothing, until Bob's well is full (`meanwhile` runs once early on);
+        // returns the summon tiles Ann typed and, named by their summons, the traps seen on Bob's board.
+        static (HashSet<string> sent, HashSet<string> landed) AnnOutlastsBob(Live a, Live b, Action meanwhile = null)
+        {
+            HashSet<string> sent = new HashSet<string>(), landed = new HashSet<string>();
+            string sb = "";
+            for (int i = 0; i < 400 && !sb.Contains("LostGroup/Title"); i++)
+            {
+                Board board = new Board(a.Do("show"));
+                string word = board.Word();
+                b.Send("wait 1");
+                a.Do(word == null ? new[] { "wait 1" } : Board.Type(word).Append("wait 0.5").ToArray());
+                sent.UnionWith(word == null ? new string[0] : word.Select(c => board.Tiles.First(t => t.Letter == c.ToString()).Face).Where(f => f.StartsWith("Summon")));
+                landed.UnionWith(new Board(sb = b.Do("show")).Traps.Select(t => TrapOf.First(k => t.Face.StartsWith(k.Key)).Value));
+                if (i == 3) meanwhile?.Invoke();
+            }
+            return (sent, landed);
+        }
+
+        static string Value(string screen, string path) => Regex.Match(screen, "^Canvas/" + Regex.Escape(path) + ": (.*)$", RegexOptions.Multiline).Groups[1].Value;
 
         [Fact]
         public void TwoPhonesMeetInOneRoomAndBothLoadTheGame()
@@ -123,10 +218,7 @@ namespace Baikoh.Tests
         public void WithoutLivesVersusIsRefusedUntilTheRefillBringsOne()
         {
             using GameRun g = Phone();
-            BaikohData saved;
-            using (FileStream f = File.OpenRead(g.DataFile("BaikohData.dat"))) saved = (BaikohData)new BinaryFormatter().Deserialize(f);
-            saved.VersusLives = 0;
-            using (FileStream f = File.Create(g.DataFile("BaikohData.dat"))) new BinaryFormatter().Serialize(f, saved);
+            Saved(g, d => d.VersusLives = 0);
 
             var s = GameRun.Screens(g.Run("wait 8", "tap Versus", "wait 3", "tap Classic", "wait 1", "show",
                 "wait 1770", "show", "wait 30", "show",
@@ -141,6 +233,114 @@ namespace Baikoh.Tests
             Assert.Contains("SearchPanel/CancelSearch", s[3]);
             Assert.Contains("Modes/Classic", s[4]);
             Assert.DoesNotContain("rooms", Database(g.Cloud)); // the room given up is gone
+        }
+
+        [Fact]
+        public void AMatchIsMirroredSendsTrapsEndsForBothAndIsPlayedAgain()
+        {
+            using GameRun ann = Phone(), bob = Phone();
+            int annCoins = Saved(ann).TotalScore;
+            using (Live a = new Live(ann, ann.Cloud, "Ann", 1), b = new Live(bob, ann.Cloud, "Bob", 2))
+            {
+                Meet(a, b, "Classic", "HandshakePanel/OpCoins: 0");
+                Mirrored(a, b);
+                Mirrored(b, a);
+
+                // Ann plays, Bob does not: each summon tile Ann types lands on Bob's board as its trap (his own round
+                // drops none) until his well fills.
+                var (sent, landed) = AnnOutlastsBob(a, b, () => Mirrored(a, b));
+                Assert.NotEmpty(landed);
+                Assert.Subset(sent, landed);
+                b.Send("wait 8");
+                string sa = a.Do("wait 8", "show"), sb = b.Do("show");
+                string score = Value(sa, "LostGroup/MpHolder/MyScore");
+                Assert.Equal("YOU WON!", Value(sa, "LostGroup/Title"));
+                Assert.Equal("Bob", Value(sa, "LostGroup/MpHolder/Opname"));
+                Assert.NotEqual("0", Value(sa, "LostGroup/TrapsValue"));
+                Assert.Equal("YOU LOST", Value(sb, "LostGroup/Title"));
+                Assert.Equal("Ann", Value(sb, "LostGroup/MpHolder/Opname"));
+                Assert.Equal(score, Value(sb, "LostGroup/MpHolder/OpScore"));
+                Assert.Equal("PLAY AGAIN", Value(sb, "LostGroup/RematchTxt"));
+                // The winner takes the coins of both scores, the loser pays a life; both saved.
+                int won = int.Parse(Value(sa, "LostGroup/CoinsWon").TrimStart('+', ' '));
+                Assert.True(won > 0);
+                Assert.Equal(annCoins + won, Saved(ann).TotalScore);
+                Assert.Equal(1, Saved(ann).Crowns);
+                Assert.Equal(2, Saved(bob).VersusLives);
+                Assert.Equal(1, Saved(bob).TmLost);
+
+                // Both ask for a rematch: a new round starts on both.
+                a.Send("tap RetryBtn");
+                Assert.Contains("RetryBtn/Text: WAITING FOR OPPONENT...", a.Do("wait 1", "show"));
+                b.Send("tap RetryBtn");
+                Until(a, "tile ", b, "tile ");
+                sa = a.Do("wait 3", "show");
+                Assert.DoesNotContain("LostGroup/Title", sa);
+                Assert.Equal("0", Value(sa, "ScoreHolder/Score"));
+                Mirrored(b, a);
+            }
+        }
+
+        [Fact]
+        public void ABetIsOfferedAndAnsweredAndOneLeavingMidMatchPaysItToTheOther()
+        {
+            using GameRun ann = Phone(), bob = Phone();
+            foreach (GameRun g in new[] { ann, bob }) Saved(g, d => d.TotalScore = 100);
+            using (Live a = new Live(ann, ann.Cloud, "Ann"), b = new Live(bob, ann.Cloud, "Bob"))
+            {
+                Meet(a, b, "Bet", "HandshakePanel/OpCoins: 100");
+                Until(a, "BetPanel/MyBet: 10", b, "BetPanel/MyBet: 10");
+                a.Send("tap BetPlus");
+                a.Send("tap OfferBet");
+                Until(a, "BetPanel/MyBet: 20", b, "OpOffer/OpBet: 20");
+                // Turned down, raised and offered again, taken: both play for it.
+                b.Send("tap DeclineBet");
+                a.Send("tap BetPlus");
+                a.Send("tap OfferBet");
+                Until(a, "BetPanel/MyBet: 30", b, "OpOffer/OpBet: 30");
+                b.Send("tap AcceptBet");
+                Until(a, "TopUI/BetVal: 30", b, "TopUI/BetVal: 30");
+
+                // Ann quits mid-match: Bob is told and wins; she pays the bet and a life.
+                a.Do("wait 2", "tap PauseBtn", "wait 1", "tap QuitBtn", "wait 0.5", "tap QuitBtn");
+                Until(a, "StatusPanel/ILeft: YOU LEFT THE MATCH", b, "LostGroup/RematchTxt: OPPONENT LEFT");
+                b.Send("wait 8");
+                string sb = b.Do("show");
+                Assert.Equal("YOU WON!", Value(sb, "LostGroup/Title"));
+                Assert.Equal("30", Value(sb, "LostGroup/TypedValue"));
+            }
+            Assert.Equal(70, Saved(ann).TotalScore);
+            Assert.Equal(2, Saved(ann).VersusLives);
+            Assert.Equal(130, Saved(bob).TotalScore);
+            Assert.Equal(3, Saved(bob).VersusLives);
+        }
+
+        // ---- the rules the match rests on ----
+
+        [Fact]
+        public void NoBetWithoutCoinsToCoverItAndNoRematchWithoutLives()
+        {
+            using GameRun ann = Phone(), bob = Phone();
+            Saved(ann, d => d.TotalScore = 100);
+            Saved(bob, d => d.VersusLives = 1);
+            using (Live a = new Live(ann, ann.Cloud, "Ann", 3), b = new Live(bob, ann.Cloud, "Bob", 4))
+            {
+                // Bob has no coins: the bet panel never opens, the round starts at once.
+                Meet(a, b, "Bet", "HandshakePanel/OpTier: ROOKIE");
+                Until(a, "tile ", b, "tile ");
+                Assert.DoesNotContain("BetPanel", a.Do("show"));
+
+                // Bob loses his last life: he has none to play again with, and Ann is told her opponent is gone.
+                AnnOutlastsBob(a, b);
+                b.Send("wait 8");
+                Assert.Equal("OPPONENT LEFT", Value(a.Do("wait 8", "show"), "LostGroup/RematchTxt"));
+                Assert.Equal("NO LIVES", Value(b.Do("show"), "LostGroup/RematchTxt"));
+                Assert.Equal(0, Saved(bob).VersusLives);
+                Assert.Contains("RetryBtn/Text: NO LIVES", b.Do("tap RetryBtn", "wait 1", "show")); // and leaves the match
+                for (int i = 0; i < 40 && Database(ann.Cloud).Contains("rooms"); i++) a.Do("wait 0.25");
+                Assert.DoesNotContain("rooms", Database(ann.Cloud));
+                Assert.Contains("RetryBtn/Text: OPPONENT LEFT", a.Do("tap RetryBtn", "wait 1", "show"));
+            }
         }
     }
 }

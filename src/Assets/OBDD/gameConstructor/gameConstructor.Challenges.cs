@@ -353,15 +353,15 @@ public partial class gameConstructor
         if (!onTrapTuto) { Blob.ForceHide(); }
     }
 
-    // A trap the player never destroyed falls in a solo round: no letter falls and the board takes no touch
-    // while its card shows; then the player destroys it (a word with the ice or the ghost, taps on the big
-    // stone or the spy: touchController refuses other words). The bomb's and the magnet's tutorial is the card.
+    // A trap the player never destroyed falls in a solo round of the first-run tutorial (the slides done, FirstRun
+    // below 4: until the badge is used): no letter falls and the board takes no touch while its card shows; then
+    // the player destroys it (a word with the ice or the ghost, taps on the big stone or the spy: touchController
+    // refuses other words). The bomb's and the magnet's tutorial is the card.
     void TrapTutoCheck(int trap)
     {
-        if (onTrapTuto || !GameMode.Equals(1) || IsMultiplayer || DataControl.Instance.ShownTrapTuto(TrapTypes[trap])) { return; }
+        if (onTrapTuto || PlayerProgress > 3 || !PlayerPrefs.HasKey("TutoEnded") || !GameMode.Equals(1) || IsMultiplayer || DataControl.Instance.ShownTrapTuto(TrapTypes[trap])) { return; }
         onTrapTuto = true;
         TrapOnTuto = trap;
-        System.Console.Error.WriteLine("DBG trap " + trap + " at " + Time.time);
         TutoRayBlocker.SetActive(true);
         GetComponent<BadgeManager>().ShowTutoTrapInfoPanel(TrapTypes[trap]);
     }

@@ -142,7 +142,6 @@ public class NewMouseTouch : MonoBehaviour {
 			finger1.touchUpObj = null;
 			CanDrag = false;
 			finger1.DownIsBig = false;
-			{ RaycastHit dh; if (Physics.Raycast (rayDown, out dh, 10.0f, (int)TouchesMask)) System.Console.Error.WriteLine("DBG ray " + rayDown.origin + " hit " + dh.transform.name + " at " + dh.transform.position + " scale " + dh.transform.lossyScale + " size " + dh.transform.GetComponent<BoxCollider>().size + " layer " + dh.transform.gameObject.layer); }
 			if (Physics.Raycast (rayDown, out hitDown, 10.0f, (int)TouchesMask)) {
 				finger1.touchDownObj = hitDown.transform.gameObject;
 
