@@ -93,7 +93,7 @@ namespace Baikoh.Tests
             screen = Send(s, Words(screen, w => w != next.ToLowerInvariant()).First());
             Assert.Equal("X", V(screen, "ChallengeHeader/Strikes"));
             Assert.Equal(word.Length + "/100", V(screen, "ScoreHolder/Score"));
-            Assert.DoesNotContain("p\n", screen); // its letters were dealt again
+            Assert.DoesNotContain(new Board(screen).Tiles, t => t.Face.EndsWith("p")); // its letters were dealt again
 
             string end = s.Do("wait 100", "show");
             Assert.Equal("CHALLENGE COMPLETE", V(end, "LostGroup/Title"));

@@ -1,9 +1,10 @@
 // Job 7, the tutorials: the first run's language choice and solo slides (TutoEnded, then the first game; a
 // replay from the menu ends on the menu), a language that is downloaded first, and the versus tutorial
 // (first from the versus button, into the versus menu; later from Tutorials, back to the main menu); the first
-// game's swipe practice and a trap's tutorial in a new player's round.
+// game's swipe practice, a trap's tutorial in a new player's round and the badge tutorial.
 using System.IO;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Baikoh.Tests
@@ -106,6 +107,31 @@ namespace Baikoh.Tests
             string prefs = File.ReadAllText(g.DataFile("playerprefs.json"));
             Assert.Contains("\"killedIce\": 1", prefs);
             Assert.Contains("\"FirstRun\": 2", prefs);
+        }
+
+        // The round after the first ice (FirstRun 2): two cards equip the tank, then the round shows how to use
+        // it: the board takes no touch until the bubble's button fires the badge (FirstRun 4).
+        [Fact]
+        public void TheBadgeTutorialEquipsTheTankAndTheRoundShowsHowToUseIt()
+        {
+            using GameRun g = new GameRun();
+            g.Run("wait 8");
+            JObject prefs = JObject.Parse(File.ReadAllText(g.DataFile("playerprefs.json")));
+            prefs["ints"]["FirstRun"] = 2;
+            File.WriteAllText(g.DataFile("playerprefs.json"), prefs.ToString());
+            using (Session s = new Session(g))
+            {
+                Assert.Contains("BadgeTutoPop1/NextBtn/Text: NEXT", s.Do("wait 8", "tap Play", "wait 2", "tap Solo", "wait 8", "show"));
+                Assert.Contains("BadgeTutoPop2/PlayBtn/Text: PLAY", s.Do("tap NextBtn", "wait 2", "show"));
+                Board board = new Board(s.Do("tap PlayBtn", "wait 8", "show"));
+                Assert.True(board.Tiles.Count >= 24);
+                Board held = new Board(s.Do("tap " + board.Tiles.First(t => t.Y < 0f).Letter, "wait 0.5", "show"));
+                Assert.DoesNotContain(held.Tiles, t => t.Face.EndsWith("p")); // the ray blocker takes the tap
+                Assert.Contains("Canvas/TxtBlob/UseBadgeBtn/Text: USE IT", s.Do("show"));
+                s.Do("tap UseBadgeBtn", "wait 2");
+                Assert.Equal("", s.Errors);
+            }
+            Assert.Contains("\"FirstRun\": 4", File.ReadAllText(g.DataFile("playerprefs.json")));
         }
 
         [Fact]

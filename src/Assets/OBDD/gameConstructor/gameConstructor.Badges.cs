@@ -25,7 +25,8 @@ public partial class gameConstructor
     // the lucky badge's bad luck (BadgeBehavior.RandomB: meteor, magnet, sphere, lightning, hook, cobra) as trap codes
     static readonly int[] LuckyTraps = { 0, 6, 5, 1, 2, 3, 4 };
 
-    // Done: the filled slots of the bar can be tapped, the others go; the passives are on a moment later.
+    // Done: the filled slots of the bar can be tapped, the others go; the fat burner starts counting once the
+    // passives are on (BadgeManager.ActivatePassives comes right after StartGame).
     void StartBadges(bool noBadges)
     {
         BadgeManager bm = GetComponent<BadgeManager>();

@@ -317,11 +317,12 @@ public partial class gameConstructor
     public bool onTrapTuto, OnSkillbarTuto, WillShowBadgeTutoPop;
     public InteractiveSwipeTutoScript SwipeTuto; // the swipe hint of a new player's rounds
     public GameObject TutoRayBlocker; // takes the touches meant for the board while a tutorial shows something
+    public GameObject UseBadgeBtn; // on the blob: uses the tutorial's badge (BadgeManager.ActivateTutoBadgeFromBlob)
     int TrapOnTuto;
     static readonly TrapType[] TrapTypes = { TrapType.None, TrapType.Bomb, TrapType.Ice, TrapType.Spy, TrapType.Eye, TrapType.Mag, TrapType.Big };
 
     // A new player's rounds (FirstRun 1) show how to send a word; the round after the badge tutorial, how to
-    // use the badge (the blob's button calls BadgeManager.ActivateTutoBadgeFromBlob).
+    // use the badge.
     void StartTutos()
     {
         OnSkillbarTuto = PlayerProgress.Equals(1) && GameMode.Equals(1) && !IsMultiplayer;
@@ -344,12 +345,14 @@ public partial class gameConstructor
     void BadgeTutoPop()
     {
         TutoRayBlocker.SetActive(true);
+        UseBadgeBtn.SetActive(true);
         Blob.BlobOn(1);
     }
 
     public void HideTutoRayBlocker()
     {
         TutoRayBlocker.SetActive(false);
+        UseBadgeBtn.SetActive(false);
         if (!onTrapTuto) { Blob.ForceHide(); }
     }
 
