@@ -1,7 +1,6 @@
 // Job 13, the daily reward on the main menu, and the ad gates under it: once a day a card flips for coins
 // (saved when the panel closes), a second card only after a rewarded video; the day is moved by editing the
 // PlayerPrefs keys the menu reads (LastRewardYear) between two runs.
-using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -14,10 +13,11 @@ namespace Baikoh.Tests
         // The last reward a year ago: the next run is on a new day.
         static void PassADay(GameRun g)
         {
-            string file = g.DataFile("playerprefs.json"), prefs = File.ReadAllText(file);
-            Match year = Regex.Match(prefs, "\"LastRewardYear\": (\\d+)");
-            Assert.True(year.Success, "the menu stored no reward day");
-            File.WriteAllText(file, prefs.Replace(year.Value, "\"LastRewardYear\": " + (int.Parse(year.Groups[1].Value) - 1)));
+            g.Prefs(p =>
+            {
+                Assert.True(p["ints"]["LastRewardYear"] != null, "the menu stored no reward day");
+                p["ints"]["LastRewardYear"] = (int)p["ints"]["LastRewardYear"] - 1;
+            });
         }
 
         static int Number(string screen, string path)

@@ -2,14 +2,8 @@
 // boost), a badge's power in the round (its price on first use, its cooldown), badges unlocked at game over, and
 // the last chance at the death line (pay, an ad, or give up); with issue #8's ad sides (boost and gift badge for
 // a video). The profile's coins, slots and unlocked badges are written into BaikohData.dat before the start.
-using System;
-using System.IO;
 using System.Linq;
-using System.Runtime.Serialization.Formatters.Binary;
-using Newtonsoft.Json.Linq;
 using Xunit;
-
-#pragma warning disable SYSLIB0011 // BaikohData.dat is BinaryFormatter data
 
 namespace Baikoh.Tests
 {
@@ -24,25 +18,18 @@ namespace Baikoh.Tests
         {
             GameRun g = new GameRun();
             RoundTests.Returning(g);
-            JObject prefs = JObject.Parse(File.ReadAllText(g.DataFile("playerprefs.json")));
-            foreach (string trap in new[] { "Ice", "Big", "Eye", "Mag", "Spy", "Bomb" }) prefs["ints"]["killed" + trap] = 1;
-            File.WriteAllText(g.DataFile("playerprefs.json"), prefs.ToString());
-            BaikohData d = Saved(g);
-            d.TotalScore = coins;
-            d.MaxBadges = slots;
-            d.TsGames = games;
-            foreach (int b in badges) d.UnlockedBadgesB[b - 1] = true;
-            using (FileStream f = File.Create(g.DataFile("BaikohData.dat"))) new BinaryFormatter().Serialize(f, d);
+            g.Prefs(p => { foreach (string trap in new[] { "Ice", "Big", "Eye", "Mag", "Spy", "Bomb" }) p["ints"]["killed" + trap] = 1; });
+            g.Profile(d =>
+            {
+                d.TotalScore = coins;
+                d.MaxBadges = slots;
+                d.TsGames = games;
+                foreach (int b in badges) d.UnlockedBadgesB[b - 1] = true;
+            });
             return g;
         }
 
-        static BaikohData Saved(GameRun g)
-        {
-            using FileStream f = File.OpenRead(g.DataFile("BaikohData.dat"));
-            return (BaikohData)new BinaryFormatter().Deserialize(f);
-        }
-
-        static string V(string screen, string path) => RoundTests.Value(screen, path);
+        static string V(string screen, string path) => GameRun.Value(screen, path);
         static string Spend(string screen) => V(screen, "BadgeSelector/Baikoins");
         static int Int(string screen, string path) => int.Parse(V(screen, path).TrimStart('+', ' '));
 
@@ -94,8 +81,8 @@ namespace Baikoh.Tests
                 Assert.Contains("BadgesDescPop/DescBtn/Text: UNLOCK", offer);
                 Assert.Equal("300", Spend(s.Do("tap DescBtn", "wait 1", "show")));
             }
-            Assert.Equal(2, Saved(g).MaxBadges);
-            Assert.Equal(300, Saved(g).TotalScore);
+            Assert.Equal(2, g.Profile().MaxBadges);
+            Assert.Equal(300, g.Profile().TotalScore);
         }
 
         [Fact]
@@ -130,7 +117,7 @@ namespace Baikoh.Tests
                 Assert.Equal(485, Int(end, "LostGroup/TotalCoins") - Int(end, "LostGroup/CoinsWon"));
                 Assert.Equal("", s.Errors);
             }
-            Assert.True(Saved(g).Shot > 0); // the second shot may meet the letter that ends the round
+            Assert.True(g.Profile().Shot > 0); // the second shot may meet the letter that ends the round
         }
 
         [Fact]
@@ -142,8 +129,8 @@ namespace Baikoh.Tests
                 string end = s.Do(ToPanel.Concat(new[] { "tap DoneBtn" }).Concat(GiveUp).ToArray());
                 Assert.Contains("LostGroup/BadgeUnlock/Title: BADGE UNLOCKED!", end); // the tank: a first round played
             }
-            Assert.True(Saved(g).UnlockedBadgesB[4]);
-            Assert.True(Saved(g).UnlockedTags[4]);
+            Assert.True(g.Profile().UnlockedBadgesB[4]);
+            Assert.True(g.Profile().UnlockedTags[4]);
             Assert.Equal("15", V(g.Run(ToPanel.Append("show").ToArray()), "BadgeSelector/Slot5/Value"));
         }
 
@@ -153,7 +140,7 @@ namespace Baikoh.Tests
             using GameRun g = Phone(0, 1, 0);
             using Session s = new Session(g);
             s.Do(ToPanel.Append("tap DoneBtn").Append("wait 3").ToArray());
-            RoundTests.Play(s, screen => int.Parse(V(screen, "ScoreHolder/Score")) >= 30);
+            RoundTests.Play(s, screen => RoundTests.Score(screen) >= 30);
             string offer = s.Do("wait 200", "show");
             Assert.Contains("AdPanelBg/AdPanelTitle: LAST CHANCE", offer);
             Assert.Contains("BoostpriceDesc/ContinuePrice: -50%", offer);
@@ -167,7 +154,7 @@ namespace Baikoh.Tests
             Assert.Equal("+ " + CoinsFor(score / 2), V(end, "LostGroup/CoinsWon"));
 
             s.Do("tap RetryBtn", "wait 3", "tap DoneBtn", "wait 3");
-            RoundTests.Play(s, screen => int.Parse(V(screen, "ScoreHolder/Score")) >= 30);
+            RoundTests.Play(s, screen => RoundTests.Score(screen) >= 30);
             string gaveUp = s.Do(GiveUp);
             Assert.Contains("LostGroup/RetryBtn", gaveUp);
             Assert.Equal("+ " + CoinsFor(int.Parse(V(gaveUp, "LostGroup/Score"))), V(gaveUp, "LostGroup/CoinsWon"));
@@ -180,7 +167,7 @@ namespace Baikoh.Tests
             using GameRun g = Phone(0, 1, 0);
             using Session s = new Session(g);
             s.Do(ToPanel.Append("tap DoneBtn").Append("wait 3").ToArray());
-            RoundTests.Play(s, screen => int.Parse(V(screen, "ScoreHolder/Score")) >= 30);
+            RoundTests.Play(s, screen => RoundTests.Score(screen) >= 30);
             Assert.Contains("AdBar/AdBarDescBottom: and continue for free", s.Do("wait 200", "show"));
             string goesOn = s.Do("tap PlayBtn", "wait 31", "show");
             Assert.DoesNotContain("LAST CHANCE", goesOn);
@@ -209,7 +196,7 @@ namespace Baikoh.Tests
                 Assert.Equal(100, Int(end, "LostGroup/TotalCoins") - Int(end, "LostGroup/CoinsWon"));
                 Assert.Equal("", s.Errors);
             }
-            Assert.Equal(5, (int)JObject.Parse(File.ReadAllText(g.DataFile("playerprefs.json")))["ints"]["lastGameWithGift"]);
+            Assert.Equal(5, (int)g.Prefs()["ints"]["lastGameWithGift"]);
         }
 
         // ---- the rules the badges rest on ----

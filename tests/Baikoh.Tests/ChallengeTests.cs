@@ -16,7 +16,7 @@ namespace Baikoh.Tests
         static readonly string[] Common = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "EnCommon.txt"));
         const string Reward = "LostGroup/ChallengeInfoHolder/RewardBannerGroupRect/ChallengeRewardBannerTxt";
 
-        static string V(string screen, string path) => RoundTests.Value(screen, path);
+        static string V(string screen, string path) => GameRun.Value(screen, path);
 
         static string Start(Session s, string button) => s.Do("wait 8", "tap Challenges", "wait 2", "tap " + button, "wait 6", "show");
 
@@ -26,6 +26,9 @@ namespace Baikoh.Tests
             HashSet<string> letters = new HashSet<string>(new Board(screen).Tiles.Where(t => !t.Face.EndsWith("p")).Select(t => t.Letter));
             return Common.Where(w => w.Length >= 3 && w.Distinct().Count() == w.Length && w.All(c => letters.Contains(c.ToString())) && keep(w));
         }
+
+        // Four consonants of the board: no word.
+        static string Junk(string screen) => new string(new Board(screen).Tiles.Select(t => t.Letter[0]).Where(c => "bcdfghjklmnpqrstvwxz".Contains(c)).Distinct().Take(4).ToArray());
 
         static string Send(Session s, string word) => s.Do(Board.Type(word).Concat(new[] { "wait 1", "show" }).ToArray());
 
@@ -207,8 +210,8 @@ namespace Baikoh.Tests
             foreach (string challenge in new[] { "NoRepeat", "BaikohSays" })
             {
                 string screen = Start(s, challenge);
-                string junk = new string(new Board(screen).Tiles.Select(t => t.Letter[0]).Where(c => "bcdfghjklmnpqrstvwxz".Contains(c)).Distinct().Take(4).ToArray());
-                screen = s.Do(Board.Type(junk).Concat(new[] { "wait 1", "show" }).ToArray());
+                string junk = Junk(screen);
+                screen = Send(s, junk);
                 Assert.Equal(challenge == "BaikohSays" ? "X" : "", V(screen, "ChallengeHeader/Strikes"));
                 Assert.Equal(junk.Length, new Board(screen).Tiles.Count(t => t.Face.EndsWith("p")));
                 s.Do("tap PauseBtn", "wait 1", "tap QuitBtn", "wait 0.5", "tap QuitBtn", "wait 3");
@@ -226,7 +229,7 @@ namespace Baikoh.Tests
             string Out(string first)
             {
                 string screen = s.Do(first, "wait 2", "tap BaikohSays", "wait 6", "show");
-                string junk = new string(new Board(screen).Tiles.Select(t => t.Letter[0]).Where(c => "bcdfghjklmnpqrstvwxz".Contains(c)).Distinct().Take(4).ToArray());
+                string junk = Junk(screen);
                 s.Do(Board.Type(junk).Concat(new[] { "wait 0.5", "swipe Floor TilesHolder", "wait 0.5", "swipe Floor TilesHolder", "wait 12" }).ToArray());
                 return s.Do("tap BackBtn", "wait 2", "show");
             }

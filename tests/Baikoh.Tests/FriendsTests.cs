@@ -1,39 +1,21 @@
-// Job 15, friends and invitations: two phones on one server (two data folders, one cloud folder; Phone from
-// SocialTests) in the versus menu's friends panel: the player's own number, a friend added by number and seen
+// Job 15, friends and invitations: two phones on one server (two data folders, one cloud folder; Session from
+// GameRun.cs) in the versus menu's friends panel: the player's own number, a friend added by number and seen
 // online or offline, deleted, invited (the bar on the friend's phone: accepted, both load the match; rejected,
 // the inviter is told), and the Facebook friends who play imported.
-using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static Baikoh.Tests.GameRun;
 
 namespace Baikoh.Tests
 {
     public class FriendsTests
     {
-        static readonly string[] Ann = { "BAIKOH_PLAYER=Ann", "BAIKOH_FB_USER=Ann", "BAIKOH_FB_FRIENDS=Bob" };
-        static readonly string[] Bob = { "BAIKOH_PLAYER=Bob", "BAIKOH_FB_USER=Bob", "BAIKOH_FB_FRIENDS=Ann" };
         static readonly string[] Friends = { "wait 8", "tap Versus", "wait 3", "tap Friends", "wait 1" };
         const string Panel = "Canvas/Modes/FriendsPanel/", Entry = Panel + "List/Groups/Online/FriendEntry(Clone)/";
 
-        // A phone that has been to the menu once and through the versus tutorial.
-        static GameRun Ready()
-        {
-            GameRun g = new GameRun();
-            g.Run("wait 8");
-            JObject prefs = JObject.Parse(File.ReadAllText(g.DataFile("playerprefs.json")));
-            prefs["ints"]["VsTuto"] = 2;
-            File.WriteAllText(g.DataFile("playerprefs.json"), prefs.ToString());
-            return g;
-        }
-
-        static JObject Database(string cloud)
-        {
-            return JObject.Parse(File.ReadAllText(Path.Combine(cloud, "firebase", "database.json")));
-        }
-
         // Ann adds the player with that number (from the add bar the + opens).
-        static string Add(Phone ann, string number)
+        static string Add(Session ann, string number)
         {
             return ann.Do("tap ShowAddFriend", "wait 1", "type Field " + number, "tap AddFriend", "wait 1", "show");
         }
@@ -42,19 +24,19 @@ namespace Baikoh.Tests
         public void EachPhoneShowsItsOwnNumber()
         {
             using GameRun a = Ready(), b = Ready();
-            string ann = Phone.Run(a.Data, a.Cloud, Ann, Friends.Append("show").ToArray());
-            string bob = Phone.Run(b.Data, a.Cloud, Bob, Friends.Append("show").ToArray());
+            string ann = Session.Run(a.Data, a.Cloud, Ann, Friends.Append("show").ToArray());
+            string bob = Session.Run(b.Data, a.Cloud, Bob, Friends.Append("show").ToArray());
             Assert.Contains(Panel + "Me/PlayerName: Ann", ann);
             Assert.Contains(Panel + "Me/PlayerNumber: ID: 10001", ann);
             Assert.Contains(Panel + "Me/PlayerNumber: ID: 10002", bob);
-            Assert.Contains(Panel + "Me/PlayerNumber: ID: 10001", Phone.Run(a.Data, a.Cloud, Ann, Friends.Append("show").ToArray())); // kept
+            Assert.Contains(Panel + "Me/PlayerNumber: ID: 10001", Session.Run(a.Data, a.Cloud, Ann, Friends.Append("show").ToArray())); // kept
         }
 
         [Fact]
         public void AddingByNumberListsTheFriendWithPresence()
         {
             using GameRun a = Ready(), b = Ready();
-            using Phone ann = new Phone(a.Data, a.Cloud, Ann), bob = new Phone(b.Data, a.Cloud, Bob);
+            using Session ann = new Session(a.Data, a.Cloud, Ann), bob = new Session(b.Data, a.Cloud, Bob);
             ann.Do(Friends);
             bob.Do(Friends);
             string empty = ann.Do("tap ShowAddFriend", "wait 1", "tap AddFriend", "wait 1", "show");
@@ -76,8 +58,8 @@ namespace Baikoh.Tests
         public void DeletingRemovesTheFriend()
         {
             using GameRun a = Ready(), b = Ready();
-            Phone.Run(b.Data, a.Cloud, Bob, Friends);
-            using (Phone ann = new Phone(a.Data, a.Cloud, Ann))
+            Session.Run(b.Data, a.Cloud, Bob, Friends);
+            using (Session ann = new Session(a.Data, a.Cloud, Ann))
             {
                 ann.Do(Friends);
                 Add(ann, "10001");
@@ -88,12 +70,12 @@ namespace Baikoh.Tests
                 Assert.DoesNotContain("FriendEntry", deleted);
                 Assert.Contains("OfflineTxt: (0 offline)", deleted);
             }
-            Assert.Null(Database(a.Cloud)["users"].Children<JProperty>().Single(u => (string)u.Value["name"] == "Ann").Value["friends"]);
-            Assert.DoesNotContain("FriendEntry", Phone.Run(a.Data, a.Cloud, Ann, Friends.Append("show").ToArray()));
+            Assert.Null(a.Database()["users"].Children<JProperty>().Single(u => (string)u.Value["name"] == "Ann").Value["friends"]);
+            Assert.DoesNotContain("FriendEntry", Session.Run(a.Data, a.Cloud, Ann, Friends.Append("show").ToArray()));
         }
 
         // Ann (10001) adds Bob (10002), both in the friends panel, and invites him: his bar shows the invitation.
-        static void Invite(Phone ann, Phone bob)
+        static void Invite(Session ann, Session bob)
         {
             ann.Do(Friends);
             bob.Do(Friends);
@@ -106,7 +88,7 @@ namespace Baikoh.Tests
         public void AnInvitationAcceptedTakesBothIntoOneMatch()
         {
             using GameRun a = Ready(), b = Ready();
-            using Phone ann = new Phone(a.Data, a.Cloud, Ann), bob = new Phone(b.Data, a.Cloud, Bob);
+            using Session ann = new Session(a.Data, a.Cloud, Ann), bob = new Session(b.Data, a.Cloud, Bob);
             Invite(ann, bob);
             bob.Do("tap AcceptBtn", "wait 1");
             Assert.Contains("HandshakePanel/OpName: Bob", ann.Do("wait 1", "show"));
@@ -114,21 +96,21 @@ namespace Baikoh.Tests
             ann.Do("tap HandshakePanel/Accept", "wait 1");
             Assert.StartsWith("scene 6 singleplayerGame", bob.Do("tap HandshakePanel/Accept", "wait 1", "show"));
             Assert.StartsWith("scene 6 singleplayerGame", ann.Do("wait 1", "show"));
-            Assert.Single(Database(a.Cloud)["friendRooms"].Children()); // one room, both in it
-            Assert.Null(Database(a.Cloud)["invitations"]);
+            Assert.Single(a.Database()["friendRooms"].Children()); // one room, both in it
+            Assert.Null(a.Database()["invitations"]);
         }
 
         [Fact]
         public void AnInvitationRejectedIsReportedToTheInviter()
         {
             using GameRun a = Ready(), b = Ready();
-            using Phone ann = new Phone(a.Data, a.Cloud, Ann), bob = new Phone(b.Data, a.Cloud, Bob);
+            using Session ann = new Session(a.Data, a.Cloud, Ann), bob = new Session(b.Data, a.Cloud, Bob);
             Invite(ann, bob);
             Assert.DoesNotContain("InvitationBar", bob.Do("tap DismissBtn", "wait 1", "show"));
             string told = ann.Do("wait 1", "show");
             Assert.Contains("StatusPanel/OpLeft: YOUR OPPONENT LEFT", told);
             Assert.Contains("Canvas/Modes/Classic", told);
-            Assert.Null(Database(a.Cloud)["friendRooms"]);
+            Assert.Null(a.Database()["friendRooms"]);
         }
 
         [Fact]
@@ -136,9 +118,9 @@ namespace Baikoh.Tests
         {
             using GameRun a = Ready(), b = Ready();
             // Bob logs in to Facebook in settings; his versus account is then his Facebook one.
-            Phone.Run(b.Data, a.Cloud, Bob, "wait 8", "tap Settings", "wait 2", "tap accountsBtn", "wait 1", "tap FbLoginBtn", "wait 2");
-            Phone.Run(b.Data, a.Cloud, Bob, Friends);
-            using Phone ann = new Phone(a.Data, a.Cloud, Ann);
+            Session.Run(b.Data, a.Cloud, Bob, "wait 8", "tap Settings", "wait 2", "tap accountsBtn", "wait 1", "tap FbLoginBtn", "wait 2");
+            Session.Run(b.Data, a.Cloud, Bob, Friends);
+            using Session ann = new Session(a.Data, a.Cloud, Ann);
             ann.Do(Friends);
             Assert.Contains(Panel + "Info: IMPORTING FACEBOOK FRIENDS...", ann.Do("tap Import", "show"));
             string imported = ann.Do("wait 2", "show"); // the Facebook login, then the import
@@ -152,14 +134,14 @@ namespace Baikoh.Tests
         public void InvitationsCancelledOrAnsweredOutOfTheVersusMenu()
         {
             using GameRun a = Ready(), b = Ready();
-            using Phone ann = new Phone(a.Data, a.Cloud, Ann), bob = new Phone(b.Data, a.Cloud, Bob);
+            using Session ann = new Session(a.Data, a.Cloud, Ann), bob = new Session(b.Data, a.Cloud, Bob);
             Invite(ann, bob);
             // The inviter gives up: the bar says so and goes; nothing is left on the server.
             Assert.Contains("Canvas/Modes/Classic", ann.Do("tap CancelSearch", "wait 1", "show"));
             Assert.Contains("InvitationBar/Text: The invitation was cancelled.", bob.Do("wait 1", "show"));
             Assert.DoesNotContain("InvitationBar", bob.Do("wait 3", "show"));
-            Assert.Null(Database(a.Cloud)["friendRooms"]);
-            Assert.Null(Database(a.Cloud)["invitations"]);
+            Assert.Null(a.Database()["friendRooms"]);
+            Assert.Null(a.Database()["invitations"]);
             // Accepted in the main menu: the versus menu opens and the match is found there.
             bob.Do("tap Close", "back", "wait 2");
             ann.Do("tap Invite", "wait 1");
@@ -176,12 +158,12 @@ namespace Baikoh.Tests
         public void AFriendComingOnlineCanBeChallengedFromAnotherScene()
         {
             using GameRun a = Ready(), b = Ready();
-            Phone.Run(b.Data, a.Cloud, Bob, Friends);
-            using Phone ann = new Phone(a.Data, a.Cloud, Ann);
+            Session.Run(b.Data, a.Cloud, Bob, Friends);
+            using Session ann = new Session(a.Data, a.Cloud, Ann);
             ann.Do(Friends);
             Add(ann, "10001");
             ann.Do("tap Close", "back", "wait 2");
-            using Phone bob = new Phone(b.Data, a.Cloud, Bob);
+            using Session bob = new Session(b.Data, a.Cloud, Bob);
             bob.Do(Friends);
             Assert.Contains("InvitationBar/Text: Bob is online!", ann.Do("wait 1", "show"));
             Assert.Contains("InvitationBar/Text: Invitation sent!", ann.Do("tap AcceptBtn", "wait 1", "show"));

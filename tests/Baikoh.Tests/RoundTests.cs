@@ -3,57 +3,14 @@
 // their letters are the same on every run; a Session reads the board with `show` and types what it finds.
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Globalization;
-using System.IO;
 using System.Linq;
-using System.Text;
 using System.Text.RegularExpressions;
-using Newtonsoft.Json.Linq;
 using Xunit;
+using static Baikoh.Tests.GameRun;
 
 namespace Baikoh.Tests
 {
-    // The example started once on a GameRun's folders, with BAIKOH_SEED; Do sends commands and returns what
-    // they printed (read up to the error line of an unknown marker command).
-    sealed class Session : IDisposable
-    {
-        readonly Process p;
-        readonly StringBuilder errors = new StringBuilder();
-        int marks;
-
-        public Session(GameRun g, int seed = 1)
-        {
-            ProcessStartInfo si = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
-            si.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Baikoh.Example.dll"));
-            si.Environment["BAIKOH_DATA"] = g.Data;
-            si.Environment["BAIKOH_CLOUD"] = g.Cloud;
-            si.Environment["BAIKOH_SEED"] = seed.ToString();
-            p = Process.Start(si);
-            p.ErrorDataReceived += (s, e) => { lock (errors) errors.Append(e.Data).Append('\n'); };
-            p.BeginErrorReadLine();
-        }
-
-        public string Errors { get { lock (errors) return errors.ToString(); } }
-
-        public string Do(params string[] commands)
-        {
-            string mark = "mark" + ++marks;
-            p.StandardInput.Write(string.Join("\n", commands) + "\n" + mark + "\n");
-            p.StandardInput.Flush();
-            StringBuilder o = new StringBuilder();
-            string line;
-            while ((line = p.StandardOutput.ReadLine()) != null && line != "error: unknown command: " + mark) o.Append(line).Append('\n');
-            return o.ToString();
-        }
-
-        public void Dispose()
-        {
-            p.StandardInput.Close();
-            if (!p.WaitForExit(60000)) p.Kill(true);
-        }
-    }
-
     // The tiles `show` lists (letter, position, what it draws), in the order `tap LETTER` looks them up.
     sealed class Board
     {
@@ -105,12 +62,8 @@ namespace Baikoh.Tests
         internal static void Returning(GameRun g)
         {
             g.Run("wait 8");
-            JObject prefs = JObject.Parse(File.ReadAllText(g.DataFile("playerprefs.json")));
-            prefs["ints"]["FirstRun"] = 4;
-            File.WriteAllText(g.DataFile("playerprefs.json"), prefs.ToString());
+            g.Prefs(p => p["ints"]["FirstRun"] = 4);
         }
-
-        internal static string Value(string screen, string path) => Regex.Match(screen, "^Canvas/" + Regex.Escape(path) + ": (.*)$", RegexOptions.Multiline).Groups[1].Value;
 
         // Types a word while the board offers one (else waits a second) for `turns` turns, until `done` holds for
         // the screen or the round ends; notes the traps seen. Returns the last screen.
@@ -127,7 +80,7 @@ namespace Baikoh.Tests
             return screen;
         }
 
-        static int Score(string screen) => int.Parse(Value(screen, "ScoreHolder/Score"));
+        internal static int Score(string screen) => int.Parse(Value(screen, "ScoreHolder/Score"));
 
         [Fact]
         public void SoloRoundScoresWordsAndSavesTheCoinsAtGameOver()
@@ -303,11 +256,7 @@ namespace Baikoh.Tests
                 Play(s, screen => Score(screen) >= 40);
                 end = s.Do("wait 200", "tap DismissBtn", "wait 30", "show");
             }
-            BaikohData saved;
-            using (FileStream f = File.OpenRead(g.DataFile("BaikohData.dat")))
-#pragma warning disable SYSLIB0011
-                saved = (BaikohData)new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(f);
-#pragma warning restore SYSLIB0011
+            BaikohData saved = g.Profile();
             Assert.Equal(1, saved.Tier);
             Assert.Equal(Value(end, "LostGroup/Score"), saved.LastScore.ToString());
             Assert.Equal(saved.LastScore, saved.BestScore);

@@ -9,6 +9,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Text.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static Baikoh.Tests.GameRun;
 
 namespace Baikoh.Tests
 {
@@ -16,18 +17,7 @@ namespace Baikoh.Tests
     {
         static readonly string[] ToSettings = { "wait 8", "tap Settings", "wait 2" };
 
-        static int Pref(GameRun g, string key)
-        {
-            JsonElement ints = JsonDocument.Parse(File.ReadAllText(g.DataFile("playerprefs.json"))).RootElement.GetProperty("ints");
-            return ints.TryGetProperty(key, out JsonElement v) ? v.GetInt32() : int.MinValue;
-        }
-
-        static string[] Then(string[] first, params string[] more)
-        {
-            List<string> all = new List<string>(first);
-            all.AddRange(more);
-            return all.ToArray();
-        }
+        static int Pref(GameRun g, string key) => (int?)g.Prefs()["ints"][key] ?? int.MinValue;
 
         static GameRun Phone()
         {
@@ -89,11 +79,11 @@ namespace Baikoh.Tests
             string screen = s.Do("wait 8", "tap Play", "wait 2", "tap Solo", "wait 8", "show");
             string word = new Board(screen).Word(3, spanish);
             screen = s.Do(Board.Type(word).Concat(new[] { "wait 1", "show" }).ToArray());
-            string score = RoundTests.Value(screen, "ScoreHolder/Score");
+            string score = Value(screen, "ScoreHolder/Score");
             Assert.True(int.Parse(score) >= word.Length, word);
             word = new Board(screen).Word(3, english);
             screen = s.Do(Board.Type(word).Concat(new[] { "wait 0.3", "show" }).ToArray());
-            Assert.Equal(score, RoundTests.Value(screen, "ScoreHolder/Score"));
+            Assert.Equal(score, Value(screen, "ScoreHolder/Score"));
             Assert.Equal("", s.Errors);
         }
 
@@ -104,7 +94,6 @@ namespace Baikoh.Tests
         {
             using GameRun g = new GameRun();
             RoundTests.Returning(g);
-            string database = Path.Combine(g.Cloud, "firebase", "database.json");
             for (int run = 0; run < 2; run++)
             {
                 using Session s = new Session(g);
@@ -114,9 +103,9 @@ namespace Baikoh.Tests
                 Assert.Contains("PauseMenu/LastWord: <i>" + string.Join(" ", word.ToUpper().ToCharArray()) + "</i>", paused);
                 Assert.Contains("PauseMenu/SuggestBtn: SUGGESTED!", paused);
                 if (run == 0)
-                    Assert.False(File.Exists(database) && JObject.Parse(File.ReadAllText(database))["suggestions"] != null); // sent at game over, not before
+                    Assert.False(File.Exists(g.CloudFile("firebase", "database.json")) && g.Database()["suggestions"] != null); // sent at game over, not before
                 Assert.Contains("LostGroup/RetryBtn", s.Do("tap ResumeBtn", "wait 200", "tap DismissBtn", "wait 30", "show"));
-                Assert.Equal(new[] { word }, ((JObject)JObject.Parse(File.ReadAllText(database))["suggestions"]["0"]).Values().Select(v => (string)v));
+                Assert.Equal(new[] { word }, ((JObject)g.Database()["suggestions"]["0"]).Values().Select(v => (string)v));
                 object kept;
                 using (FileStream f = File.OpenRead(g.DataFile("SuggestedData.dat")))
                     kept = new BinaryFormatter().Deserialize(f);
@@ -155,28 +144,14 @@ namespace Baikoh.Tests
             Assert.Equal(-1, Pref(g, "GdprConsent"));
         }
 
-        static BaikohData Profile(GameRun g)
-        {
-            using FileStream f = File.OpenRead(g.DataFile("BaikohData.dat"));
-            return (BaikohData)new BinaryFormatter().Deserialize(f);
-        }
-
-        static void Save(GameRun g, BaikohData d)
-        {
-            using FileStream f = File.Create(g.DataFile("BaikohData.dat"));
-            new BinaryFormatter().Serialize(f, d);
-        }
-
         [Fact]
         public void WipeDataResetsTheProfile()
         {
             using GameRun g = Phone();
-            BaikohData d = Profile(g);
-            d.TotalScore = 500; d.BestScore = 321; d.VersusLives = 1;
-            Save(g, d);
+            g.Profile(d => { d.TotalScore = 500; d.BestScore = 321; d.VersusLives = 1; });
             string popup = GameRun.Screens(g.Run(Then(ToSettings, "tap ResetBtn", "wait 1", "tap WipeBtn", "wait 0.6", "show")))[0];
             Assert.Contains("Popup/Desc: Your data has been wiped.", popup);
-            d = Profile(g);
+            BaikohData d = g.Profile();
             Assert.Equal(new[] { 0, 0, 3 }, new[] { d.TotalScore, d.BestScore, d.VersusLives });
         }
 
@@ -184,10 +159,11 @@ namespace Baikoh.Tests
         public void ScoresShowTheCurrentLanguagesStatsAndTheRankings()
         {
             using GameRun g = Phone();
-            BaikohData d = Profile(g);
-            d.BestScore = 111;
-            d.LangData = new List<LangScoreData> { new LangScoreData { lang = 1, BsScore = 222, BsWords = 7 } };
-            Save(g, d);
+            g.Profile(d =>
+            {
+                d.BestScore = 111;
+                d.LangData = new List<LangScoreData> { new LangScoreData { lang = 1, BsScore = 222, BsWords = 7 } };
+            });
             string[] best = { "wait 8", "tap Scores", "wait 2", "tap Best", "wait 1", "show" };
             Assert.Contains("BestScore: 111\n", GameRun.Screens(g.Run(best))[0]);
             g.Run("wait 8", "tap LangFlag", "wait 1", "tap Spanish", "wait 5");

@@ -1,32 +1,23 @@
 // Job 1, start-up: the profile in BaikohData.dat (DataControl.SaveData/LoadData), the boot intro, the
 // first-run language choice, later runs on the main menu, a corrupt save rebuilt.
 using System.IO;
-using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
 
 namespace Baikoh.Tests
 {
     public class StartupTests
     {
-        static BaikohData Read(string path)
-        {
-            using FileStream f = File.OpenRead(path);
-            return (BaikohData)new BinaryFormatter().Deserialize(f);
-        }
-
         [Fact]
         public void DataControlSavesAndLoadsTheProfile()
         {
             using GameRun g = new GameRun();
             g.Run("wait 8");
-            BaikohData saved = Read(g.DataFile("BaikohData.dat"));
+            BaikohData saved = g.Profile();
             Assert.Equal(3, saved.VersusLives);
             Assert.Equal(1, saved.MaxBadges);
             Assert.Equal(0, saved.TotalScore);
 
-            saved.TotalScore = 1234;
-            saved.BestScore = 4321;
-            using (FileStream f = File.Create(g.DataFile("BaikohData.dat"))) new BinaryFormatter().Serialize(f, saved);
+            g.Profile(d => { d.TotalScore = 1234; d.BestScore = 4321; });
             var screens = GameRun.Screens(g.Run("wait 8", "tap Store", "wait 2", "show", "tap Title", "wait 3", "tap Scores", "wait 2", "tap Best", "wait 1", "show"));
             Assert.Contains("scene 9 Store", screens[0]);
             Assert.Contains("CurrentBaikoins: 1234\n", screens[0]);
@@ -66,7 +57,7 @@ namespace Baikoh.Tests
             File.WriteAllText(g.DataFile("BaikohData.dat"), "not a profile");
             string menu = GameRun.Screens(g.Run("wait 8", "show"))[0];
             Assert.StartsWith("scene 1 titlescreen", menu);
-            Assert.Equal(3, Read(g.DataFile("BaikohData.dat")).VersusLives);
+            Assert.Equal(3, g.Profile().VersusLives);
         }
     }
 }

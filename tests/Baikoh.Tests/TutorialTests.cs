@@ -4,8 +4,8 @@
 // game's swipe practice, a trap's tutorial in a new player's round and the badge tutorial.
 using System.IO;
 using System.Linq;
-using Newtonsoft.Json.Linq;
 using Xunit;
+using static Baikoh.Tests.GameRun;
 
 namespace Baikoh.Tests
 {
@@ -13,14 +13,6 @@ namespace Baikoh.Tests
     {
         static readonly string[] Slides = { "tap NextBtn", "wait 3", "tap NextBtn", "wait 3", "tap NextBtn", "wait 3", "tap NextBtn", "wait 3", "show", "tap NextBtn", "wait 6", "show" };
         static readonly string[] VsSlides = { "tap Next", "wait 1", "tap Next", "wait 1", "tap Next", "wait 1", "show", "tap Next", "wait 3", "show" };
-
-        static string[] Then(string[] first, string[] rest)
-        {
-            string[] all = new string[first.Length + rest.Length];
-            first.CopyTo(all, 0);
-            rest.CopyTo(all, first.Length);
-            return all;
-        }
 
         [Fact]
         public void FirstRunTutorialChoosesTheLanguageGoesThroughItsSlidesAndSetsTutoEnded()
@@ -56,7 +48,7 @@ namespace Baikoh.Tests
                 Assert.Contains("Canvas/SwipeTuto/SwipeTxt: Swipe up to send the word", built); // a word: the hand shows the swipe
                 Assert.DoesNotContain("SwipeTxt", s.Do("tap EraseBtn", "wait 1", "show"));
                 string sent = s.Do(Board.Type(word).Concat(new[] { "wait 1", "show" }).ToArray());
-                Assert.NotEqual("0", RoundTests.Value(sent, "ScoreHolder/Score"));
+                Assert.NotEqual("0", Value(sent, "ScoreHolder/Score"));
                 Assert.DoesNotContain("SwipeTxt", sent);
                 string again = new Board(sent).Word(3);
                 Assert.DoesNotContain("SwipeTxt", s.Do(again.Select(c => "tap " + c).Concat(new[] { "wait 1", "show" }).ToArray())); // once only
@@ -77,11 +69,11 @@ namespace Baikoh.Tests
             using (Session s = new Session(g, 5))
             {
                 string card = s.Do("wait 8", "tap Tutorials", "wait 2", "tap TrapsTuto", "wait 2", "tap EyeTuto", "wait 2", "show");
-                Assert.Equal("GHOST", RoundTests.Value(card, "TrapsInfoCanvas/Popup/Title"));
-                Assert.Equal("A ghost hides the letter of a tile.", RoundTests.Value(card, "TrapsInfoCanvas/Popup/TopDesc"));
+                Assert.Equal("GHOST", Value(card, "TrapsInfoCanvas/Popup/Title"));
+                Assert.Equal("A ghost hides the letter of a tile.", Value(card, "TrapsInfoCanvas/Popup/TopDesc"));
                 string screen = s.Do("tap OKbtn", "wait 1", "back", "wait 2", "back", "wait 2", "tap Play", "wait 2", "tap Solo", "wait 6", "show");
                 for (int i = 0; i < 60 && !screen.Contains("BadgeInfo/Popup/Title"); i++) screen = s.Do("wait 1", "show");
-                Assert.Equal("ICE", RoundTests.Value(screen, "BadgeInfo/Popup/Title"));
+                Assert.Equal("ICE", Value(screen, "BadgeInfo/Popup/Title"));
                 Board board = new Board(s.Do("wait 2", "show"));
                 Board.Tile ice = Assert.Single(board.Traps);
                 Board held = new Board(s.Do("tap " + board.Tiles.First(t => t.Letter != ice.Letter && t.Y < 0f).Letter, "wait 3", "show"));
@@ -92,14 +84,14 @@ namespace Baikoh.Tests
                 Assert.DoesNotContain("BadgeInfo/Popup/Title", screen);
                 string without = new Board(screen).Word(3, Board.Words.Where(w => !w.Contains(ice.Letter)));
                 screen = s.Do(Board.Type(without).Concat(new[] { "wait 1", "tap EraseBtn", "wait 1", "show" }).ToArray());
-                Assert.Equal("0", RoundTests.Value(screen, "ScoreHolder/Score")); // refused
+                Assert.Equal("0", Value(screen, "ScoreHolder/Score")); // refused
                 for (int i = 0; i < 2; i++) // the first word cracks the ice, the second breaks it
                 {
                     string with = new Board(screen).Word(2);
                     Assert.Contains(ice.Letter, with);
                     screen = s.Do(Board.Type(with).Concat(new[] { "wait 1", "show" }).ToArray());
                 }
-                Assert.NotEqual("0", RoundTests.Value(screen, "ScoreHolder/Score"));
+                Assert.NotEqual("0", Value(screen, "ScoreHolder/Score"));
                 Assert.Empty(new Board(screen).Traps);
                 Assert.True(new Board(s.Do("wait 6", "show")).Tiles.Count > new Board(screen).Tiles.Count); // letters fall again
                 Assert.Equal("", s.Errors);
@@ -116,9 +108,7 @@ namespace Baikoh.Tests
         {
             using GameRun g = new GameRun();
             g.Run("wait 8");
-            JObject prefs = JObject.Parse(File.ReadAllText(g.DataFile("playerprefs.json")));
-            prefs["ints"]["FirstRun"] = 2;
-            File.WriteAllText(g.DataFile("playerprefs.json"), prefs.ToString());
+            g.Prefs(p => p["ints"]["FirstRun"] = 2);
             using (Session s = new Session(g))
             {
                 Assert.Contains("BadgeTutoPop1/NextBtn/Text: NEXT", s.Do("wait 8", "tap Play", "wait 2", "tap Solo", "wait 8", "show"));

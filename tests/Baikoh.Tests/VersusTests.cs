@@ -6,45 +6,16 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Runtime.Serialization.Formatters.Binary;
 using System.Text.RegularExpressions;
 using System.Threading;
-using Newtonsoft.Json.Linq;
 using Xunit;
+using static Baikoh.Tests.GameRun;
 
 namespace Baikoh.Tests
 {
     public class VersusTests
     {
-        // A phone that has been to the menu once and through the versus tutorial.
-        static GameRun Phone()
-        {
-            GameRun g = new GameRun();
-            g.Run("wait 8");
-            JObject prefs = JObject.Parse(File.ReadAllText(g.DataFile("playerprefs.json")));
-            prefs["ints"]["VsTuto"] = 2;
-            File.WriteAllText(g.DataFile("playerprefs.json"), prefs.ToString());
-            return g;
-        }
-
-        // A phone's saved data (BaikohData.dat, as DataControl keeps it), changed first when asked.
-        static BaikohData Saved(GameRun g, Action<BaikohData> change = null)
-        {
-            BaikohData d;
-            using (FileStream f = File.OpenRead(g.DataFile("BaikohData.dat"))) d = (BaikohData)new BinaryFormatter().Deserialize(f);
-            if (change == null) return d;
-            change(d);
-            using (FileStream f = File.Create(g.DataFile("BaikohData.dat"))) new BinaryFormatter().Serialize(f, d);
-            return d;
-        }
-
-        static string Database(string cloud)
-        {
-            return File.ReadAllText(Path.Combine(cloud, "firebase", "database.json"));
-        }
-
         // The start command on a phone's data folder and a server folder, fed its commands as the run goes.
         sealed class Live : IDisposable
         {
@@ -55,13 +26,7 @@ namespace Baikoh.Tests
 
             public Live(GameRun phone, string cloud, string player, int seed = 0)
             {
-                ProcessStartInfo si = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
-                si.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Baikoh.Example.dll"));
-                si.Environment["BAIKOH_DATA"] = phone.Data;
-                si.Environment["BAIKOH_CLOUD"] = cloud;
-                si.Environment["BAIKOH_PLAYER"] = player;
-                if (seed > 0) si.Environment["BAIKOH_SEED"] = seed.ToString();
-                p = Process.Start(si);
+                p = GameRun.Start(phone.Data, cloud, seed > 0 ? new[] { "BAIKOH_PLAYER=" + player, "BAIKOH_SEED=" + seed } : new[] { "BAIKOH_PLAYER=" + player });
                 p.OutputDataReceived += (s, e) => { if (e.Data != null) lock (lines) lines.Add(e.Data); };
                 p.ErrorDataReceived += (s, e) => { };
                 p.BeginOutputReadLine();
@@ -181,12 +146,10 @@ namespace Baikoh.Tests
             return (sent, landed);
         }
 
-        static string Value(string screen, string path) => Regex.Match(screen, "^Canvas/" + Regex.Escape(path) + ": (.*)$", RegexOptions.Multiline).Groups[1].Value;
-
         [Fact]
         public void TwoPhonesMeetInOneRoomAndBothLoadTheGame()
         {
-            using GameRun ann = Phone(), bob = Phone();
+            using GameRun ann = Ready(), bob = Ready();
             using (Live a = new Live(ann, ann.Cloud, "Ann"), b = new Live(bob, ann.Cloud, "Bob"))
             {
                 foreach (Live x in new[] { a, b })
@@ -211,14 +174,14 @@ namespace Baikoh.Tests
                 Until(a, "scene 6 singleplayerGame", b, "scene 6 singleplayerGame");
             }
             // Gone with the players: no room is left open to join.
-            Assert.DoesNotContain("rooms", Database(ann.Cloud));
+            Assert.DoesNotContain("rooms", ann.Database().ToString());
         }
 
         [Fact]
         public void WithoutLivesVersusIsRefusedUntilTheRefillBringsOne()
         {
-            using GameRun g = Phone();
-            Saved(g, d => d.VersusLives = 0);
+            using GameRun g = Ready();
+            g.Profile(d => d.VersusLives = 0);
 
             var s = GameRun.Screens(g.Run("wait 8", "tap Versus", "wait 3", "tap Classic", "wait 1", "show",
                 "wait 1770", "show", "wait 30", "show",
@@ -232,14 +195,14 @@ namespace Baikoh.Tests
             Assert.DoesNotContain("Lives/Skull2", s[2]);
             Assert.Contains("SearchPanel/CancelSearch", s[3]);
             Assert.Contains("Modes/Classic", s[4]);
-            Assert.DoesNotContain("rooms", Database(g.Cloud)); // the room given up is gone
+            Assert.DoesNotContain("rooms", g.Database().ToString()); // the room given up is gone
         }
 
         [Fact]
         public void AMatchIsMirroredSendsTrapsEndsForBothAndIsPlayedAgain()
         {
-            using GameRun ann = Phone(), bob = Phone();
-            int annCoins = Saved(ann).TotalScore;
+            using GameRun ann = Ready(), bob = Ready();
+            int annCoins = ann.Profile().TotalScore;
             using (Live a = new Live(ann, ann.Cloud, "Ann", 1), b = new Live(bob, ann.Cloud, "Bob", 2))
             {
                 Meet(a, b, "Classic", "HandshakePanel/OpCoins: 0");
@@ -264,10 +227,10 @@ namespace Baikoh.Tests
                 // The winner takes the coins of both scores, the loser pays a life; both saved.
                 int won = int.Parse(Value(sa, "LostGroup/CoinsWon").TrimStart('+', ' '));
                 Assert.True(won > 0);
-                Assert.Equal(annCoins + won, Saved(ann).TotalScore);
-                Assert.Equal(1, Saved(ann).Crowns);
-                Assert.Equal(2, Saved(bob).VersusLives);
-                Assert.Equal(1, Saved(bob).TmLost);
+                Assert.Equal(annCoins + won, ann.Profile().TotalScore);
+                Assert.Equal(1, ann.Profile().Crowns);
+                Assert.Equal(2, bob.Profile().VersusLives);
+                Assert.Equal(1, bob.Profile().TmLost);
 
                 // Both ask for a rematch: a new round starts on both.
                 a.Send("tap RetryBtn");
@@ -284,8 +247,8 @@ namespace Baikoh.Tests
         [Fact]
         public void ABetIsOfferedAndAnsweredAndOneLeavingMidMatchPaysItToTheOther()
         {
-            using GameRun ann = Phone(), bob = Phone();
-            foreach (GameRun g in new[] { ann, bob }) Saved(g, d => d.TotalScore = 100);
+            using GameRun ann = Ready(), bob = Ready();
+            foreach (GameRun g in new[] { ann, bob }) g.Profile(d => d.TotalScore = 100);
             using (Live a = new Live(ann, ann.Cloud, "Ann"), b = new Live(bob, ann.Cloud, "Bob"))
             {
                 Meet(a, b, "Bet", "HandshakePanel/OpCoins: 100");
@@ -309,10 +272,10 @@ namespace Baikoh.Tests
                 Assert.Equal("YOU WON!", Value(sb, "LostGroup/Title"));
                 Assert.Equal("30", Value(sb, "LostGroup/TypedValue"));
             }
-            Assert.Equal(70, Saved(ann).TotalScore);
-            Assert.Equal(2, Saved(ann).VersusLives);
-            Assert.Equal(130, Saved(bob).TotalScore);
-            Assert.Equal(3, Saved(bob).VersusLives);
+            Assert.Equal(70, ann.Profile().TotalScore);
+            Assert.Equal(2, ann.Profile().VersusLives);
+            Assert.Equal(130, bob.Profile().TotalScore);
+            Assert.Equal(3, bob.Profile().VersusLives);
         }
 
         // ---- the rules the match rests on ----
@@ -320,9 +283,9 @@ namespace Baikoh.Tests
         [Fact]
         public void NoBetWithoutCoinsToCoverItAndNoRematchWithoutLives()
         {
-            using GameRun ann = Phone(), bob = Phone();
-            Saved(ann, d => d.TotalScore = 100);
-            Saved(bob, d => d.VersusLives = 1);
+            using GameRun ann = Ready(), bob = Ready();
+            ann.Profile(d => d.TotalScore = 100);
+            bob.Profile(d => d.VersusLives = 1);
             using (Live a = new Live(ann, ann.Cloud, "Ann", 3), b = new Live(bob, ann.Cloud, "Bob", 4))
             {
                 // Bob has no coins: the bet panel never opens, the round starts at once.
@@ -335,10 +298,10 @@ namespace Baikoh.Tests
                 b.Send("wait 8");
                 Assert.Equal("OPPONENT LEFT", Value(a.Do("wait 8", "show"), "LostGroup/RematchTxt"));
                 Assert.Equal("NO LIVES", Value(b.Do("show"), "LostGroup/RematchTxt"));
-                Assert.Equal(0, Saved(bob).VersusLives);
+                Assert.Equal(0, bob.Profile().VersusLives);
                 Assert.Contains("RetryBtn/Text: NO LIVES", b.Do("tap RetryBtn", "wait 1", "show")); // and leaves the match
-                for (int i = 0; i < 40 && Database(ann.Cloud).Contains("rooms"); i++) a.Do("wait 0.25");
-                Assert.DoesNotContain("rooms", Database(ann.Cloud));
+                for (int i = 0; i < 40 && ann.Database().ToString().Contains("rooms"); i++) a.Do("wait 0.25");
+                Assert.DoesNotContain("rooms", ann.Database().ToString());
                 Assert.Contains("RetryBtn/Text: OPPONENT LEFT", a.Do("tap RetryBtn", "wait 1", "show"));
             }
         }
