@@ -259,7 +259,7 @@ namespace Baikoh.Example
             EngineHost.ClearTouches();
         }
 
-        // ---- show: the scene, the texts on screen, the tiles on the board ----
+        // ---- show: the scene, the texts and set pictures on screen, the tiles on the board ----
 
         void Show()
         {
@@ -271,6 +271,8 @@ namespace Baikoh.Example
                 if (!OnScreen(go)) continue;
                 foreach (TMP_Text t in go.GetComponents<TMP_Text>()) Line(go, t.enabled, t.text);
                 foreach (Text t in go.GetComponents<Text>()) Line(go, t.enabled, t.text);
+                foreach (Image i in go.GetComponents<Image>()) // a picture the game set: a state icon, a flag, a check mark
+                    if (i.enabled && i.sprite != null) o.WriteLine("image " + PathOf(go.transform) + " " + i.sprite.name);
             }
             foreach (GameObject go in all)
             {

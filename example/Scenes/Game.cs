@@ -129,7 +129,7 @@ namespace Baikoh.Example
             pause.PauseMenu.alpha = 0f;
             pause.lastWord = B.Txt("LastWord", pause.PauseMenu.transform, "-", 0f, 300f);
             pause.SuggestBtnTxt = B.Btn("SuggestBtn", pause.PauseMenu.transform, null, pause.SuggestWord, 0f, 150f).gameObject.AddComponent<TextMeshProUGUI>();
-            pause.SuggestBtnTxt.text = "SUGGEST";
+            pause.SuggestBtnTxt.text = "SUGGEST WORD";
             B.Btn("ResumeBtn", pause.PauseMenu.transform, "RESUME", () => pause.ResumeFromBtn(0), 0f, 0f);
             FillRest(pause, canvas, false);
             TextMeshProUGUI confirm = B.Txt("QuitConfirmTxt", B.Ui("ConfirmHolder", canvas, 0f, 600f), "", 0f, 660f);

@@ -1,5 +1,4 @@
-// The scenes whose content belongs to later issues: each holds the camera with the component the code looks
-// up on Camera.main, so that the scene loads and the title can go back.
+// Scene 5, "about": the camera, the banner and a text, so that the scene loads and the title can go back.
 using UnityEngine;
 
 namespace Baikoh.Example

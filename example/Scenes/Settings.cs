@@ -64,7 +64,7 @@ namespace Baikoh.Example
             Image popup = B.Img("Popup", c, 0f, -1400f);
             SettingsPopup p = popup.gameObject.AddComponent<SettingsPopup>();
             p.Title = B.Txt("Title", popup.transform, "R E S E T   D A T A", 0f, 250f);
-            p.Desc = B.Txt("Desc", popup.transform, "", 0f, 0f);
+            p.Desc = B.Txt("Desc", popup.transform, "This will erase all your progress on this device. Are you sure?", 0f, 0f);
             Button wipe = B.Btn("WipeBtn", popup.transform, null, null, 0f, -230f);
             wipe.gameObject.AddComponent<ResetWebData>().Blocker = block;
             p.Btn = B.Txt("Text", wipe.transform, "RESET");

@@ -64,10 +64,11 @@ namespace Baikoh.Example
             MenuCoinScript coin = m.Coin.gameObject.AddComponent<MenuCoinScript>();
             coin.coinImg = B.Img("CoinImg", m.Coin);
             coin.TierNum = B.Img("TierNum", m.Coin);
-            m.TierUpBtn = B.Btn("TierUp", m.Coin, null, () => m.ChangeSelectedTier(false), 200f, 0f).gameObject;
-            B.Txt("Text", m.TierUpBtn.transform, ">");
-            m.TierDownBtn = B.Btn("TierDown", m.Coin, null, () => m.ChangeSelectedTier(true), -200f, 0f).gameObject;
-            B.Txt("Text", m.TierDownBtn.transform, "<");
+            // The tier arrows are texts with a button (MainMenuHandler sets their font in Russian).
+            m.TierUpBtn = B.Txt("TierUp", m.Coin, ">", 200f, 0f).gameObject;
+            m.TierUpBtn.AddComponent<Button>().onClick.AddListener(() => m.ChangeSelectedTier(false));
+            m.TierDownBtn = B.Txt("TierDown", m.Coin, "<", -200f, 0f).gameObject;
+            m.TierDownBtn.AddComponent<Button>().onClick.AddListener(() => m.ChangeSelectedTier(true));
             m.PinTierImg = B.Btn("PinTier", m.Coin, null, m.ChangeTierLock, 0f, -150f).GetComponent<Image>();
             m.PinTierTxt = B.Txt("PinTierTxt", m.Coin, "", 0f, -340f, false);
 

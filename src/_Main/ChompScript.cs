@@ -1,8 +1,8 @@
 using UnityEngine;
 
 // Chomp, the mascot the Chomp / GoodBoy badges drop over the fullest column (BadgeBehavior.ChompB): it falls down
-// the column eating each tile it lands on (touchController.KillTile(9)), Bites of them (the good boy twice as
-// many), and leaves when it is full or at the well's floor.
+// the column eating each tile it lands on (touchController.KillTile(9)), Bites of them (the good boy, the dearer
+// badge, twice as many: both numbers our pick), and leaves when it is full or at the well's floor.
 public class ChompScript : MonoBehaviour
 {
     public bool GoodBoy;

@@ -1,7 +1,7 @@
 // Stand-in for BloomFilter.Filter<T> (the C# Bloom filter the game's word lists were saved with):
-// a plain Bloom filter (bit array, k hash positions by double hashing), [Serializable] so that
-// DataControl reads the Words*.bin files with BinaryFormatter. Hashing is FNV-1a 64 over the item's
-// UTF-8 text with a final mix, so a filter written by one process answers the same in another.
+// a plain Bloom filter (bit array, k hash positions by double hashing), [Serializable]: the game only
+// reads one from the Words*.bin files (BinaryFormatter sets its fields) and asks Contains. Hashing is
+// FNV-1a 64 over the item's UTF-8 text with a final mix, so it answers the same in every process.
 using System;
 using System.Globalization;
 using System.Text;
@@ -11,28 +11,11 @@ namespace BloomFilter
     [Serializable]
     public class Filter<T>
     {
+#pragma warning disable CS0649   // set by BinaryFormatter
         private readonly int[] bits;
         private readonly int bitCount;
         private readonly int hashCount;
-
-        public Filter(int capacity, double errorRate)
-        {
-            if (capacity < 1) capacity = 1;
-            double ln2 = Math.Log(2);
-            bitCount = Math.Max(64, (int)Math.Ceiling(-capacity * Math.Log(errorRate) / (ln2 * ln2)));
-            hashCount = Math.Max(1, (int)Math.Round((double)bitCount / capacity * ln2));
-            bits = new int[(bitCount + 31) / 32];
-        }
-
-        public void Add(T item)
-        {
-            ulong h = Hash(item);
-            for (int i = 0; i < hashCount; i++)
-            {
-                int p = Position(h, i);
-                bits[p >> 5] |= 1 << (p & 31);
-            }
-        }
+#pragma warning restore CS0649
 
         public bool Contains(T item)
         {

@@ -55,8 +55,8 @@ namespace Firebase
             if (events.Count > 0) Run(events.Dequeue());
         }
 
-        // The app closing is this client's disconnection.
-        void OnApplicationQuit()
+        // The app closing (this object goes only then) is this client's disconnection.
+        void OnDestroy()
         {
             Database.FirebaseDatabase.Disconnect();
         }

@@ -1,8 +1,6 @@
-// Stand-in for GSMiniJSON (a MiniJSON copy some SDKs ship): the game only imports the namespace
-// (MainGameTheme.cs) and calls nothing in it, so it holds one empty type for the `using` to bind.
+// Stand-in for GSMiniJSON (a MiniJSON copy some SDKs ship): the game only imports the namespace and
+// calls nothing in it, so it holds one empty type for the `using` to bind.
 namespace GSMiniJSON
 {
-    public static class Json
-    {
-    }
+    internal static class NamespaceAnchor { }
 }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.EventSystems.BaseEventData and PointerEventData (Unity UI package): the data of
-// one pointer event, filled in by the host (screen position, movement since the last event, wheel scroll).
+// one pointer event, filled in by the host (screen position, movement since the last event).
 namespace UnityEngine.EventSystems
 {
     public class BaseEventData { }
@@ -8,6 +8,5 @@ namespace UnityEngine.EventSystems
     {
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
-        public Vector2 scrollDelta { get; set; }
     }
 }

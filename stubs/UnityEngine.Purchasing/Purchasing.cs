@@ -20,7 +20,7 @@ namespace UnityEngine.Purchasing
 
     public enum PurchaseFailureReason { PaymentDeclined, UserCancelled, SignatureInvalid }
 
-    // The local store always initialises, so it never reports a reason.
+    // The local store always initialises, so it never reports a reason (nor calls the game's OnInitializeFailed).
     public enum InitializationFailureReason { }
 
     public static class AppleAppStore { public const string Name = "AppleAppStore"; }
@@ -60,7 +60,7 @@ namespace UnityEngine.Purchasing
         // Only tests call it; nothing in the game, the host, a setting or a file does.
         public static void TestGrantNext(string productId)
         {
-            lock (TestGrants) TestGrants.Add(productId);
+            TestGrants.Add(productId);
         }
     }
 
@@ -139,7 +139,6 @@ namespace UnityEngine.Purchasing
     public interface IStoreListener
     {
         void OnInitialized(IStoreController controller, IExtensionProvider extensions);
-        void OnInitializeFailed(InitializationFailureReason error);
         PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
         void OnPurchaseFailed(Product product, PurchaseFailureReason reason);
     }
@@ -196,28 +195,22 @@ namespace UnityEngine.Purchasing
 
         public void InitiatePurchase(Product product)
         {
-            bool paid;
-            lock (StandardPurchasingModule.TestGrants)
-            {
-                int i = StandardPurchasingModule.TestGrants.FindIndex(g => g == product.definition.id || g == product.definition.storeSpecificId);
-                paid = i >= 0;
-                if (paid) StandardPurchasingModule.TestGrants.RemoveAt(i);
-            }
-            if (!paid)
+            int i = StandardPurchasingModule.TestGrants.FindIndex(g => g == product.definition.id || g == product.definition.storeSpecificId);
+            if (i < 0)
             {
                 listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
                 return;
             }
+            StandardPurchasingModule.TestGrants.RemoveAt(i);
             product.receipt = MakeReceipt(product.definition.storeSpecificId);
-            if (product.definition.type != ProductType.Consumable)
-                lock (Owned) Owned[product.definition.storeSpecificId] = product.receipt;
+            if (product.definition.type != ProductType.Consumable) Owned[product.definition.storeSpecificId] = product.receipt;
             listener.ProcessPurchase(new PurchaseEventArgs(product));
         }
 
         internal static string OwnedReceipt(string storeSpecificId)
         {
             string receipt;
-            lock (Owned) return Owned.TryGetValue(storeSpecificId, out receipt) ? receipt : null;
+            return Owned.TryGetValue(storeSpecificId, out receipt) ? receipt : null;
         }
 
         public T GetExtension<T>() where T : IStoreExtension

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.UI.ScrollRect (Unity UI package): a drag or a wheel scroll on it moves its
-// content along the axes it allows.
+// Stand-in for UnityEngine.UI.ScrollRect (Unity UI package): a drag on it moves its content (both axes,
+// Unity's default). A phone has no mouse wheel, so a scroll event moves nothing.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -7,34 +7,19 @@ namespace UnityEngine.UI
     public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler
     {
         public RectTransform content;
-        public bool horizontal = true;
-        public bool vertical = true;
 
         public virtual void OnBeginDrag(PointerEventData eventData) { }
 
         public virtual void OnDrag(PointerEventData eventData)
         {
-            Move(eventData.delta);
+            if (content != null && IsActive())
+            {
+                content.anchoredPosition += eventData.delta;
+            }
         }
 
         public virtual void OnEndDrag(PointerEventData eventData) { }
 
-        // The wheel scrolls the other way from a drag on the vertical axis, as in Unity.
-        public virtual void OnScroll(PointerEventData data)
-        {
-            Move(new Vector2(data.scrollDelta.x, -data.scrollDelta.y));
-        }
-
-        private void Move(Vector2 delta)
-        {
-            if (content == null || !IsActive())
-            {
-                return;
-            }
-            Vector2 pos = content.anchoredPosition;
-            if (horizontal) pos.x += delta.x;
-            if (vertical) pos.y += delta.y;
-            content.anchoredPosition = pos;
-        }
+        public virtual void OnScroll(PointerEventData data) { }
     }
 }

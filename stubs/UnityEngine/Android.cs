@@ -1,8 +1,8 @@
 // Stand-in for UnityEngine.AndroidJavaObject and AndroidJavaClass (Unity's bridge to Java on Android): there
 // is no Java here, so nothing throws and every call answers nothing: an object result is an inert
-// AndroidJavaObject, a string null, a number 0, a bool false (the callers fall back). The one exception is
+// AndroidJavaObject, a string null, a number 0, a bool false (the callers fall back). The exceptions are
 // the phone's own clock, android.os.SystemClock.elapsedRealtime: the time since the phone started (ms),
-// from the simulated clock.
+// from the simulated clock; and its Android version, android.os.Build.VERSION.SDK_INT: API 29 (Android 10).
 using System;
 
 namespace UnityEngine
@@ -21,13 +21,14 @@ namespace UnityEngine
             className == "android.os.SystemClock" && methodName == "elapsedRealtime" && typeof(ReturnType) == typeof(long)
                 ? (ReturnType)(object)(long)(Time.realtimeSinceStartup * 1000f) : Nothing<ReturnType>();
         public FieldType Get<FieldType>(string fieldName) => Nothing<FieldType>();
-        public FieldType GetStatic<FieldType>(string fieldName) => Nothing<FieldType>();
+        public FieldType GetStatic<FieldType>(string fieldName) =>
+            className == "android.os.Build$VERSION" && fieldName == "SDK_INT" && typeof(FieldType) == typeof(int)
+                ? (FieldType)(object)29 : Nothing<FieldType>();
         public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject
     {
-        internal AndroidJavaClass() { }
         public AndroidJavaClass(string className) : base(className) { }
     }
 }

@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
 
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+    public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
 
     public enum SystemLanguage { English = 10, French = 14, German = 15, Italian = 21, Portuguese = 28, Russian = 30, Spanish = 34, Unknown = 42 }
 
@@ -33,11 +33,7 @@ namespace UnityEngine
         public static SystemLanguage systemLanguage => SystemLanguage.English;
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 
-        public static void OpenURL(string url)
-        {
-            EngineHost.openedUrls.Add(url);
-            Debug.Log("OpenURL: " + url);
-        }
+        public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
 
         public static void Quit() => EngineHost.QuitRequested = true;
     }
@@ -45,21 +41,17 @@ namespace UnityEngine
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public static class Screen
     {
-        public static int width { get; private set; } = 1080;
-        public static int height { get; private set; } = 1920;
-        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-
-        internal static void SetSize(int w, int h) { width = w; height = h; }
-        internal static void Reset() { width = 1080; height = 1920; sleepTimeout = SleepTimeout.SystemSetting; }
+        public static int width => 1080;
+        public static int height => 1920;
+        public static int sleepTimeout { get; set; }
     }
 
     public static class Handheld
     {
-        public static void Vibrate() => EngineHost.VibrateCount++;
+        public static void Vibrate() { }   // no motor here
     }
 }

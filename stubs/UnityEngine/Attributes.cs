@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's script attributes and small enums (UnityEngine.SerializeField,
-// HideInInspector, HideFlags, SendMessageOptions, ...): markers the serializer stand-in reads.
+// HideInInspector, HideFlags, SendMessageOptions): the serializer stand-in reads SerializeField.
 using System;
 
 namespace UnityEngine
@@ -13,7 +13,7 @@ namespace UnityEngine
     public sealed class HideInInspector : Attribute { }
 
     [Flags]
-    public enum HideFlags { None = 0, NotEditable = 8, HideAndDontSave = 61 }
+    public enum HideFlags { NotEditable = 8, HideAndDontSave = 61 }
 
     public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's audio (UnityEngine.AudioClip, AudioSource, UnityEngine.Audio.AudioMixer):
-// silent; a source is playing from Play() until its clip's length has passed (real time), unless it loops.
-// A placeholder clip (an unset field) lasts 1 s.
+// silent; a source is playing from Play() (or from being enabled with a clip: play on awake, Unity's default)
+// until its clip's length has passed (real time). Every clip here is a blank placeholder of 1 s.
 using System;
 
 namespace UnityEngine
@@ -8,7 +8,6 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         internal AudioClip() { }
-        internal float length = 1f;
     }
 
     public class AudioSource : Behaviour
@@ -19,13 +18,8 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public bool mute { get; set; }
-        public bool loop { get; set; }
-        public bool playOnAwake { get; set; } = true;
 
-        public bool isPlaying
-        {
-            get => playing && clip != null && (loop || Time.realtimeSinceStartup - startedAt < clip.length);
-        }
+        public bool isPlaying => playing && clip != null && Time.realtimeSinceStartup - startedAt < 1f;
 
         public void Play()
         {
@@ -34,7 +28,7 @@ namespace UnityEngine
         }
         public void Stop() => playing = false;
 
-        internal override void EngineEnable() { if (playOnAwake && clip != null) Play(); }
+        internal override void EngineEnable() { if (clip != null) Play(); }
         internal override void EngineDisable() => Stop();
     }
 }
@@ -44,7 +38,7 @@ namespace UnityEngine.Audio
     public class AudioMixer : Object
     {
         internal AudioMixer() { }
-        // Silent: there is no mix to set the exposed parameter on.
-        public bool SetFloat(string name, float value) => true;
+        // A placeholder mixer exposes no parameter to set.
+        public bool SetFloat(string name, float value) => false;
     }
 }

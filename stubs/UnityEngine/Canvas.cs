@@ -1,12 +1,12 @@
-// Stand-in for UnityEngine.Canvas and CanvasGroup (Unity engine): they keep their settings;
-// the UI stand-ins (UnityEngine.UI) read CanvasGroup alpha/interactable/blocksRaycasts.
+// Stand-in for UnityEngine.Canvas and CanvasGroup (Unity engine): they keep their settings; a Selectable
+// reads CanvasGroup.interactable, the host's hit test interactable, blocksRaycasts and alpha.
 namespace UnityEngine
 {
     public sealed class Canvas : Behaviour
     {
         public Camera worldCamera { get; set; }
-        public float planeDistance { get; set; } = 100f;
-        public string sortingLayerName { get; set; } = "Default";
+        public float planeDistance { get; set; }
+        public string sortingLayerName { get; set; }
     }
 
     public sealed class CanvasGroup : Behaviour

@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     internal static class Cloner
     {
-        internal static Object Instantiate(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+        internal static Object Instantiate(Object original, Transform parent, Vector3? position, Quaternion? rotation)
         {
             if (!Object.Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -38,11 +38,8 @@ namespace UnityEngine
                     t.position = position.Value;
                     t.rotation = rotation.Value;
                 }
-                else
-                {
-                    if (parent == null || worldSpace) { t.lp = src.tr.position; t.lr = src.tr.rotation; }
-                    if (parent != null) t.SetParent(parent, worldSpace);
-                }
+                else if (parent == null) { t.lp = src.tr.position; t.lr = src.tr.rotation; }
+                else t.SetParent(parent, false);
             }
             finally { Engine.hold--; }
             if (Engine.hold == 0 && copy.activeInHierarchy) Engine.Activate(copy);

@@ -1,14 +1,14 @@
 // Stand-in for UnityEngine.Debug, ILogger and LogType (Unity engine): messages go to "Player.log" in the
-// data folder (Application.persistentDataPath) unless Debug.unityLogger.logEnabled is false, as in Unity.
-// Errors and exceptions also go to stderr and to EngineHost.Errors; those the engine itself reports (a script
-// callback that threw, a coroutine that could not start, ...) do so even while logging is disabled, so that
-// the host always sees script failures.
+// data folder (Application.persistentDataPath) unless Debug.logger.logEnabled is false, as in Unity.
+// Errors and exceptions also go to stderr; those the engine itself reports (a script callback that threw,
+// a coroutine that could not start, ...) do so even while logging is disabled, so that the host always
+// sees script failures.
 using System;
 using System.IO;
 
 namespace UnityEngine
 {
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+    public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
 
     public interface ILogger
     {
@@ -26,8 +26,6 @@ namespace UnityEngine
         static StreamWriter file;
         static string filePath;
 
-        public static ILogger unityLogger => theLogger;
-        [Obsolete("Debug.logger is obsolete. Please use Debug.unityLogger instead")]
         public static ILogger logger => theLogger;
 
         public static void Log(object message) => Write(LogType.Log, Str(message));
@@ -46,7 +44,6 @@ namespace UnityEngine
             if (!theLogger.logEnabled && !byEngine) return;
             if (type == LogType.Error || type == LogType.Exception)
             {
-                EngineHost.errors.Add(text);
                 System.Console.Error.WriteLine(type + ": " + text);
             }
             if (!theLogger.logEnabled) return;

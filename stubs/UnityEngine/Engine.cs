@@ -186,13 +186,6 @@ namespace UnityEngine
                 if (mb.started && mb.enableSent && !mb.destroyed) Messages.Send(mb, message, null);
         }
 
-        // Host-triggered messages (OnApplicationPause, OnApplicationQuit) to every active, enabled script.
-        internal static void Broadcast(string message, object[] args)
-        {
-            foreach (MonoBehaviour mb in live.ToArray())
-                if (mb.enableSent && !mb.destroyed) Messages.Send(mb, message, args);
-        }
-
         // ---- the frame ----
         internal static void Frame()
         {

@@ -14,20 +14,9 @@ namespace UnityEngine
 
         static readonly Dictionary<string, Func<Object>> resourceLoaders = new Dictionary<string, Func<Object>>();
         static readonly Dictionary<string, Object> loadedResources = new Dictionary<string, Object>();
-        internal static readonly List<string> errors = new List<string>();
-        internal static readonly List<string> openedUrls = new List<string>();
-        internal static readonly List<string> analyticsEvents = new List<string>();
 
         // Set by Application.Quit.
         public static bool QuitRequested { get; internal set; }
-        // Errors and exceptions logged since the start (or the last Reset), whether or not logging is enabled.
-        public static IReadOnlyList<string> Errors => errors;
-        // Urls passed to Application.OpenURL.
-        public static IReadOnlyList<string> OpenedUrls => openedUrls;
-        // Names of the Analytics.CustomEvent calls.
-        public static IReadOnlyList<string> AnalyticsEvents => analyticsEvents;
-        // Calls of Handheld.Vibrate.
-        public static int VibrateCount { get; internal set; }
 
         // The builder creates the scene's objects, components and references; Awake/OnEnable run after it.
         public static void RegisterScene(int buildIndex, string name, Action build) => SceneManager.Register(buildIndex, name, build);
@@ -68,19 +57,9 @@ namespace UnityEngine
         // One frame of 1/30 s of real time (game time scaled by Time.timeScale).
         public static void Frame() => Engine.Frame();
 
-        public static void Run(float seconds)
-        {
-            int frames = (int)Math.Round(seconds * FrameRate);
-            for (int i = 0; i < frames; i++) Frame();
-        }
-
-        // Sends OnApplicationPause(paused) to every script, as the phone does when the app goes to the background.
-        public static void PauseApp(bool paused) => Engine.Broadcast("OnApplicationPause", new object[] { paused });
-
-        // The app closes: OnApplicationQuit, then the objects are destroyed and PlayerPrefs saved.
+        // The app closes: the objects are destroyed (OnDisable, OnDestroy) and PlayerPrefs saved.
         public static void Shutdown()
         {
-            Engine.Broadcast("OnApplicationQuit", null);
             foreach (GameObject go in Engine.roots.ToArray()) Engine.DestroyNow(go);
             Engine.Compact();
             PlayerPrefs.Save();
@@ -94,26 +73,19 @@ namespace UnityEngine
             SceneManager.Reset();
             resourceLoaders.Clear();
             loadedResources.Clear();
-            errors.Clear();
-            openedUrls.Clear();
-            analyticsEvents.Clear();
-            VibrateCount = 0;
             QuitRequested = false;
             Time.Reset();
             Input.Reset();
             Random.Reset();
             PlayerPrefs.Reset();
             Debug.Reset();
-            Screen.Reset();
             Physics.Reset();
         }
 
         // ---- input for the next frame ----
-        public static void SetTouch(TouchPhase phase, Vector2 screenPos, int fingerId = 0) => Input.SetTouch(phase, screenPos, fingerId);
+        public static void SetTouch(TouchPhase phase, Vector2 screenPos) => Input.SetTouch(phase, screenPos);
         public static void ClearTouches() => Input.ClearTouches();
         public static void PressKey(KeyCode key) => Input.PressKey(key);
-
-        public static void SetScreenSize(int width, int height) => Screen.SetSize(width, height);
 
         // Every scene GameObject (DontDestroyOnLoad ones last), depth-first in hierarchy order.
         public static List<GameObject> AllObjects(bool includeInactive) => Engine.Hierarchy(includeInactive);

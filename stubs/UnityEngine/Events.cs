@@ -25,9 +25,6 @@ namespace UnityEngine.Events
             calls.Add(new PersistentCall { target = (MonoBehaviour)d.Target, method = d.Method.Name, arg = arg ?? 0, hasArg = arg.HasValue });
 
         protected void Add(Delegate d) { if (d != null) listeners.Add(d); }
-        protected void Remove(Delegate d) { int i = listeners.LastIndexOf(d); if (i >= 0) listeners.RemoveAt(i); }
-        public void RemoveAllListeners() => listeners.Clear();
-        internal int ListenerCount => listeners.Count;
 
         protected void Call(Action<Delegate> call)
         {
@@ -41,7 +38,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => Add(call);
-        public void RemoveListener(UnityAction call) => Remove(call);
         public void Invoke() => Call(d => ((UnityAction)d)());
     }
 
@@ -49,7 +45,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
         public void Invoke(T0 arg0) => Call(d => ((UnityAction<T0>)d)(arg0));
     }
 }

@@ -2,7 +2,7 @@
 // nothing calls OnGUI here, so GUI.Label draws nothing; the styles keep their values.
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft = 0, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { UpperLeft = 0 }
 
     public class GUIStyleState
     {

@@ -14,7 +14,6 @@ namespace UnityEngine
         internal bool dontDestroy;   // DontDestroyOnLoad (roots only)
         internal bool isPrefab;      // a prefab asset root (EngineHost.MakePrefab): out of the scene
 
-        public GameObject() : this("New Game Object", false) { }
         public GameObject(string name) : this(name, false) { }
         public GameObject(string name, params Type[] components)
             : this(name, components != null && Array.IndexOf(components, typeof(RectTransform)) >= 0)
@@ -116,7 +115,6 @@ namespace UnityEngine
             Collect(this, includeInactive, l, true);
             return l.Count > 0 ? l[0] : default(T);
         }
-        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var l = new List<T>();

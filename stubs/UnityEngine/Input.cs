@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Input, Touch, TouchPhase and KeyCode (Unity engine): the touch screen and keys as
-// the host sets them (EngineHost.SetTouch/PressKey). The first touch also drives the mouse, as Unity's
-// simulateMouseWithTouches does. A touch set by the host stays down (Stationary) until it is Ended.
+// the host sets them (EngineHost.SetTouch/PressKey): one finger (fingerId 0), which also drives the mouse, as
+// Unity's simulateMouseWithTouches does. A touch set by the host stays down (Stationary) until it is Ended.
 using System;
 using System.Collections.Generic;
 
@@ -10,18 +10,18 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
+        public int fingerId => 0;   // the one finger
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
     }
 
     // Unity's key codes (as Unity numbers them); Escape is the device's back key.
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
     public static class Input
     {
-        static readonly List<Touch> hostTouches = new List<Touch>();
+        static Touch? hostTouch;
         static Touch[] frameTouches = new Touch[0];
         static Vector3 mouse;
         static bool mouseHeld, mouseDown, mouseUp;
@@ -41,15 +41,13 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
 
-        internal static void SetTouch(TouchPhase phase, Vector2 position, int fingerId)
+        internal static void SetTouch(TouchPhase phase, Vector2 position)
         {
-            int i = hostTouches.FindIndex(t => t.fingerId == fingerId);
-            Vector2 delta = i >= 0 && phase == TouchPhase.Moved ? position - hostTouches[i].position : Vector2.zero;
-            var touch = new Touch { fingerId = fingerId, position = position, deltaPosition = delta, phase = phase };
-            if (i >= 0) hostTouches[i] = touch; else hostTouches.Add(touch);
+            Vector2 delta = hostTouch.HasValue && phase == TouchPhase.Moved ? position - hostTouch.Value.position : Vector2.zero;
+            hostTouch = new Touch { position = position, deltaPosition = delta, phase = phase };
         }
 
-        internal static void ClearTouches() => hostTouches.Clear();
+        internal static void ClearTouches() => hostTouch = null;
 
         internal static void PressKey(KeyCode key) => pressed.Add(key);
 
@@ -57,14 +55,13 @@ namespace UnityEngine
         // is Stationary; a pressed key is down for one frame.
         internal static void BeginFrame()
         {
-            frameTouches = hostTouches.ToArray();
-            for (int i = hostTouches.Count - 1; i >= 0; i--)
+            frameTouches = hostTouch.HasValue ? new[] { hostTouch.Value } : new Touch[0];
+            if (hostTouch.HasValue)
             {
-                Touch t = hostTouches[i];
-                if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) { hostTouches.RemoveAt(i); continue; }
+                Touch t = hostTouch.Value;
                 t.phase = TouchPhase.Stationary;
                 t.deltaPosition = Vector2.zero;
-                hostTouches[i] = t;
+                hostTouch = frameTouches[0].phase == TouchPhase.Ended || frameTouches[0].phase == TouchPhase.Canceled ? (Touch?)null : t;
             }
             mouseDown = mouseUp = false;
             if (frameTouches.Length > 0)
@@ -86,7 +83,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            hostTouches.Clear();
+            hostTouch = null;
             frameTouches = new Touch[0];
             mouse = Vector3.zero;
             mouseHeld = mouseDown = mouseUp = false;

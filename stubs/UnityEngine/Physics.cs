@@ -1,9 +1,10 @@
 // Stand-in for the Unity engine's 3-D physics (UnityEngine.Physics, Collider, BoxCollider, SphereCollider,
 // Rigidbody, Joint, FixedJoint, Collision, RaycastHit, LayerMask), plain and axis-aligned: colliders are
 // world boxes (a sphere is tested as a sphere by ray and overlap queries, as its box when bodies move).
-// Each fixed step, bodies that are not kinematic get gravity and forces, move axis by axis and stop on the
-// collider in their way (bodies joined by a FixedJoint move as one); contacts give OnCollisionEnter/Stay/
-// Exit. Rotation is not simulated. A ray starting inside a collider ignores it.
+// Each fixed step, every body that is not kinematic (none sleeps) gets gravity and forces, moves axis by axis
+// and stops on the collider in its way (bodies joined by a FixedJoint move as one); contacts give
+// OnCollisionEnter, then OnCollisionStay while they last (nothing here has OnCollisionExit). Rotation is not
+// simulated. A ray starting inside a collider ignores it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,7 +14,6 @@ namespace UnityEngine
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0,
         FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
         FreezeRotation = 112
     }
@@ -35,8 +35,6 @@ namespace UnityEngine
 
         internal virtual Bounds WorldBounds() => new Bounds(transform.position, Vector3.zero);
         internal bool Live => !destroyed && go.activeInHierarchy;
-        [NonSerialized] internal int liveStep;           // the last physics step it took part in
-        [NonSerialized] internal Physics.Box lastBox;    // its box at the end of that step
 
         // Distance along the ray to where it enters this collider (origin inside: no hit).
         internal virtual bool RayHit(Ray ray, out float distance)
@@ -70,8 +68,7 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        Vector3 boxCenter = Vector3.zero, boxSize = Vector3.one;
-        public Vector3 center { get => boxCenter; set => boxCenter = value; }
+        Vector3 boxSize = Vector3.one;
         public Vector3 size { get => boxSize; set => boxSize = value; }
 
         // The world box around the (possibly rotated) collider box.
@@ -82,18 +79,16 @@ namespace UnityEngine
             Vector3 h = Vector3.Scale(boxSize * 0.5f, t.lossyScale);
             Vector3 ax = r * new Vector3(h.x, 0, 0), ay = r * new Vector3(0, h.y, 0), az = r * new Vector3(0, 0, h.z);
             var ext = new Vector3(Math.Abs(ax.x) + Math.Abs(ay.x) + Math.Abs(az.x), Math.Abs(ax.y) + Math.Abs(ay.y) + Math.Abs(az.y), Math.Abs(ax.z) + Math.Abs(ay.z) + Math.Abs(az.z));
-            return new Bounds(t.TransformPoint(boxCenter), ext * 2f);
+            return new Bounds(t.position, ext * 2f);
         }
     }
 
     public class SphereCollider : Collider
     {
-        Vector3 sphereCenter = Vector3.zero;
         float sphereRadius = 0.5f;
-        public Vector3 center { get => sphereCenter; set => sphereCenter = value; }
         public float radius { get => sphereRadius; set => sphereRadius = value; }
 
-        internal Vector3 WorldCenter => transform.TransformPoint(sphereCenter);
+        internal Vector3 WorldCenter => transform.position;
         internal float WorldRadius { get { Vector3 s = transform.lossyScale; return sphereRadius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); } }
         internal override Bounds WorldBounds() => new Bounds(WorldCenter, Vector3.one * (2 * WorldRadius));
 
@@ -122,26 +117,15 @@ namespace UnityEngine
     {
         [NonSerialized] Vector3 vel;
         [NonSerialized] internal Vector3 force;
-        [NonSerialized] bool asleep;
-        [NonSerialized] internal int restSteps;
         [NonSerialized] internal Physics.Body body;
-        bool gravityOn = true, kinematic;
-        RigidbodyConstraints frozen;
 
-        // Asleep: at rest, skipped by the simulation until something near it changes or a script moves it.
-        internal bool sleeping { get => asleep; set { if (asleep && !value) restSteps = 0; asleep = value; } }
+        public bool useGravity { get; set; } = true;
+        public bool isKinematic { get; set; }
+        public RigidbodyConstraints constraints { get; set; }
+        public Vector3 velocity { get => vel; set => vel = value; }
 
-        public bool useGravity { get => gravityOn; set { gravityOn = value; sleeping = false; } }
-        public bool isKinematic { get => kinematic; set { kinematic = value; sleeping = false; } }
-        public RigidbodyConstraints constraints { get => frozen; set { frozen = value; sleeping = false; } }
-        public Vector3 velocity { get => vel; set { vel = value; sleeping = false; } }
-
-        // A force, applied over the next physics step.
-        public void AddForce(Vector3 f)
-        {
-            sleeping = false;
-            force += f;   // per unit of mass (a mass of 1)
-        }
+        // A force, applied over the next physics step, per unit of mass (a mass of 1).
+        public void AddForce(Vector3 f) => force += f;
 
         // A push away from the explosion, falling off linearly to nothing at the radius.
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
@@ -153,26 +137,14 @@ namespace UnityEngine
             AddForce((dist > 1e-5f ? d / dist : Vector3.up) * (explosionForce * falloff));
         }
 
-        public void WakeUp() => sleeping = false;
+        public void WakeUp() { }   // no body sleeps here
 
         internal bool Frozen(int axis) => (constraints & (RigidbodyConstraints)(2 << axis)) != 0;
-        internal Vector3 Velocity { get => vel; set => vel = value; }
     }
 
     public class Joint : Component
     {
-        Rigidbody other;
-        public Rigidbody connectedBody { get => other; set { other = value; Wake(); } }
-
-        // Adding, changing or removing a joint wakes both bodies.
-        void Wake()
-        {
-            Rigidbody own = go != null ? go.GetComponent<Rigidbody>() : null;
-            if (own != null) own.WakeUp();
-            if (other != null) other.WakeUp();
-        }
-        internal override void EngineEnable() => Wake();
-        internal override void EngineDisable() => Wake();
+        public Rigidbody connectedBody { get; set; }
     }
 
     public class FixedJoint : Joint { }
@@ -269,14 +241,11 @@ namespace UnityEngine
 
         static readonly Dictionary<(Collider, Collider), int> contacts = new Dictionary<(Collider, Collider), int>();   // -> last step
         static readonly List<(Collider, Collider)> ended = new List<(Collider, Collider)>();
-        static readonly List<Collider> live = new List<Collider>(), lastLive = new List<Collider>();
+        static readonly List<Collider> live = new List<Collider>();
         static readonly List<Body> bodies = new List<Body>(), groups = new List<Body>();
-        static readonly List<Box> changed = new List<Box>();
         static Box[] box = new Box[64];
         static Body[] own = new Body[64];
         static int step;
-        const int StepsToSleep = 10;
-        const float WakeMargin = 0.05f;
 
         static Box BoxOf(Collider c)
         {
@@ -307,34 +276,26 @@ namespace UnityEngine
             foreach (Collider c in Engine.colliders) if (c.Live) live.Add(c);
             int n = live.Count;
             if (box.Length < n) { box = new Box[n * 2]; own = new Body[n * 2]; }
-            changed.Clear();
             for (int i = 0; i < n; i++)
             {
-                Collider c = live[i];
-                box[i] = BoxOf(c);
-                Rigidbody rb = c.attachedRigidbody;
+                box[i] = BoxOf(live[i]);
+                Rigidbody rb = live[i].attachedRigidbody;
                 own[i] = rb == null ? null : BodyOf(rb);
                 own[i]?.cols.Add(i);
-                // What scripts changed since the last step wakes the sleeping bodies near it.
-                if (c.liveStep != step - 1) changed.Add(box[i]);
-                else if (!Same(ref c.lastBox, ref box[i])) { changed.Add(c.lastBox); changed.Add(box[i]); }
-                c.liveStep = step;
             }
-            foreach (Collider c in lastLive) if (c.liveStep != step) changed.Add(c.lastBox);
             foreach (Rigidbody rb in Engine.bodies)
                 if (!rb.destroyed && rb.go.activeInHierarchy) BodyOf(rb);
-            WakeNear();
 
             // Forces and gravity.
             foreach (Body b in bodies)
             {
                 Rigidbody rb = b.rb;
-                if (rb.isKinematic || rb.sleeping) { rb.force = Vector3.zero; continue; }
-                Vector3 v = rb.Velocity + rb.force * dt;
+                if (rb.isKinematic) { rb.force = Vector3.zero; continue; }
+                Vector3 v = rb.velocity + rb.force * dt;
                 if (rb.useGravity) v += gravity * dt;
                 rb.force = Vector3.zero;
                 for (int a = 0; a < 3; a++) if (rb.Frozen(a)) v[a] = 0;
-                rb.Velocity = v;
+                rb.velocity = v;
             }
 
             // Fixed joints make groups that move as one.
@@ -353,14 +314,8 @@ namespace UnityEngine
             // The group furthest along gravity (the lowest) moves first, so a column settles in one step.
             groups.Sort((p, q) => Lowest(q).CompareTo(Lowest(p)));
 
-            changed.Clear();
             foreach (Body g in groups) Move(g, dt);
-            WakeNear();
-
-            for (int i = 0; i < n; i++) live[i].lastBox = box[i];
             Contacts();
-            lastLive.Clear();
-            lastLive.AddRange(live);
         }
 
         static float Lowest(Body g)
@@ -373,17 +328,10 @@ namespace UnityEngine
         static void Move(Body g, float dt)
         {
             List<Body> members = g.members;
-            bool allAsleep = true;
-            foreach (Body b in members)
-            {
-                if (b.rb.isKinematic) return;
-                allAsleep &= b.rb.sleeping;
-            }
-            if (allAsleep) return;
+            if (members.Exists(b => b.rb.isKinematic)) return;
             Vector3 v = Vector3.zero;
-            foreach (Body b in members) { b.rb.sleeping = false; v += b.rb.Velocity; }
+            foreach (Body b in members) v += b.rb.velocity;
             v /= members.Count;
-            bool moving = false;
             for (int k = 0; k < 3; k++)
             {
                 int axis = k == 0 ? 1 : k == 1 ? 0 : 2;
@@ -398,51 +346,16 @@ namespace UnityEngine
                                 allowed = Clamp(ref box[c], ref box[o], axis, allowed);
                 if (Math.Abs(allowed) < 1e-5f) allowed = 0;
                 if (allowed != 0)
-                {
-                    moving = true;
                     foreach (Body b in members)
                     {
-                        foreach (int c in b.cols) changed.Add(box[c]);
                         Vector3 p = b.rb.transform.position;
                         p[axis] += allowed;
                         b.rb.transform.position = p;
-                        Refresh(b);
-                        foreach (int c in b.cols) changed.Add(box[c]);
+                        foreach (int c in b.cols) box[c] = BoxOf(live[c]);
                     }
-                }
-                if (Math.Abs(allowed) < Math.Abs(d)) v[axis] = 0;
+                if (Math.Abs(allowed) < Math.Abs(d) - 1e-5f) v[axis] = 0;   // stopped (not just following a body ahead)
             }
-            bool rest = !moving && v == Vector3.zero;
-            bool sleep = rest;
-            foreach (Body b in members)
-            {
-                b.rb.Velocity = v;
-                b.rb.restSteps = rest ? b.rb.restSteps + 1 : 0;
-                sleep &= b.rb.restSteps >= StepsToSleep;
-            }
-            if (sleep) foreach (Body b in members) b.rb.sleeping = true;
-        }
-
-        static void Refresh(Body b)
-        {
-            foreach (int c in b.cols) box[c] = BoxOf(live[c]);
-        }
-
-        static bool Same(ref Box a, ref Box b) =>
-            a.x0 == b.x0 && a.y0 == b.y0 && a.z0 == b.z0 && a.x1 == b.x1 && a.y1 == b.y1 && a.z1 == b.z1;
-
-        static void WakeNear()
-        {
-            if (changed.Count == 0) return;
-            foreach (Body b in bodies)
-            {
-                if (!b.rb.sleeping) continue;
-                foreach (int c in b.cols)
-                    foreach (Box x in changed)
-                        if (x.x0 - WakeMargin <= box[c].x1 && box[c].x0 <= x.x1 + WakeMargin && x.y0 - WakeMargin <= box[c].y1
-                            && box[c].y0 <= x.y1 + WakeMargin && x.z0 - WakeMargin <= box[c].z1 && box[c].z0 <= x.z1 + WakeMargin)
-                            b.rb.sleeping = false;
-            }
+            foreach (Body b in members) b.rb.velocity = v;
         }
 
         // How far box a may move along axis (by at most d) before it meets box o.
@@ -480,10 +393,7 @@ namespace UnityEngine
             return apart <= 1;
         }
 
-        static bool Awake(Body b) => b != null && (b.rb.isKinematic || !b.rb.sleeping);
-
-        // Enter/Stay/Exit for every pair that touches, one side at least a body that is not kinematic.
-        // Pairs of sleeping (or static) colliders are not looked at: their contacts stand, without Stay.
+        // Enter/Stay for every pair that touches, one side at least a body that is not kinematic.
         static void Contacts()
         {
             int n = live.Count;
@@ -493,39 +403,26 @@ namespace UnityEngine
                 for (int k = i + 1; k < n; k++)
                 {
                     Body bb = own[k];
-                    if (!Awake(ba) && !Awake(bb) || ba != null && bb != null && ba.Root == bb.Root) continue;   // joined bodies don't collide
+                    if (ba != null && bb != null && ba.Root == bb.Root) continue;   // joined bodies don't collide
                     if (!(ba != null && !ba.rb.isKinematic || bb != null && !bb.rb.isKinematic)) continue;
                     if (!Touching(ref box[i], ref box[k])) continue;
                     Collider a = live[i], b = live[k];
                     var key = a.InstanceId < b.InstanceId ? (a, b) : (b, a);
                     bool known = contacts.ContainsKey(key);
                     contacts[key] = step;
-                    Deliver(key.Item1, key.Item2, known ? 1 : 0);
+                    Deliver(key.Item1, key.Item2, known ? "OnCollisionStay" : "OnCollisionEnter");
                 }
             }
             ended.Clear();
             foreach (KeyValuePair<(Collider, Collider), int> kv in contacts)
-            {
-                if (kv.Value == step) continue;
-                Collider a = kv.Key.Item1, b = kv.Key.Item2;
-                if (a.liveStep != step || b.liveStep != step) { ended.Add(kv.Key); continue; }
-                Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-                if (ra != null && Awake(ra.body) || rb != null && Awake(rb.body)) ended.Add(kv.Key);
-            }
-            foreach ((Collider, Collider) key in ended)
-            {
-                contacts.Remove(key);
-                if (key.Item1.liveStep == step && key.Item2.liveStep == step) Deliver(key.Item1, key.Item2, 2);
-            }
+                if (kv.Value != step) ended.Add(kv.Key);
+            foreach ((Collider, Collider) key in ended) contacts.Remove(key);
         }
 
-        static readonly string[] collisionMessages = { "OnCollisionEnter", "OnCollisionStay", "OnCollisionExit" };
-
-        // what: 0 enter, 1 stay, 2 exit.
-        static void Deliver(Collider a, Collider b, int what)
+        static void Deliver(Collider a, Collider b, string message)
         {
-            Send(a, collisionMessages[what], () => new Collision { collider = b });
-            Send(b, collisionMessages[what], () => new Collision { collider = a });
+            Send(a, message, () => new Collision { collider = b });
+            Send(b, message, () => new Collision { collider = a });
         }
 
         // To the collider's object, and to its rigidbody's object when that is another one.
@@ -545,10 +442,6 @@ namespace UnityEngine
                     Messages.Send(mb, message, args ?? (args = new[] { arg() }));
         }
 
-        internal static void Reset()
-        {
-            contacts.Clear();
-            lastLive.Clear();
-        }
+        internal static void Reset() => contacts.Clear();
     }
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
         sealed class Store
         {
             public Dictionary<string, int> ints = new Dictionary<string, int>();
-            public Dictionary<string, float> floats = new Dictionary<string, float>();
             public Dictionary<string, string> strings = new Dictionary<string, string>();
         }
 
@@ -32,31 +31,22 @@ namespace UnityEngine
         static void Forget(string key)
         {
             Data.ints.Remove(key);
-            Data.floats.Remove(key);
             Data.strings.Remove(key);
         }
 
         public static void SetInt(string key, int value) { Forget(key); Data.ints[key] = value; }
-        public static void SetFloat(string key, float value) { Forget(key); Data.floats[key] = value; }
         public static void SetString(string key, string value) { Forget(key); Data.strings[key] = value ?? ""; }
 
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => Data.ints.TryGetValue(key, out int v) ? v : defaultValue;
-        public static float GetFloat(string key) => GetFloat(key, 0f);
-        public static float GetFloat(string key, float defaultValue) => Data.floats.TryGetValue(key, out float v) ? v : defaultValue;
-        public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => Data.strings.TryGetValue(key, out string v) ? v : defaultValue;
 
-        public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
+        public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.strings.ContainsKey(key);
         public static void DeleteKey(string key) => Forget(key);
-        public static void DeleteAll() => store = new Store();
 
         public static void Save()
         {
-            if (store == null) return;
-            string tmp = FilePath + ".tmp";
-            File.WriteAllText(tmp, JsonConvert.SerializeObject(store, Formatting.Indented));
-            File.Move(tmp, FilePath, true);
+            if (store != null) File.WriteAllText(FilePath, JsonConvert.SerializeObject(store, Formatting.Indented));
         }
 
         internal static void Reset() => store = null;

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's rendering side (UnityEngine.Sprite, Material, Font, Renderer, SpriteRenderer,
 // MeshRenderer, TrailRenderer, ParticleSystem, ParticleSystemRenderer, Animator, Animation): nothing is drawn;
-// each keeps the state scripts set and read. A particle system emits on the simulated clock
-// (rateOverTime per second for its duration, each particle living startLifetime seconds).
+// each keeps the state scripts set and read (an Animator has nothing to drive). A particle system plays from
+// when it is enabled and loops (Unity's defaults), emitting rateOverTime particles a second on the simulated
+// clock, each living 5 s.
 using System;
 using System.Collections.Generic;
 
@@ -51,18 +52,18 @@ namespace UnityEngine
 
     public class TrailRenderer : Renderer
     {
-        public float time { get; set; } = 5f;
+        public float time { get; set; }
     }
 
     public class ParticleSystemRenderer : Renderer { }
 
     public class ParticleSystem : Component
     {
-        float duration = 5f, lifetime = 5f, rate = 10f, shapeRadius = 1f;
-        bool loop = true, playOnAwake = true;
+        float rate = 10f, shapeRadius = 1f;
+        const float lifetime = 5f;
         const int maxParticles = 1000;
         [NonSerialized] bool playing, emitting;
-        [NonSerialized] float playTime, simulatedAt, emitDebt;
+        [NonSerialized] float simulatedAt, emitDebt;
         [NonSerialized] List<Particle> particles = new List<Particle>();
 
         public struct Particle
@@ -79,15 +80,6 @@ namespace UnityEngine
         }
 
         // The modules write through to their system, as Unity's do.
-        public struct MainModule
-        {
-            internal ParticleSystem ps;
-            public float duration { get => ps.duration; set => ps.duration = value; }
-            public bool loop { get => ps.loop; set => ps.loop = value; }
-            public MinMaxCurve startLifetime { get => ps.lifetime; set => ps.lifetime = value.constant; }
-            public bool playOnAwake { get => ps.playOnAwake; set => ps.playOnAwake = value; }
-        }
-
         public struct EmissionModule
         {
             internal ParticleSystem ps;
@@ -100,7 +92,6 @@ namespace UnityEngine
             public float radius { get => ps.shapeRadius; set => ps.shapeRadius = value; }
         }
 
-        public MainModule main => new MainModule { ps = this };
         public EmissionModule emission => new EmissionModule { ps = this };
         public ShapeModule shape => new ShapeModule { ps = this };
 
@@ -114,7 +105,6 @@ namespace UnityEngine
             {
                 p.Advance();
                 p.playing = p.emitting = true;
-                p.playTime = 0f;
             }
         }
 
@@ -148,15 +138,15 @@ namespace UnityEngine
             for (int i = 0; i < Math.Min(size, from.Length); i++) particles.Add(from[i]);
         }
 
-        void Spawn(int count) => Spawn(count, 0f, 0f);
+        void Spawn(int count) => Spawn(count, 0f);
 
-        // count particles born evenly over the last `span` seconds, the youngest `youngest` seconds ago.
-        void Spawn(int count, float span, float youngest)
+        // count particles born evenly over the last `span` seconds.
+        void Spawn(int count, float span)
         {
             Vector3 at = transform.position;
             for (int i = 0; i < count && particles.Count < maxParticles; i++)
             {
-                float age = youngest + span * (count - 1 - i) / count;
+                float age = span * (count - 1 - i) / count;
                 if (age < lifetime) particles.Add(new Particle { position = at, remainingLifetime = lifetime - age });
             }
         }
@@ -175,24 +165,18 @@ namespace UnityEngine
             }
             if (emitting)
             {
-                float start = playTime, now = playTime + dt, end = loop ? now : Math.Min(now, duration);
-                if (end > start)
-                {
-                    emitDebt += rate * (end - start);
-                    int n = (int)emitDebt;
-                    emitDebt -= n;
-                    Spawn(n, end - start, now - end);
-                }
-                playTime = now;
-                if (!loop && playTime >= duration) emitting = false;
+                emitDebt += rate * dt;
+                int n = (int)emitDebt;
+                emitDebt -= n;
+                Spawn(n, dt);
             }
-            if (!emitting && particles.Count == 0) playing = false;   // a finished system stops once its particles are gone
+            if (!emitting && particles.Count == 0) playing = false;   // a stopped system ends once its particles are gone
         }
 
         internal override void EngineEnable()
         {
             simulatedAt = Time.time;
-            if (playOnAwake) { playing = emitting = true; playTime = 0f; }
+            playing = emitting = true;
         }
 
         internal override void EngineDisable()
@@ -202,13 +186,9 @@ namespace UnityEngine
         }
     }
 
-    // Keeps the state scripts set (the last state played, parameters and triggers); plays nothing.
+    // Plays nothing: the states, parameters and triggers scripts set have nothing to drive.
     public class Animator : Behaviour
     {
-        [NonSerialized] readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
-        [NonSerialized] readonly HashSet<int> triggers = new HashSet<int>();
-        [NonSerialized] int stateHash;
-
         public float speed { get; set; } = 1f;
 
         public static int StringToHash(string name)
@@ -221,16 +201,16 @@ namespace UnityEngine
             }
         }
 
-        public void Play(string stateName, int layer, float normalizedTime) => stateHash = StringToHash(stateName);
-        public void Play(int stateNameHash) => stateHash = stateNameHash;
+        public void Play(string stateName, int layer, float normalizedTime) { }
+        public void Play(int stateNameHash) { }
 
-        public void SetTrigger(string name) => triggers.Add(StringToHash(name));
-        public void SetBool(string name, bool value) => bools[StringToHash(name)] = value;
-        public void SetBool(int id, bool value) => bools[id] = value;
+        public void SetTrigger(string name) { }
+        public void SetBool(string name, bool value) { }
+        public void SetBool(int id, bool value) { }
     }
 
     public class Animation : Behaviour
     {
-        public bool Play() => true;
+        public bool Play() => false;   // it has no clip to play
     }
 }

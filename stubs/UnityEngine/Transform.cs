@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Transform and UnityEngine.RectTransform (Unity engine): the parent/child
 // hierarchy with local position/rotation/scale; world values are composed through the parents
 // (p_world = parent.TransformPoint(localPosition), rotation = parent.rotation * localRotation).
-// RectTransform keeps its layout values; anchoredPosition is localPosition's x and y.
+// RectTransform keeps its size and pivot; anchoredPosition is localPosition's x and y.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -125,33 +125,12 @@ namespace UnityEngine
 
     public sealed class RectTransform : Transform
     {
-        Vector2 size = new Vector2(100, 100);
-        Vector2 pivotValue = new Vector2(0.5f, 0.5f);
-        Vector2 minAnchor = new Vector2(0.5f, 0.5f), maxAnchor = new Vector2(0.5f, 0.5f);
-
         public Vector2 anchoredPosition
         {
             get => new Vector2(lp.x, lp.y);
             set { lp.x = value.x; lp.y = value.y; }
         }
-        public Vector2 sizeDelta { get => size; set => size = value; }
-        public Vector2 pivot { get => pivotValue; set => pivotValue = value; }
-        public Vector2 anchorMin { get => minAnchor; set => minAnchor = value; }
-        public Vector2 anchorMax { get => maxAnchor; set => maxAnchor = value; }
-
-        // The rectangle in local space: sizeDelta plus the stretched share of the parent's rect.
-        public Rect rect
-        {
-            get
-            {
-                Vector2 s = size;
-                if (parentT is RectTransform p && (minAnchor.x != maxAnchor.x || minAnchor.y != maxAnchor.y))
-                {
-                    Rect pr = p.rect;
-                    s += new Vector2(pr.width * (maxAnchor.x - minAnchor.x), pr.height * (maxAnchor.y - minAnchor.y));
-                }
-                return new Rect(-pivotValue.x * s.x, -pivotValue.y * s.y, s.x, s.y);
-            }
-        }
+        public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
+        public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
     }
 }

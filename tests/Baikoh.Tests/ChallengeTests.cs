@@ -133,7 +133,7 @@ namespace Baikoh.Tests
             Assert.True(bonus > 900, "time bonus " + bonus);
             int final = int.Parse(V(end, "LostGroup/ChallengeInfoHolder/ChallengeFinalValTxt"));
             Assert.Equal(2 * letters + bonus - 50, final);
-            int coins = final >= 1125 ? 40 : final >= 750 ? 20 : 10;
+            int coins = final >= 1500 ? 100 : final >= 1125 ? 40 : final >= 750 ? 20 : 10;
             Assert.Equal(coins + " baikoins.", V(end, Reward));
             Assert.Equal(coins.ToString(), V(end, "LostGroup/TotalCoins"));
             Assert.Equal("", s.Errors);

@@ -98,6 +98,12 @@ namespace Baikoh.Tests
             Assert.StartsWith("scene 6 singleplayerGame", ann.Do("wait 1", "show"));
             Assert.Single(a.Database()["friendRooms"].Children()); // one room, both in it
             Assert.Null(a.Database()["invitations"]);
+            // A friend match is played with badges and a bet: the badges chosen, their panel goes (no coins, no bet).
+            ann.Do("tap DoneBtn", "wait 1");
+            bob.Do("tap DoneBtn", "wait 1");
+            string round = ann.Do("wait 2", "show");
+            Assert.Contains("tile ", round);
+            Assert.DoesNotContain("BadgeSelector", round);
         }
 
         [Fact]

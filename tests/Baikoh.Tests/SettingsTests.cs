@@ -56,7 +56,10 @@ namespace Baikoh.Tests
         public void ChoosingSpanishDownloadsItsWordsAndTurnsTheMenuSpanish()
         {
             using GameRun g = Phone();
-            string menu = GameRun.Screens(g.Run("wait 8", "tap LangFlag", "wait 1", "tap Spanish", "wait 5", "show"))[0];
+            var s = GameRun.Screens(g.Run("wait 8", "tap LangFlag", "wait 1", "tap Spanish", "show", "wait 0.1", "show", "wait 5", "show"));
+            Assert.Contains("image Canvas/WhatsNewCanvas/LangSelectPanel/Spanish/Icon BlueCircle", s[0]); // downloading
+            Assert.Contains("image Canvas/WhatsNewCanvas/LangSelectPanel/Spanish/Icon GreenCheck", s[1]); // downloaded
+            string menu = s[2];
             Assert.Contains("Play/Text: JUGAR", menu);
             Assert.Contains("Settings/Text: AJUSTES", menu);
             Assert.Contains("FeedbackTxt: ¡Dinos qué piensas!", menu);

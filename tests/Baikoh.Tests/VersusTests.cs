@@ -69,18 +69,15 @@ namespace Baikoh.Tests
             }
         }
 
-        // Both run on together, a quarter second of game time a step, until each has shown its text.
+        // Both run on together, a quarter second of game time a step (each step done before the next, so that
+        // neither runs ahead), until each has shown its text.
         static void Until(Live a, string textA, Live b, string textB)
         {
             int ma = a.Mark, mb = b.Mark;
             for (int i = 0; i < 240 && !(a.Showed(ma, textA) && b.Showed(mb, textB)); i++)
             {
-                foreach (Live x in new[] { a, b })
-                {
-                    x.Send("wait 0.25");
-                    x.Send("show");
-                }
-                Thread.Sleep(50);
+                a.Do("wait 0.25", "show");
+                b.Do("wait 0.25", "show");
             }
             Assert.True(a.Showed(ma, textA) && b.Showed(mb, textB), "not shown: " + textA + " / " + textB);
         }
@@ -132,13 +129,19 @@ namespace Baikoh.Tests
         static (HashSet<string> sent, HashSet<string> landed) AnnOutlastsBob(Live a, Live b, Action meanwhile = null)
         {
             HashSet<string> sent = new HashSet<string>(), landed = new HashSet<string>();
-            string sb = "";
+            string sb = "", score = null;
             for (int i = 0; i < 400 && !sb.Contains("LostGroup/Title"); i++)
             {
-                Board board = new Board(a.Do("show"));
+                string sa = a.Do("show");
+                Board board = new Board(sa);
+                // A word that did not score (a tap missed its tile) is left pressed: taken back by tapping its
+                // letters again (the word bar's, which a tap finds first).
+                string[] back = Value(sa, "ScoreHolder/Score") != score ? new string[0]
+                    : board.Tiles.Where(t => t.Face.EndsWith("p", StringComparison.Ordinal)).Select(t => "tap " + t.Letter).ToArray();
                 string word = board.Word();
+                score = word == null ? null : Value(sa, "ScoreHolder/Score");
                 b.Send("wait 1");
-                a.Do(word == null ? new[] { "wait 1" } : Board.Type(word).Append("wait 0.5").ToArray());
+                a.Do(back.Concat(word == null ? new[] { "wait 1" } : Board.Type(word).Append("wait 0.5")).ToArray());
                 sent.UnionWith(word == null ? new string[0] : word.Select(c => board.Tiles.First(t => t.Letter == c.ToString()).Face).Where(f => f.StartsWith("Summon")));
                 landed.UnionWith(new Board(sb = b.Do("show")).Traps.Select(t => TrapOf.First(k => t.Face.StartsWith(k.Key)).Value));
                 if (i == 3) meanwhile?.Invoke();
@@ -156,6 +159,7 @@ namespace Baikoh.Tests
                 {
                     x.Send("wait 8");
                     x.Send("tap Versus");
+                    x.Send("wait 2");
                 }
                 Until(a, "Modes/Classic", b, "Modes/Classic");
                 a.Send("tap Classic");
@@ -257,7 +261,7 @@ namespace Baikoh.Tests
                 a.Send("tap OfferBet");
                 Until(a, "BetPanel/MyBet: 20", b, "OpOffer/OpBet: 20");
                 // Turned down, raised and offered again, taken: both play for it.
-                b.Send("tap DeclineBet");
+                b.Do("tap DeclineBet"); // done before her taps, so that her raise does not reach him first
                 a.Send("tap BetPlus");
                 a.Send("tap OfferBet");
                 Until(a, "BetPanel/MyBet: 30", b, "OpOffer/OpBet: 30");

@@ -2,8 +2,8 @@ using UnityEngine;
 
 // The ammo the tank badge fires (TankFire.PressedU): 1 bullet, 2 basket, 3 pinball, 4 double bullet, 5 double basket.
 // It breaks each tile it hits (touchController.KillTile(7)): a bullet is spent on the first; a ball bounces back
-// up off each and falls again until it has broken its tiles or reaches the well's floor (a pinball on the flippers
-// can be sent back up). A ball that stops bouncing is gone after Life seconds.
+// up off each and falls again until it has broken its tiles (how many is our pick) or reaches the well's floor
+// (a pinball on the flippers can be sent back up). Whatever is left of a shot is gone Life seconds after it.
 public class Bullet : MonoBehaviour
 {
     public int BulletType;

@@ -142,7 +142,8 @@ public class gameConstructor : MonoBehaviour
         FasterSign.FasterSignal(false);
     }
 
-    // Solo only: the chance grows at each speed-up and with the tier; one magnet, big stone and spy at a time.
+    // Solo only: the chance grows at each speed-up and with the tier; one magnet, big stone and spy at a time (the
+    // chances and the limits are our pick: the code leaves them open).
     int NextTrap()
     {
         if (Shielded || !GameMode.Equals(1) || IsMultiplayer || Random.value >= 0.08f * SpeedUps + 0.01f * DataControl.selectedTier) { return 0; }
@@ -508,12 +509,13 @@ public class gameConstructor : MonoBehaviour
     public List<int> posOfChallengeTraps = new List<int>();
 
     // Columns (0: 3 to 5), rows, seconds, points that end it won (0: none), bonus for each thing done (the word
-    // list: for each second left), points off for each strike.
+    // list: for each second left), points off for each strike. The scripts leave these numbers open: they are ours,
+    // set so that a near-perfect game fills LostHandler's reward bar (1000, 1200, 1500, 3000, 3000) to its gold chest.
     static readonly Dictionary<ChallengeType, int[]> Challenges = new Dictionary<ChallengeType, int[]>
     {
         { ChallengeType.BaikohSays, new[] { 4, 4, 120, 300, 50, 50 } },
-        { ChallengeType.BaikohSaysOnlyWords, new[] { 4, 3, 90, 100, 40, 40 } },
-        { ChallengeType.WordList, new[] { 5, 5, 120, 0, 10, 50 } },
+        { ChallengeType.BaikohSaysOnlyWords, new[] { 4, 3, 90, 100, 60, 40 } },
+        { ChallengeType.WordList, new[] { 5, 5, 120, 0, 15, 50 } },
         { ChallengeType.NoRepeatFixedLetters, new[] { 0, 3, 120, 400, 100, 100 } },
         { ChallengeType.BombChallenge, new[] { 5, 4, 120, 0, 100, 100 } },
     };
@@ -786,7 +788,7 @@ public class gameConstructor : MonoBehaviour
         lost.SetChallengeScoreValues(score, bonus, rest, final, Strikes);
         lost.ChallengeGameOver();
         DataControl.Instance.LogChallengeEvent(curChallengeType, Done, final, Challenge[2] - TimeLeft, Done + ChallengeWords.Count,
-            Cleared * 100 / Mathf.Max(1, ListLetters), boardSize.width, Boards);
+            Cleared * 100 / Mathf.Max(1, ListLetters), boardSize.width, posOfChallengeTraps.Count);
     }
     #endregion
 
@@ -879,7 +881,8 @@ public class gameConstructor : MonoBehaviour
     public float TankHeight = 4.4f, ContinueLine = -0.5f, SaverTime = 15f, BoomTime = 5f;
     bool PaidToContinue;
     int TankShots;
-    // the lucky badge's bad luck (BadgeBehavior.RandomB: meteor, magnet, sphere, lightning, hook, cobra) as trap codes
+    // the lucky badge's bad luck (BadgeBehavior.RandomB: meteor, magnet, sphere, lightning, hook, cobra) as trap
+    // codes; the code fixes only the magnet (one at a time), the rest is our pick: big stone, bomb, ice, spy, ghost
     static readonly int[] LuckyTraps = { 0, 6, 5, 1, 2, 3, 4 };
 
     // Done: the filled slots of the bar can be tapped, the others go; the fat burner starts counting once the
@@ -985,7 +988,8 @@ public class gameConstructor : MonoBehaviour
         if (!GameOver && !IsInvoking("SpawnLoop")) { Invoke("SpawnLoop", SpawnTime); }
     }
 
-    // The cutter (a passive: BonusBadge) cuts when the letters reach the shaking rows, then recharges.
+    // The cutter (a passive: BonusBadge) cuts when the letters reach the shaking rows, then recharges (when it
+    // cuts is our pick: the code leaves it open).
     void CutIfCharged()
     {
         if (!BonusBadge || !CutB.GetComponent<badgeSelectionController>().selectable) { return; }
@@ -1072,7 +1076,7 @@ public class gameConstructor : MonoBehaviour
         if (watched) { Revive(); }
     }
 
-    // The letters above ContinueLine go and the round goes on.
+    // The letters above ContinueLine (our pick: the bottom four rows stay) go and the round goes on.
     void Revive()
     {
         Time.timeScale = 1f;

@@ -17,8 +17,8 @@ public class AppodealManager : MonoBehaviour, IRewardedVideoAdListener, IInterst
     private Action<VideoResult> videoCallback;
     private string sceneAfterInterstitial;
 
-    // This phone has no system permission dialog: the write permission is what the player granted in the
-    // game's own permission panel (settings store the answer in "AskedWritePerms").
+    // The storage permission as the player answered the game's permission panel (settings keep the answer in
+    // "AskedWritePerms": 1 granted, -1 refused).
     public bool hasWritePerms { get { return PlayerPrefs.GetInt("AskedWritePerms", 0).Equals(1); } }
 
     void Awake()
@@ -31,9 +31,14 @@ public class AppodealManager : MonoBehaviour, IRewardedVideoAdListener, IInterst
         Appodeal.initialize("YOUR_APPODEAL_APP_KEY", Appodeal.INTERSTITIAL | Appodeal.REWARDED_VIDEO);
     }
 
-    // Android API level. The phone here has no Android under it, so it answers as a phone of API 23 or later
-    // (storage permission asked at run time), the only line the callers draw.
-    public static int getSDKInt() { return 23; }
+    // The phone's Android API level (Build.VERSION.SDK_INT).
+    public static int getSDKInt()
+    {
+        using (AndroidJavaClass version = new AndroidJavaClass("android.os.Build$VERSION"))
+        {
+            return version.GetStatic<int>("SDK_INT");
+        }
+    }
 
     public bool UserIsPremium() { return isPremium; }
 
@@ -45,7 +50,8 @@ public class AppodealManager : MonoBehaviour, IRewardedVideoAdListener, IInterst
             UserIsPremiumCallback(premium);
     }
 
-    // A premium user gets the reward without the video.
+    // A premium user (ads removed) gets the reward without the video, as BadgeManager's ad bars then say
+    // ("AdsRemovedTopTxt", "AdsRemovedMergedGiftBadge").
     public bool IsVideoReady() { return isPremium || Appodeal.isLoaded(Appodeal.REWARDED_VIDEO); }
 
     public void TryShowVideo(Action<VideoResult> callback)

@@ -29,6 +29,7 @@ public class BetController : MonoBehaviour
     public void CallBetPanel(int maxOpCoins, uint variation)
     {
         Betting = true;
+        if (variation == 4) DoneBtn.HideBadgesPanel(false); // the badges are chosen: the bet comes next
         maxBet = Mathf.Min(variation == 4 ? GetComponent<BadgeManager>().PointsToSpend : DataControl.Instance.TotalScore, maxOpCoins);
         if (maxBet < Step)
         {
