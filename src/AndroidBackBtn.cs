@@ -28,7 +28,7 @@ public class AndroidBackBtn : MonoBehaviour
             Blocked = true;
             persistentTitle.Instance.GetComponentInChildren<TitleTouch>().OutFromAndroidBackBtn();
         }
-        else if (scene.Equals(6))
+        else if (scene.Equals(6) && !gameConstructor.OnContinuePanel) // the last-chance panel answers with its own buttons
         {
             gameConstructor gameC = Camera.main.GetComponent<gameConstructor>();
             if (gameC.OnGameOver() || !gameC.GameHasStarted)
