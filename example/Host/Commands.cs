@@ -280,7 +280,14 @@ namespace Baikoh.Example
                 if (go.GetComponent<letterProperties>() == null && !op) continue;
                 Vector3 p = go.transform.position;
                 SpriteRenderer face = go.GetComponentInChildren<SpriteRenderer>(); // what the tile draws: the letter, a trap, pressed
-                o.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} {1} ({2:F2}, {3:F2}){4}", op ? "optile" : "tile", go.name, p.x, p.y, face != null && face.sprite != null ? " " + face.sprite.name : ""));
+                string drawn = face != null && face.sprite != null ? " " + face.sprite.name : "";
+                changeTileset ts = go.GetComponent<changeTileset>();
+                if (ts != null && ts.SpyFaceInstance != null && go.GetComponent<letterProperties>().IsSpy) // a spy: its face over the letter (a consonant's is the prefab's own)
+                {
+                    Sprite spy = ts.SpyFaceInstance.GetComponent<SpriteRenderer>().sprite;
+                    drawn = " " + (spy != null ? spy.name : ts.SpyFace.name);
+                }
+                o.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} {1} ({2:F2}, {3:F2}){4}", op ? "optile" : "tile", go.name, p.x, p.y, drawn));
             }
         }
 

@@ -45,7 +45,7 @@ namespace Baikoh.Example
             m.DictationBtn = Btn(c, "Dictation", 22, "DICTATION", Out, 150f, false);
             m.WordListBtn = Btn(c, "WordList", 23, "WORD LIST", Out, 0f, false);
             m.NoRepeatBtn = Btn(c, "NoRepeat", 24, "NO REPEAT", Out, -150f, false);
-            m.BombChallengeBtn = Btn(c, "BombChallenge", 25, "BOMB", Out, -300f, false);
+            m.BombChallengeBtn = Btn(c, "BombChallenge", 25, "BOMB SQUAD", Out, -300f, false);
             m.challengeMenuBtn = Btn(left, "Challenges", 20, "CHALLENGES", -158f, 560f);
             m.About = Btn(c, "About", 8, "ABOUT", 0f, -678f);
             m.WhatsNewBtn = Btn(right, "WhatsNew", 19, "NEW", -140f, 560f);
