@@ -111,21 +111,24 @@ namespace Baikoh.Example
             cam.gameObject.AddComponent<PhraseAnimationController>().PhraseHolder = holder.gameObject;
         }
 
-        // Creates a child object for each named reference field of c and sets the field: a GameObject or
-        // RectTransform field gets a UI object, any other component field gets that component on it.
+        // Creates a child object for each named reference field of c and sets the field (Set).
         public static void Fill(Component c, Transform parent, params string[] fields)
         {
             foreach (string f in fields)
             {
                 FieldInfo fi = c.GetType().GetField(f, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
                 if (fi == null) throw new ArgumentException(c.GetType().Name + " has no field " + f);
-                RectTransform rt = Ui(f, parent);
-                Type t = fi.FieldType;
-                object v = t == typeof(GameObject) ? rt.gameObject
-                    : t == typeof(RectTransform) || t == typeof(Transform) ? rt
-                    : (object)rt.gameObject.AddComponent(t);
-                fi.SetValue(c, v);
+                Set(c, fi, parent, true);
             }
+        }
+
+        // Sets the reference field fi of c to a new child object of parent named after it: a GameObject or
+        // RectTransform field gets a UI object, any other component field gets that component on it.
+        public static void Set(Component c, FieldInfo fi, Transform parent, bool active)
+        {
+            RectTransform rt = Ui(fi.Name, parent, 0f, 0f, active);
+            Type t = fi.FieldType;
+            fi.SetValue(c, t == typeof(GameObject) ? rt.gameObject : t == typeof(RectTransform) || t == typeof(Transform) ? rt : (object)rt.gameObject.AddComponent(t));
         }
     }
 }

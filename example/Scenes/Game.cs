@@ -13,6 +13,8 @@ namespace Baikoh.Example
 {
     static class SingleplayerGame
     {
+        // What falls down its column of the well: the tiles, the badges' bodies (GameBadges).
+        internal const RigidbodyConstraints Column = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ;
         static readonly Type[] Filled = { typeof(GameObject), typeof(RectTransform), typeof(Transform), typeof(Image), typeof(Text), typeof(TextMeshProUGUI), typeof(CanvasGroup), typeof(ParticleSystem), typeof(Animator) };
 
         public static void Build()
@@ -91,6 +93,7 @@ namespace Baikoh.Example
             B.Img("Timer", stack.StackObject.transform.parent);
             FillRest(stack, stack.StackObject.transform.parent, false);
             stack.FireParent.AddComponent<AudioSource>();
+            stack.FireParent.AddComponent<Animator>();
 
             // The badge panel (its badges, GameBadges) and its Done button.
             RectTransform panel = B.Img("BadgeSelector", canvas, 0f, -1800f).rectTransform;
@@ -173,14 +176,14 @@ namespace Baikoh.Example
             return EngineHost.MakePrefab(go);
         }
 
-        static GameObject Fx(string name) { return EngineHost.MakePrefab(B.Go(name)); }
+        internal static GameObject Fx(string name) { return EngineHost.MakePrefab(B.Go(name)); }
 
         // The letter tile: its child "sprite" draws it; the traps' effects are its prefabs.
         static GameObject Tile()
         {
             GameObject tile = B.Go("Tile", null, 0f, 0f, false);
             tile.AddComponent<BoxCollider>().size = new Vector3(1.2f, 1.4f, 1f);
-            tile.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ;
+            tile.AddComponent<Rigidbody>().constraints = Column;
             GameObject sprite = B.Go("sprite", tile.transform);
             sprite.AddComponent<SpriteRenderer>();
             tile.AddComponent<letterProperties>();
@@ -244,6 +247,7 @@ namespace Baikoh.Example
             lost.BaikoinsWonTxt = B.Ui<Text>("CoinsWon", g, 0f, -180f);
             lost.RematchBtn = B.Txt("RematchTxt", g, "", 200f, -400f);
             lost.ScoreToCoin = B.Go("ScoreToCoin", g, 0f, 450f, false).AddComponent<ParticleSystem>();
+            lost.ScoreToCoin.gameObject.AddComponent<ParticleSystemRenderer>(); // as every particle system has (the bet's coins change its material)
             lost.Confeti = B.Go("Confeti", g, 0f, 0f, false);
             lost.Confeti.AddComponent<ParticleSystem>();
             lost.BadgeUnlockScript = B.Ui<GameOverBadgeUnlock>("BadgeUnlock", g, 0f, 0f, false);
@@ -277,11 +281,7 @@ namespace Baikoh.Example
         static void FillRest(Component c, Transform parent, bool active)
         {
             foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-            {
-                if (Array.IndexOf(Filled, f.FieldType) < 0 || (UnityEngine.Object)f.GetValue(c) != null) continue;
-                RectTransform rt = B.Ui(f.Name, parent, 0f, 0f, active);
-                f.SetValue(c, f.FieldType == typeof(GameObject) ? rt.gameObject : f.FieldType == typeof(RectTransform) || f.FieldType == typeof(Transform) ? rt : (object)rt.gameObject.AddComponent(f.FieldType));
-            }
+                if (Array.IndexOf(Filled, f.FieldType) >= 0 && (UnityEngine.Object)f.GetValue(c) == null) B.Set(c, f, parent, active);
         }
     }
 }

@@ -12,7 +12,6 @@ namespace Baikoh.Example
     static class GameBadges
     {
         static readonly float[] BarX = { -390f, -235f, -77f, 77f, 235f, 390f };
-        const RigidbodyConstraints Column = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ;
 
         // The bar slides up to -966 from its anchor at the start (animateSingleplayerIntro).
         public static Image Bar(RectTransform canvas, BadgeManager badges)
@@ -52,7 +51,7 @@ namespace Baikoh.Example
             badges.FlagTitle = B.Txt("FlagTitle", badges.TopFlag.transform, "EQUIP BADGES");
             TMPro.TextMeshProUGUI title = B.Txt("BadgeTitle", panel, "", 0f, 400f);
             GameObject desc = B.Ui("BadgeDesc", panel, 0f, 340f).gameObject;
-            GameObject confeti = Fx("SlotConfeti");
+            GameObject confeti = SingleplayerGame.Fx("SlotConfeti");
             for (int i = 1; i <= 18; i++)
             {
                 BadgeSlotComponent slot = B.Ui<BadgeSlotComponent>("Slot" + i, panel, -400f + 100f * ((i - 1) % 9), (i - 1) / 9 * -150f);
@@ -85,7 +84,6 @@ namespace Baikoh.Example
             GameObject flag = B.Img("BadgeBar", null).gameObject;
             flag.AddComponent<BadgeBarScript>();
             badges.BadgeBar = EngineHost.MakePrefab(flag);
-            gc.GetComponent<StackManager>().FireParent.AddComponent<Animator>();
 
             Tank(gc, canvas);
             Flippers(gc, canvas);
@@ -222,7 +220,7 @@ namespace Baikoh.Example
         {
             GameObject go = B.Go(name);
             go.layer = 12;
-            go.AddComponent<Rigidbody>().constraints = Column;
+            go.AddComponent<Rigidbody>().constraints = SingleplayerGame.Column;
             return go;
         }
 
@@ -246,11 +244,6 @@ namespace Baikoh.Example
                 col.AddComponent<FlipperCollider>();
                 B.On(img.gameObject, f.Tdown, f.Tup, f.Exit);
             }
-        }
-
-        static GameObject Fx(string name)
-        {
-            return EngineHost.MakePrefab(B.Go(name));
         }
     }
 }

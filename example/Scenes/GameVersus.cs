@@ -47,7 +47,6 @@ namespace Baikoh.Example
 
             // The game-over panel's versus half: its parts (placeholders so far) go into its holder, in view.
             LostHandler lost = c.GetComponent<LostHandler>();
-            lost.ScoreToCoin.gameObject.AddComponent<ParticleSystemRenderer>(); // as every particle system has (the bet's coins change its material)
             lost.PeekOp = done.PeekOp.rectTransform;
             lost.BetVal = done.BetVal.rectTransform;
             foreach (string f in new[] { "MyName", "Opname", "MyScore", "OpScore", "MyBet", "OpBet", "MyFace", "OpFace", "MySkull01", "MySkull02", "MySkull03", "OpSkull01", "OpSkull02", "OpSkull03" })

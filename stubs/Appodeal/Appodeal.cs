@@ -2,7 +2,6 @@
 // given to initialize are loaded at once; show plays the loaded ad for its length of real time on the
 // simulated clock (a rewarded video 30 s, an interstitial 5 s), during which that type is not loaded, then
 // closes it through the listener: a video always ends watched to the end.
-using System;
 using AppodealAds.Unity.Common;
 using UnityEngine;
 
@@ -49,16 +48,12 @@ namespace AppodealAds.Unity.Api
         {
             if (!isLoaded(adType)) return false;
             showing |= adType;
-            float end = Time.realtimeSinceStartup + (adType == REWARDED_VIDEO ? VideoSeconds : InterstitialSeconds);
-            Action tick = null;
-            tick = () =>
+            Engine.AfterRealtime(adType == REWARDED_VIDEO ? VideoSeconds : InterstitialSeconds, () =>
             {
-                if (Time.realtimeSinceStartup < end - 1e-4f) { Engine.atNextFrame.Add(tick); return; }
                 showing &= ~adType;
                 if (adType == REWARDED_VIDEO) videoListener?.onRewardedVideoClosed(true);
                 else interstitialListener?.onInterstitialClosed();
-            };
-            Engine.atNextFrame.Add(tick);
+            });
             return true;
         }
     }

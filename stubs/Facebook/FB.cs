@@ -116,18 +116,11 @@ namespace Facebook.Unity
             });
         }
 
-        // The login dialog is open for DialogSeconds (unscaled time), then the local user accepts what is asked; the
+        // The login dialog is open for a second (unscaled time), then the local user accepts what is asked; the
         // app keeps every permission the user ever granted it.
         private static void LogIn(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
-            float answerAt = Time.realtimeSinceStartup + DialogSeconds;
-            Action answer = null;
-            answer = () =>
-            {
-                if (Time.realtimeSinceStartup < answerAt) Engine.atNextFrame.Add(answer);
-                else Answer(permissions, callback);
-            };
-            Engine.atNextFrame.Add(answer);
+            Engine.AfterRealtime(1f, () => Answer(permissions, callback));
         }
 
         private static void Answer(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
@@ -166,8 +159,6 @@ namespace Facebook.Unity
                 callback(new Result(JsonConvert.SerializeObject(new { access_token = token, user_id = id, granted_permissions = granted }), null)
                     { AccessToken = AccessToken.CurrentAccessToken });
         }
-
-        private const float DialogSeconds = 1f;
 
         private static string TokenPath { get { return Path.Combine(Application.persistentDataPath, "facebook-token.json"); } }
     }

@@ -75,14 +75,11 @@ namespace Facebook.Unity
                             data = friends.Skip(start).Take(end - start).Select(f => new { id = f.Id, name = f.Name }).ToArray(),
                             paging = new
                             {
-                                cursors = new { before = Cursor(start), after = Cursor(end - 1) },
+                                cursors = new { after = Cursor(end - 1) },
                                 next = end < friends.Count ? "/" + FB.AppId + "?fields=context.fields(friends_using_app.after(" + Cursor(end - 1) + "))" : null
-                            },
-                            summary = new { total_count = friends.Count }
-                        },
-                        id = "ctx" + me.Id
-                    },
-                    id = FB.AppId
+                            }
+                        }
+                    }
                 });
             }
 

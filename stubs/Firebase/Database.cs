@@ -179,9 +179,7 @@ namespace Firebase.Database
 
     public sealed class DatabaseReference
     {
-        const string PushChars = "-0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ_abcdefghijklmnopqrstuvwxyz";
-        static long lastPushTime;
-        static readonly int[] lastPushRandom = new int[12];
+        static long lastPush;
         static readonly System.Random random = new System.Random();
 
         internal readonly string[] path;
@@ -198,22 +196,12 @@ namespace Firebase.Database
             return new DatabaseReference(path.Concat(pathString.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries)).ToArray());
         }
 
-        // A new child with a unique key that sorts after the keys pushed before it (time first, as the SDK's).
+        // A new child with a unique key that sorts after the keys pushed before it: the time first (in ticks, rising
+        // here), then a random part apart from other processes.
         public DatabaseReference Push()
         {
-            long now = Math.Max(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), lastPushTime);
-            if (now == lastPushTime)
-            {
-                int i = 11;
-                while (lastPushRandom[i] == 63) lastPushRandom[i--] = 0;
-                lastPushRandom[i]++;
-            }
-            else for (int i = 0; i < 12; i++) lastPushRandom[i] = random.Next(64);
-            lastPushTime = now;
-            char[] key = new char[20];
-            for (int i = 7; i >= 0; i--, now >>= 6) key[i] = PushChars[(int)(now & 63)];
-            for (int i = 0; i < 12; i++) key[8 + i] = PushChars[lastPushRandom[i]];
-            return Child(new string(key));
+            lastPush = Math.Max(DateTime.UtcNow.Ticks, lastPush + 1);
+            return Child(lastPush.ToString("D19") + random.Next(1 << 24).ToString("x6"));
         }
 
         public Task SetValueAsync(object value)

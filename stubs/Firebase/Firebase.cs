@@ -34,7 +34,7 @@ namespace Firebase
 
         internal static void Post(Action action)
         {
-            lock (work) work.Enqueue(action);
+            work.Enqueue(action);
         }
 
         internal static void PostEvent(Action action)
@@ -44,12 +44,8 @@ namespace Firebase
 
         void Update()
         {
-            Action[] now;
-            lock (work)
-            {
-                now = work.ToArray();
-                work.Clear();
-            }
+            Action[] now = work.ToArray();
+            work.Clear();
             foreach (Action a in now) Run(a);
             Database.FirebaseDatabase.Poll();
             if (events.Count > 0) Run(events.Dequeue());

@@ -16,8 +16,6 @@ namespace GooglePlayGames
 {
     public class PlayGamesPlatform
     {
-        private static PlayGamesPlatform instance;
-
         private readonly PlayGamesClientConfiguration configuration;
         private readonly PlayGamesLocalUser user;
         private readonly SavedGameClient savedGames;
@@ -29,23 +27,11 @@ namespace GooglePlayGames
             savedGames = new SavedGameClient(user);
         }
 
-        public static PlayGamesPlatform Instance
-        {
-            get
-            {
-                if (instance == null) instance = new PlayGamesPlatform(new PlayGamesClientConfiguration.Builder().Build());
-                return instance;
-            }
-        }
+        public static PlayGamesPlatform Instance { get; private set; }
 
         public static void InitializeInstance(PlayGamesClientConfiguration configuration)
         {
-            if (instance != null)
-            {
-                UnityEngine.Debug.Log("[PlayGames] already initialized, configuration ignored");
-                return;
-            }
-            instance = new PlayGamesPlatform(configuration);
+            Instance = new PlayGamesPlatform(configuration);
         }
 
         public ILocalUser localUser { get { return user; } }

@@ -56,7 +56,7 @@ namespace UnityEngine.Purchasing
 
         public static StandardPurchasingModule Instance() { return instance; }
 
-        // Test hook: the next purchase of this product (catalogue or store-specific id) is paid and granted.
+        // Test hook: the next purchase of this product (catalogue id) is paid and granted.
         // Only tests call it; nothing in the game, the host, a setting or a file does.
         public static void TestGrantNext(string productId)
         {
@@ -123,9 +123,7 @@ namespace UnityEngine.Purchasing
 
         public Product WithID(string id)
         {
-            foreach (Product p in all)
-                if (p.definition.id == id || p.definition.storeSpecificId == id) return p;
-            return null;
+            return Array.Find(all, p => p.definition.id == id);
         }
     }
 
@@ -170,7 +168,7 @@ namespace UnityEngine.Purchasing
         {
             List<Product> products = new List<Product>();
             foreach (ProductDefinition d in builder.Products)
-                products.Add(new Product(d, new ProductMetadata(Price)) { receipt = LocalStore.OwnedReceipt(d.storeSpecificId) });
+                products.Add(new Product(d, new ProductMetadata(Price)) { receipt = LocalStore.Owned.GetValueOrDefault(d.storeSpecificId) });
             LocalStore store = new LocalStore(listener, new ProductCollection(products.ToArray()));
             listener.OnInitialized(store, store);
         }
@@ -181,7 +179,7 @@ namespace UnityEngine.Purchasing
         // The store's signing key: receipts it issues carry an HMAC with it, and GooglePlayTangle hands it to the validator.
         internal static readonly byte[] Key = RandomNumberGenerator.GetBytes(32);
         // Receipts of the products the account owns (bought, not consumable), by store-specific id.
-        private static readonly Dictionary<string, string> Owned = new Dictionary<string, string>();
+        internal static readonly Dictionary<string, string> Owned = new Dictionary<string, string>();
 
         private readonly IStoreListener listener;
 
@@ -195,22 +193,14 @@ namespace UnityEngine.Purchasing
 
         public void InitiatePurchase(Product product)
         {
-            int i = StandardPurchasingModule.TestGrants.FindIndex(g => g == product.definition.id || g == product.definition.storeSpecificId);
-            if (i < 0)
+            if (!StandardPurchasingModule.TestGrants.Remove(product.definition.id))
             {
                 listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
                 return;
             }
-            StandardPurchasingModule.TestGrants.RemoveAt(i);
             product.receipt = MakeReceipt(product.definition.storeSpecificId);
             if (product.definition.type != ProductType.Consumable) Owned[product.definition.storeSpecificId] = product.receipt;
             listener.ProcessPurchase(new PurchaseEventArgs(product));
-        }
-
-        internal static string OwnedReceipt(string storeSpecificId)
-        {
-            string receipt;
-            return Owned.TryGetValue(storeSpecificId, out receipt) ? receipt : null;
         }
 
         public T GetExtension<T>() where T : IStoreExtension
@@ -224,29 +214,19 @@ namespace UnityEngine.Purchasing
             if (callback != null) callback(true);
         }
 
-        internal static string Sign(byte[] key, Receipt r)
+        internal static string Sign(byte[] key, string productId)
         {
-            using (HMACSHA256 h = new HMACSHA256(key))
-                return Convert.ToBase64String(h.ComputeHash(Encoding.UTF8.GetBytes(r.Store + "|" + r.TransactionID + "|" + r.ProductId + "|" + r.PurchaseTime)));
+            return Convert.ToBase64String(HMACSHA256.HashData(key, Encoding.UTF8.GetBytes(productId)));
         }
 
         private static string MakeReceipt(string storeProductId)
         {
-            Receipt r = new Receipt
-            {
-                Store = GooglePlay.Name,
-                TransactionID = Guid.NewGuid().ToString("N"),
-                ProductId = storeProductId,
-                PurchaseTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()
-            };
-            r.Signature = Sign(Key, r);
-            return JsonConvert.SerializeObject(r);
+            return JsonConvert.SerializeObject(new Receipt { ProductId = storeProductId, Signature = Sign(Key, storeProductId) });
         }
 
         internal class Receipt
         {
-            public string Store, TransactionID, ProductId, Signature;
-            public long PurchaseTime;
+            public string ProductId, Signature;
         }
     }
 }

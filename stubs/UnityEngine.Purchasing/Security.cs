@@ -57,8 +57,7 @@ namespace UnityEngine.Purchasing.Security
             catch (JsonException)
             {
             }
-            if (r == null || r.Store != GooglePlay.Name || r.Signature == null || googleKey == null || googleKey.Length == 0
-                || r.Signature != LocalStore.Sign(googleKey, r))
+            if (r == null || r.ProductId == null || r.Signature != LocalStore.Sign(googleKey, r.ProductId))
                 throw new IAPSecurityException("Receipt is not signed by the store");
             return new IPurchaseReceipt[] { new GooglePlayReceipt(r.ProductId, GooglePurchaseState.Purchased) };
         }

@@ -210,6 +210,16 @@ namespace UnityEngine
             SceneManager.ProcessPending();
         }
 
+        // For the outside SDK stand-ins (a login dialog, an ad): runs the action in the first frame at least this much
+        // unscaled time from now.
+        internal static void AfterRealtime(float seconds, Action action)
+        {
+            float at = Time.realtimeSinceStartup + seconds - 1e-4f;
+            Action check = null;
+            check = () => { if (Time.realtimeSinceStartup < at) atNextFrame.Add(check); else action(); };
+            atNextFrame.Add(check);
+        }
+
         // ---- Invoke ----
         internal static void AddInvoke(MonoBehaviour owner, string method, float time, float rate) =>
             invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + time, rate = rate });

@@ -187,7 +187,7 @@ namespace Baikoh.Tests
                 Assert.Contains("GiftBannerTxt: Watch a video for a gift badge", banner);
                 string gift = s.Do("tap GiftAdBtn", "wait 31", "show");
                 Assert.Equal("FREE", V(gift, "BadgeSelector/Slot14/Value")); // the fat burner on this seed: a passive
-                Assert.Single(gift.Split('\n').Where(l => l.EndsWith("/Value: FREE")));
+                Assert.Single(gift.Split('\n'), l => l.EndsWith("/Value: FREE"));
                 Assert.Equal("100", Spend(gift));
                 string boost = s.Do("tap Slot5/Badge", "wait 0.5", "tap DoneBtn", "wait 2", "tap PlayBtn", "wait 31", "show");
                 Assert.Contains("Bslot2/BoostIco: BOOSTED", boost); // the tank; the gift on b1

@@ -126,11 +126,12 @@ namespace Baikoh.Tests
 
     // The example started once on a data folder and a cloud folder, with BAIKOH_SEED and any settings "NAME=value"
     // (BAIKOH_PLAYER, BAIKOH_FB_USER...); Do sends commands and returns what they printed (read up to the error
-    // line of an unknown marker command).
+    // line of an unknown marker command); Send sends one without waiting: what it prints comes with the next Do.
     sealed class Session : IDisposable
     {
         readonly Process p;
         readonly StringBuilder errors = new StringBuilder();
+        readonly List<string> lines = new List<string>(); // all it has printed
         int marks;
 
         public Session(GameRun g, int seed = 1) : this(g.Data, g.Cloud, null, seed) { }
@@ -144,16 +145,30 @@ namespace Baikoh.Tests
 
         public string Errors { get { lock (errors) return errors.ToString().Trim(); } }
 
+        public void Send(string command)
+        {
+            p.StandardInput.WriteLine(command);
+            p.StandardInput.Flush();
+        }
+
         public string Do(params string[] commands)
         {
             string mark = "mark" + ++marks;
-            p.StandardInput.Write(string.Join("\n", commands) + "\n" + mark + "\n");
-            p.StandardInput.Flush();
+            Send(string.Join("\n", commands.Append(mark)));
             StringBuilder o = new StringBuilder();
             string line;
-            while ((line = p.StandardOutput.ReadLine()) != null && line != "error: unknown command: " + mark) o.Append(line).Append('\n');
+            while ((line = p.StandardOutput.ReadLine()) != null && line != "error: unknown command: " + mark)
+            {
+                o.Append(line).Append('\n');
+                lines.Add(line);
+            }
             return o.ToString();
         }
+
+        // Where its output has got to, and whether a line printed since that mark holds the text.
+        public int Mark => lines.Count;
+
+        public bool Showed(int mark, string text) => lines.Skip(mark).Any(l => l.Contains(text));
 
         public void Dispose()
         {

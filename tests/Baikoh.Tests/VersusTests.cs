@@ -5,10 +5,8 @@
 // reported to the other, who wins the bet; without lives versus is refused until the refill brings one back.
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
 using System.Text.RegularExpressions;
-using System.Threading;
 using Xunit;
 using static Baikoh.Tests.GameRun;
 
@@ -16,62 +14,9 @@ namespace Baikoh.Tests
 {
     public class VersusTests
     {
-        // The start command on a phone's data folder and a server folder, fed its commands as the run goes.
-        sealed class Live : IDisposable
-        {
-            readonly Process p;
-            readonly List<string> lines = new List<string>();
-
-            int marks;
-
-            public Live(GameRun phone, string cloud, string player, int seed = 0)
-            {
-                p = GameRun.Start(phone.Data, cloud, seed > 0 ? new[] { "BAIKOH_PLAYER=" + player, "BAIKOH_SEED=" + seed } : new[] { "BAIKOH_PLAYER=" + player });
-                p.OutputDataReceived += (s, e) => { if (e.Data != null) lock (lines) lines.Add(e.Data); };
-                p.ErrorDataReceived += (s, e) => { };
-                p.BeginOutputReadLine();
-                p.BeginErrorReadLine();
-            }
-
-            public void Send(string command)
-            {
-                p.StandardInput.WriteLine(command);
-                p.StandardInput.Flush();
-            }
-
-            public int Mark { get { lock (lines) return lines.Count; } }
-
-            // Runs the commands and returns what they printed (up to the error line of an unknown marker command).
-            public string Do(params string[] commands)
-            {
-                int mark = Mark;
-                string end = "error: unknown command: mark" + ++marks;
-                foreach (string c in commands.Append("mark" + marks)) Send(c);
-                for (int i = 0; i < 6000; i++, Thread.Sleep(10))
-                    lock (lines)
-                    {
-                        int at = lines.FindIndex(mark, l => l == end);
-                        if (at >= 0) return string.Join("\n", lines.GetRange(mark, at - mark));
-                    }
-                throw new TimeoutException(string.Join(", ", commands));
-            }
-
-            public bool Showed(int mark, string text)
-            {
-                lock (lines) return lines.Skip(mark).Any(l => l.Contains(text));
-            }
-
-            public void Dispose()
-            {
-                p.StandardInput.Close();
-                if (!p.WaitForExit(60000)) p.Kill(true);
-                p.Dispose();
-            }
-        }
-
         // Both run on together, a quarter second of game time a step (each step done before the next, so that
         // neither runs ahead), until each has shown its text.
-        static void Until(Live a, string textA, Live b, string textB)
+        static void Until(Session a, string textA, Session b, string textB)
         {
             int ma = a.Mark, mb = b.Mark;
             for (int i = 0; i < 240 && !(a.Showed(ma, textA) && b.Showed(mb, textB)); i++)
@@ -83,9 +28,9 @@ namespace Baikoh.Tests
         }
 
         // Both search the mode, meet (each sees `seen` on the handshake), accept and load the game.
-        static void Meet(Live a, Live b, string mode, string seen)
+        static void Meet(Session a, Session b, string mode, string seen)
         {
-            foreach (Live x in new[] { a, b })
+            foreach (Session x in new[] { a, b })
             {
                 x.Send("wait 8");
                 x.Send("tap Versus");
@@ -108,7 +53,7 @@ namespace Baikoh.Tests
         }
 
         // b's screen comes to show a's lowest rows as a's screen does: each letter pressed, a summon tile as one.
-        static void Mirrored(Live a, Live b)
+        static void Mirrored(Session a, Session b)
         {
             string[] mine = null, shown = null;
             for (int i = 0; i < 20 && (mine == null || mine.Length == 0 || !mine.SequenceEqual(shown)); i++)
@@ -126,7 +71,7 @@ namespace Baikoh.Tests
 
         // Ann types words while Bob does nothing, until Bob's well is full (`meanwhile` runs once early on);
         // returns the summon tiles Ann typed and, named by their summons, the traps seen on Bob's board.
-        static (HashSet<string> sent, HashSet<string> landed) AnnOutlastsBob(Live a, Live b, Action meanwhile = null)
+        static (HashSet<string> sent, HashSet<string> landed) AnnOutlastsBob(Session a, Session b, Action meanwhile = null)
         {
             HashSet<string> sent = new HashSet<string>(), landed = new HashSet<string>();
             string sb = "", score = null;
@@ -153,9 +98,9 @@ namespace Baikoh.Tests
         public void TwoPhonesMeetInOneRoomAndBothLoadTheGame()
         {
             using GameRun ann = Ready(), bob = Ready();
-            using (Live a = new Live(ann, ann.Cloud, "Ann"), b = new Live(bob, ann.Cloud, "Bob"))
+            using (Session a = new Session(ann.Data, ann.Cloud, Ann), b = new Session(bob.Data, ann.Cloud, Bob))
             {
-                foreach (Live x in new[] { a, b })
+                foreach (Session x in new[] { a, b })
                 {
                     x.Send("wait 8");
                     x.Send("tap Versus");
@@ -207,7 +152,7 @@ namespace Baikoh.Tests
         {
             using GameRun ann = Ready(), bob = Ready();
             int annCoins = ann.Profile().TotalScore;
-            using (Live a = new Live(ann, ann.Cloud, "Ann", 1), b = new Live(bob, ann.Cloud, "Bob", 2))
+            using (Session a = new Session(ann.Data, ann.Cloud, Ann, 1), b = new Session(bob.Data, ann.Cloud, Bob, 2))
             {
                 Meet(a, b, "Classic", "HandshakePanel/OpCoins: 0");
                 Mirrored(a, b);
@@ -253,7 +198,7 @@ namespace Baikoh.Tests
         {
             using GameRun ann = Ready(), bob = Ready();
             foreach (GameRun g in new[] { ann, bob }) g.Profile(d => d.TotalScore = 100);
-            using (Live a = new Live(ann, ann.Cloud, "Ann"), b = new Live(bob, ann.Cloud, "Bob"))
+            using (Session a = new Session(ann.Data, ann.Cloud, Ann), b = new Session(bob.Data, ann.Cloud, Bob))
             {
                 Meet(a, b, "Bet", "HandshakePanel/OpCoins: 100");
                 Until(a, "BetPanel/MyBet: 10", b, "BetPanel/MyBet: 10");
@@ -290,7 +235,7 @@ namespace Baikoh.Tests
             using GameRun ann = Ready(), bob = Ready();
             ann.Profile(d => d.TotalScore = 100);
             bob.Profile(d => d.VersusLives = 1);
-            using (Live a = new Live(ann, ann.Cloud, "Ann", 3), b = new Live(bob, ann.Cloud, "Bob", 4))
+            using (Session a = new Session(ann.Data, ann.Cloud, Ann, 3), b = new Session(bob.Data, ann.Cloud, Bob, 4))
             {
                 // Bob has no coins: the bet panel never opens, the round starts at once.
                 Meet(a, b, "Bet", "HandshakePanel/OpTier: ROOKIE");

@@ -46,7 +46,7 @@ public class FirebaseManager
         init = true;
     }
 
-    #region MATCH (#9)
+    #region MATCH
     public bool signedIn;
     public string myDisplayname;
     public long myUserNumber;
@@ -282,7 +282,7 @@ public class FirebaseManager
     }
     #endregion
 
-    #region FRIENDS (#10)
+    #region FRIENDS
     public List<FriendReference> friendsReferences;
     public bool importedFriendsThisSession;
     public bool currentOpponentIsInFriendlist;
@@ -464,7 +464,7 @@ public class FirebaseManager
     }
     #endregion
 
-    #region STORAGE AND SUGGESTIONS (#13)
+    #region STORAGE AND SUGGESTIONS
     public bool init;
 
     // Into persistentDataPath, where DataControl looks for the word lists it downloaded.

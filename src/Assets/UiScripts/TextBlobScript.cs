@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// The speech bubble: BlobOn(state) shows it for a state (0 tier coin, 4 badge slot hint), ForceHide() takes it
+// The speech bubble: BlobOn(state) shows it for a state (0 tier coin, 1 use the badge, 2 destroy the trap, 4 badge slot hint), ForceHide() takes it
 // away, PopScale() bumps it when the player does what the bubble says not to.
 public class TextBlobScript : MonoBehaviour
 {

@@ -153,7 +153,7 @@ public class gameConstructor : MonoBehaviour
     }
 
     // A letter from the pool at pos over column col; trap: 0 none, else a trap code.
-    GameObject SpawnTile(int col, int trap, Vector3 pos)
+    void SpawnTile(int col, int trap, Vector3 pos)
     {
         GameObject tile = TilesC.GetFreeTile();
         letterProperties lp = tile.GetComponent<letterProperties>();
@@ -182,7 +182,6 @@ public class gameConstructor : MonoBehaviour
             DataControl.Instance.TrapSeen(SeenCode[trap]);
             TrapTutoCheck(trap);
         }
-        return tile;
     }
 
     public Vector3 GetNewTilePosByIndex(int index)
@@ -220,7 +219,7 @@ public class gameConstructor : MonoBehaviour
 
     public bool CanType()
     {
-        return GameHasStarted && !GameOver && !RerollingBoard;
+        return OnMidGame() && !RerollingBoard;
     }
 
     public void OnMute(bool mute)
@@ -455,15 +454,22 @@ public class gameConstructor : MonoBehaviour
         if (!GameOver) { Invoke("SpawnLoop", (isBig ? 2.5f : 1f) + SpawnTime); }
     }
 
-    public void LostHandle()
+    // Nothing falls, ticks or is typed any more; the tiles go. False when the round had ended.
+    bool RoundOver()
     {
-        if (GameOver || IgnoreDeath) { return; }
+        if (GameOver) { return false; }
         GameOver = true;
         ObstacleBehavior.GameEnded = true;
         CancelInvoke();
-        TilesC.SetGravity(false);
         TilesC.ReturAllTiles();
         GetComponent<selectedController>().ResetTypingZone();
+        return true;
+    }
+
+    public void LostHandle()
+    {
+        if (IgnoreDeath || !RoundOver()) { return; }
+        TilesC.SetGravity(false);
         if (IsMultiplayer) { MpGameOver(); return; }
         int score = touchController.score;
         bool solo = GameMode.Equals(1) && !onChallenge;
@@ -772,13 +778,8 @@ public class gameConstructor : MonoBehaviour
 
     void EndChallenge()
     {
-        if (GameOver) { return; }
-        GameOver = true;
-        ObstacleBehavior.GameEnded = true;
-        CancelInvoke();
+        if (!RoundOver()) { return; }
         TilesC.StopBombTics();
-        TilesC.ReturAllTiles();
-        GetComponent<selectedController>().ResetTypingZone();
         ChallengeHeader.SetActive(false);
         int score = touchController.score;
         int bonus = Challenge[4] * (OnListChallenge() ? (ChallengeWords.Count.Equals(0) ? TimeLeft : 0) : Done);

@@ -55,21 +55,8 @@ public class VersusMenuManager : MonoBehaviour
         MultiplayerController mc = MultiplayerController.Instance;
         if (code < 3)
         {
-            if (searching || onHandshake) return;
-            if (!DataControl.Instance.UserHasLives())
-            {
-                ShowStatus(0);
-                return;
-            }
-            if (!FirebaseManager.Instance.signedIn)
-            {
-                FirebaseManager.Instance.TryRefreshConnection();
-                ShowStatus(4);
-                return;
-            }
+            if (!CanSearch()) return;
             lastVariation = code;
-            searching = true;
-            ShowPanel(SearchPanel);
             mc.StartMatchMaking(code);
         }
         else if (code == 3 && (searching || onHandshake))
@@ -228,23 +215,30 @@ public class VersusMenuManager : MonoBehaviour
         FriendList.DeleteConfirmCallback(confirmed);
     }
 
-    // Invite, from the friend list: a room is made and the friend invited, as a search with lives.
+    // Invite, from the friend list: a room is made and the friend invited, as a search.
     public void TryCreateFriendRoom()
     {
-        if (CanInvite()) FriendList.InviteFriendToPlay();
+        if (CanSearch()) FriendList.InviteFriendToPlay();
     }
 
     public void CreateRoomFromInvitationBar(string friendId)
     {
-        if (CanInvite()) FirebaseFriendMatch.Instance.CreateNewRoomFromBtn(friendId);
+        if (CanSearch()) FirebaseFriendMatch.Instance.CreateNewRoomFromBtn(friendId);
     }
 
-    bool CanInvite()
+    // None on already, lives left and signed in: the search panel shows.
+    bool CanSearch()
     {
         if (searching || onHandshake) return false;
         if (!DataControl.Instance.UserHasLives())
         {
             ShowStatus(0);
+            return false;
+        }
+        if (!FirebaseManager.Instance.signedIn)
+        {
+            FirebaseManager.Instance.TryRefreshConnection();
+            ShowStatus(4);
             return false;
         }
         searching = true;

@@ -9,7 +9,6 @@ public class ChompLoading : MonoBehaviour
     public void StartLoad(int mode)
     {
         gameObject.SetActive(true);
-        if (Chomp != null)
-            LeanTween.scale(Chomp, new Vector3(1f, 0.8f, 1f), 0.15f).setEase(LeanTweenType.easeInOutQuad).setLoopPingPong();
+        LeanTween.scale(Chomp, new Vector3(1f, 0.8f, 1f), 0.15f).setEase(LeanTweenType.easeInOutQuad).setLoopPingPong();
     }
 }
