@@ -22,10 +22,14 @@ namespace Baikoh.Example
             if (titlePrefab == null) titlePrefab = EngineHost.MakePrefab(Prefabs.Title("Title"));
             B.Go("PutTitle").AddComponent<PutTitleAfterMpGame>().TitlePrefab = titlePrefab;
 
+            // The light theme's parts (VersusSelectTheme): the mode buttons, the search popup, their legacy Text labels.
+            VersusSelectTheme theme = c.gameObject.AddComponent<VersusSelectTheme>();
             RectTransform modes = B.Ui("Modes", c);
             v.ModesPanel = modes.gameObject;
-            Btn(modes, "Classic", 1, "CLASSIC", 250f);
-            Btn(modes, "Bet", 2, "BET", 50f);
+            theme.Btn1 = Key(modes, "Classic", 1, 250f);
+            theme.Btn1Txt = Label(theme.Btn1.transform, "Text", "CLASSIC");
+            theme.Btn2 = Key(modes, "Bet", 2, 50f);
+            theme.Btn2Txt = Label(theme.Btn2.transform, "Text", "BET");
             Friends.Panel(v, modes);
 
             RectTransform lives = B.Img("Lives", c, 0f, -450f).rectTransform;
@@ -34,10 +38,14 @@ namespace Baikoh.Example
             for (int i = 0; i < 3; i++) v.Skulls[i] = B.Txt("Skull" + (i + 1), lives, "☠", -120f + 120f * i).gameObject;
             v.RefillTxt = B.Txt("RefillTxt", lives, "", 0f, -110f);
 
-            RectTransform search = B.Img("SearchPanel", c, 0f, 0f, false).rectTransform;
+            theme.Pop = B.Img("SearchPanel", c, 0f, 0f, false);
+            RectTransform search = theme.Pop.rectTransform;
             v.SearchPanel = search.gameObject;
-            B.Txt("Text", search, "S E A R C H I N G   F O R\nA N   O P P O N E N T", 0f, 200f);
-            Btn(search, "CancelSearch", 3, "CANCEL", -150f);
+            theme.PopTxt = Label(search, "Text", "S E A R C H I N G   F O R\nA N   O P P O N E N T", 0f, 200f);
+            theme.Dot1 = Label(search, "Dot1", ".", 260f, 150f);
+            theme.Dot2 = Label(search, "Dot2", ".", 290f, 150f);
+            theme.Dot3 = Label(search, "Dot3", ".", 320f, 150f);
+            theme.PopBtn = Label(Key(search, "CancelSearch", 3, -150f).transform, "Text", "CANCEL");
 
             RectTransform hand = B.Img("HandshakePanel", c, 0f, 0f, false).rectTransform;
             v.HandshakePanel = hand.gameObject;
@@ -62,9 +70,21 @@ namespace Baikoh.Example
 
         internal static TMPro.TextMeshProUGUI Btn(Transform parent, string name, int code, string label, float y)
         {
+            return B.Txt("Text", Key(parent, name, code, y).transform, label);
+        }
+
+        static Image Key(Transform parent, string name, int code, float y)
+        {
             Image img = B.Img(name, parent, 0f, y);
             img.gameObject.AddComponent<MultiplayerButtons>().code = code;
-            return B.Txt("Text", img.transform, label);
+            return img;
+        }
+
+        static Text Label(Transform parent, string name, string text, float x = 0f, float y = 0f)
+        {
+            Text t = B.Ui<Text>(name, parent, x, y);
+            t.text = text;
+            return t;
         }
 
         static TMPro.TextMeshProUGUI Stat(Transform parent, string name, string label, float y)

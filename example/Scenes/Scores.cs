@@ -49,6 +49,10 @@ namespace Baikoh.Example
             B.Fill(v, h.BestVersus.transform, "BmStole", "BmTraps", "BmBet", "BmTotal", "BestVsPointsTxt", "BestBetTxt", "BestBetSign");
             B.Fill(v, h.TotalSolo.transform, "TsTiles", "TsTraps", "TsWords", "TsPoints", "TsGames");
             B.Fill(v, h.TotalVersus.transform, "TmScoreB", "TmTraps", "TmBetB", "TmPoints", "Crowns", "TmLost");
+            // Each section's best word and its points, taking turns (BestValRotation, BestType 1 last solo ... 6 total versus).
+            GameObject[] sections = { h.LastSolo, h.BestSolo, h.LastVersus, h.BestVersus, h.TotalSolo, h.TotalVersus };
+            for (int i = 0; i < 6; i++)
+                B.Txt("BestWord", B.Ui("BestWordHolder", sections[i].transform, 0f, -300f), "").gameObject.AddComponent<BestValRotation>().BestType = i + 1;
 
             // The rankings button under the popup: its small carousel swaps its label and icon up and down
             // (the button's animation event starts ScoresSmallCarousel.Move).

@@ -46,6 +46,12 @@ namespace Baikoh.Example
             m.WordListBtn = Btn(c, "WordList", 23, "WORD LIST", Out, 0f, false);
             m.NoRepeatBtn = Btn(c, "NoRepeat", 24, "NO REPEAT", Out, -150f, false);
             m.BombChallengeBtn = Btn(c, "BombChallenge", 25, "BOMB SQUAD", Out, -300f, false);
+            RectTransform[] challenges = { m.BaikohSaysBtn, m.DictationBtn, m.WordListBtn, m.NoRepeatBtn, m.BombChallengeBtn };
+            for (int i = 0; i < 5; i++)
+            {
+                int code = 21 + i; // the challenge's info card (QuitCanvasScript.Challengeinfo)
+                B.Btn("InfoBtn", challenges[i], "i", () => m.MoreInfoChallenge(code), 380f, 0f);
+            }
             m.challengeMenuBtn = Btn(left, "Challenges", 20, "CHALLENGES", -158f, 560f);
             m.About = Btn(c, "About", 8, "ABOUT", 0f, -678f);
             m.WhatsNewBtn = Btn(right, "WhatsNew", 19, "NEW", -140f, 560f);
@@ -63,7 +69,10 @@ namespace Baikoh.Example
             m.Coin = B.Ui("Coin", c, Out, 350f);
             MenuCoinScript coin = m.Coin.gameObject.AddComponent<MenuCoinScript>();
             coin.coinImg = B.Img("CoinImg", m.Coin);
+            coin.coinImg.sprite = (Sprite)System.Activator.CreateInstance(typeof(Sprite), true); // the silver coin (missing art)
+            coin.coinImg.sprite.name = "SilverCoin";
             coin.TierNum = B.Img("TierNum", m.Coin);
+            coin.TierNum.sprite = coin.T1; // the tier-1 coin and number, which MenuCoinScript.Start keeps for tier 1
             // The tier arrows are texts with a button (MainMenuHandler sets their font in Russian).
             m.TierUpBtn = B.Txt("TierUp", m.Coin, ">", 200f, 0f).gameObject;
             m.TierUpBtn.AddComponent<Button>().onClick.AddListener(() => m.ChangeSelectedTier(false));
@@ -79,6 +88,7 @@ namespace Baikoh.Example
             B.Btn("Facebook", m.SocialBtns.transform, null, () => m.OpenSocialNetwork(1), 0f, 150f);
             B.Btn("Twitter", m.SocialBtns.transform, null, () => m.OpenSocialNetwork(2), 0f, 300f);
             m.FeedbackRect = B.Txt("FeedbackTxt", bottom, "", 0f, 10f).rectTransform;
+            B.Txt("VersionTxt", bottom, "", -440f, 10f).gameObject.AddComponent<VerOnMain>();
             m.LangChangeWait = B.Txt("LangChangeWait", c, "P L E A S E   W A I T . . .", 0f, 0f, false);
 
             // What's new and about: one canvas, the two pages shown by mode. The language
