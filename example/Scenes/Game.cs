@@ -1,8 +1,9 @@
 // Scene 6, "singleplayerGame": the round. The camera holds gameConstructor and its neighbours; the world holds
 // the well (floor on layer 8, walls on layer 9), the tile pool's holder and the prefabs (tiles on layer 0, the
 // word bar's letters on layer 13); the canvas holds the score, the word bar's buttons, the badge bar, the badge
-// panel with its Done button, the pause menu and the game-over panel. Parts of the panels this round does not
-// show are left inactive (FillRest).
+// panel with its Done button, the pause menu with its sound, music and vibration switches and the game-over panel;
+// MainGameTheme on the camera turns them light. Parts of the panels this round does not show are left inactive
+// (FillRest).
 using System;
 using System.Reflection;
 using TMPro;
@@ -135,6 +136,22 @@ namespace Baikoh.Example
             pause.SuggestBtnTxt.text = "SUGGEST WORD";
             B.Btn("ResumeBtn", pause.PauseMenu.transform, "RESUME", () => pause.ResumeFromBtn(0), 0f, 0f);
             FillRest(pause, canvas, false);
+            // The sound, music and vibration switches in the pause options (each label pressed and released through
+            // the scene's event trigger; the sound one mutes the traps, the tank, the flippers and the stack's fire).
+            string[] switches = { "sfxText", "SFX", "musicText", "MUSIC", "VibrateText", "VIBRATION" };
+            Text[] switchTexts = new Text[3];
+            for (int i = 0; i < 3; i++)
+            {
+                Image btn = B.Img(switches[2 * i].Replace("Text", "Btn"), pause.MoreOptions.transform, -300f + 300f * i, -200f);
+                TextMeshProUGUI label = B.Txt(switches[2 * i], btn.transform, switches[2 * i + 1]);
+                switchTexts[i] = label.gameObject.AddComponent<Text>(); // MainGameTheme's handle on the switch
+                buttonSwitchControllerForSingleplayer s = label.gameObject.AddComponent<buttonSwitchControllerForSingleplayer>();
+                B.On(label.gameObject, s.onPressedButton, s.onUNPressedButton, s.onExitButton);
+                s.Tank = gc.Tank.TankBody;
+                s.Flipper1 = gc.Flippers.transform.Find("FlipperL").gameObject;
+                s.Flipper2 = gc.Flippers.transform.Find("FlipperR").gameObject;
+                s.FireAudio = stack.FireParent.GetComponent<AudioSource>();
+            }
             TextMeshProUGUI confirm = B.Txt("QuitConfirmTxt", B.Ui("ConfirmHolder", canvas, 0f, 600f), "", 0f, 660f);
 
             RectTransform lostGroup = LostPanel(lost, canvas, pause.gameObject, erase, bar);
@@ -158,6 +175,34 @@ namespace Baikoh.Example
             }
             B.Go("AndroidBackBtn").AddComponent<AndroidBackBtn>().GameBackBtn = quit;
             GameVersus.Build(cam, canvas);
+            Theme(c.AddComponent<MainGameTheme>(), canvas, switchTexts, word.PlusPoints);
+        }
+
+        // MainGameTheme's parts: what the light theme gives its sprites and dark texts (the secret popup, which no
+        // script opens, hidden), the top bar's circles and their mesh.
+        static void Theme(MainGameTheme t, RectTransform canvas, Text[] switches, Text plus)
+        {
+            t.LostPop = canvas.Find("LostGroup").GetComponent<Image>();
+            t.ExtrasUi = canvas.Find("Top/PauseOptions").GetComponent<Image>();
+            t.ExtrasUiBtn = canvas.Find("Top/PauseBtn").GetComponent<Image>();
+            t.BadgesBottom = canvas.Find("BadgesAnchor/BadgesBar").GetComponent<Image>();
+            t.Erase = canvas.Find("ButtonUI/EraseBtn").GetComponent<Image>();
+            t.BottomUi = canvas.Find("BottomUI").gameObject;
+            t.TopUiCircMesh = B.Img("TopUiCirc", canvas.Find("TopUI"));
+            t.TopUiMesh = B.Go("TopUiMesh", null, 0f, 4.4f).AddComponent<MeshRenderer>();
+            t.Sfx = switches[0];
+            t.Music = switches[1];
+            t.Vibrate = switches[2];
+            t.PlusText = plus;
+            t.SecretPopBg = B.Img("SecretPop", canvas, 0f, 0f, false);
+            t.SecretPopDesc = B.Ui<Text>("SecretPopDesc", t.SecretPopBg.transform);
+            Transform bet = canvas.Find("BetPanel");
+            t.BetBg = bet.GetComponent<Image>();
+            t.BetTitle = bet.Find("Title").gameObject.AddComponent<Text>();
+            t.BetDesc = bet.Find("OpOffer/Text").gameObject.AddComponent<Text>();
+            t.YourBetTxt = bet.Find("MyBet").gameObject.AddComponent<Text>();
+            t.AcceptBetTxt = bet.Find("OpOffer/AcceptBet/Text").gameObject.AddComponent<Text>();
+            t.DeclineBetTxt = bet.Find("OpOffer/DeclineBet/Text").gameObject.AddComponent<Text>();
         }
 
         static void Collider(string name, float x, float y, Vector3 size, int layer)

@@ -1,8 +1,9 @@
 // Scene 6's badge parts (issue #6): the bar (six badges on their slot backgrounds, each with its cooldown timer and
-// boost mark), the badge panel's content (18 badge slots, the equip flag, the badge title, the info button and
-// card, the boost button, the slot and badge unlock popup, the gift badge's peek and banner), BadgeManager's ad
-// panel (free badge, boost, last chance) and the flag it raises, and the badges' objects in the round: the tank
-// with its fire button and ammo, the pinball's flippers, the chomp, the big boom's radius and the cutter's blades.
+// boost mark), the badge panel's content (18 badge slots on two pages that a swipe turns, with their bullets, the
+// equip flag, the badge title, the info button and card, the boost button, the slot and badge unlock popup, the gift
+// badge's peek and banner), BadgeManager's ad panel (free badge, boost, last chance) and the flag it raises, and the
+// badges' objects in the round: the tank with its fire button and ammo, the pinball's flippers, the chomp, the big
+// boom's radius and the cutter's blades.
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
@@ -51,10 +52,23 @@ namespace Baikoh.Example
             badges.FlagTitle = B.Txt("FlagTitle", badges.TopFlag.transform, "EQUIP BADGES");
             TMPro.TextMeshProUGUI title = B.Txt("BadgeTitle", panel, "", 0f, 400f);
             GameObject desc = B.Ui("BadgeDesc", panel, 0f, 340f).gameObject;
+            badges.BadgesBg = panel.gameObject;
+            badges.BadgeTitle = title.gameObject;
+            badges.BadgeDesc = desc;
+            title.gameObject.AddComponent<Text>(); // ChangeTheme's handle on the title (the slots write its TMP text)
+            desc.AddComponent<Text>();
             GameObject confeti = SingleplayerGame.Fx("SlotConfeti");
+            BadgesDragHandler pages = panel.gameObject.AddComponent<BadgesDragHandler>();
+            pages.Slide1 = Page("Slide1", panel, pages, true);
+            pages.Slide2 = Page("Slide2", panel, pages, false);
+            pages.Bullet1 = B.Img("Bullet1", panel, -30f, -280f);
+            pages.Bullet1.sprite = pages.BulletOn;
+            pages.Bullet2 = B.Img("Bullet2", panel, 30f, -280f);
+            pages.Bullet2.sprite = pages.BulletOff;
             for (int i = 1; i <= 18; i++)
             {
-                BadgeSlotComponent slot = B.Ui<BadgeSlotComponent>("Slot" + i, panel, -400f + 100f * ((i - 1) % 9), (i - 1) / 9 * -150f);
+                int j = (i - 1) % 9;
+                BadgeSlotComponent slot = B.Ui<BadgeSlotComponent>("Slot" + i, i <= 9 ? pages.Slide1 : pages.Slide2, -300f + 300f * (j % 3), 150f - 150f * (j / 3));
                 slot.BadgeType = i;
                 slot.BadgeSlot = B.Img("Badge", slot.transform).gameObject;
                 B.On(slot.BadgeSlot, slot.BadgePress, slot.BadgeRelease, slot.Exit);
@@ -99,6 +113,14 @@ namespace Baikoh.Example
             B.Img("LowerBlade", cutter, 0f, -220f);
             B.Ui("Light", cutter).gameObject.AddComponent<Animation>();
             gc.CutterBlades = cutter.gameObject.AddComponent<Cutter>();
+        }
+
+        // A page of the panel's slots, on a background that turns the pages when swiped.
+        static RectTransform Page(string name, RectTransform panel, BadgesDragHandler pages, bool active)
+        {
+            RectTransform page = B.Ui(name, panel, 0f, 0f, active);
+            B.Img("SlideBg", page).gameObject.AddComponent<BadgeSlideBg>().DragHandler = pages;
+            return page;
         }
 
         // The gift badge: the peek on the bar opens the banner, whose video button equips a free badge.

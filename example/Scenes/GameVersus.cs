@@ -1,8 +1,9 @@
 // Scene 6's versus parts, which the scene holds in every round (a solo round leaves them hidden): the opponent's
 // board (OpTilesController: 72 mirror tiles on layer 27, which the peek button shows instead of mine while held),
 // the bet panel (BetController: my bet, + and -, offer, no bet, the countdown; the opponent's offer with accept and
-// decline), the peek button and the bet on the top bar (badgeDoneButtonScript, LostHandler), and the versus half
-// of the game-over panel (LostHandler: both names, scores, bets and lives).
+// decline), the peek button with the opponent's badges and the bet on the top bar (badgeDoneButtonScript, LostHandler),
+// the bars that show the opponent's badges used (BadgeManager), and the versus half of the game-over panel
+// (LostHandler: both names, scores, bets and lives).
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -44,6 +45,19 @@ namespace Baikoh.Example
             peek.Local = ~(1 << 27);
             peek.Opp = 1 << 27 | 1 << 5;
             peek.scoreControl = c.GetComponent<selectedController>();
+
+            // The opponent's badges: on the peek button (PutOpBadges sets each bar badge's opBadgeImg), and a bar
+            // with the badge (its first child) that slides out of OpBadgeGroup below the top bar for each one used.
+            BadgeManager badges = c.GetComponent<BadgeManager>();
+            for (int i = 1; i <= 6; i++)
+                ((GameObject)typeof(BadgeManager).GetField("b" + i).GetValue(badges)).GetComponent<fillBadges>().opBadgeImg = B.Img("OpBadge" + i, done.PeekOp.transform, -175f + 50f * i, -70f);
+            GameObject opBar = badges.OpBadgeBarPrefab;
+            opBar.AddComponent<Image>();
+            B.Img("Badge", opBar.transform);
+            badges.OpBadgeBarPrefab = EngineHost.MakePrefab(opBar);
+            badges.OpBadgeGroup.SetParent(done.TopUI.transform, false);
+            ((RectTransform)badges.OpBadgeGroup).anchoredPosition = new Vector2(400f, -300f);
+            badges.OpBadgeGroup.gameObject.SetActive(true);
 
             // The game-over panel's versus half: its parts (placeholders so far) go into its holder, in view.
             LostHandler lost = c.GetComponent<LostHandler>();

@@ -11,6 +11,7 @@ namespace Baikoh.Tests
     {
         static readonly string[] ToPanel = { "wait 8", "tap Play", "wait 2", "tap Solo", "wait 6" };
         static readonly string[] GiveUp = { "wait 200", "tap DismissBtn", "wait 30", "show" };
+        static readonly string[] Page2 = { "swipe Slide1/SlideBg Slot4", "wait 0.5" }, Page1 = { "swipe Slide2/SlideBg Slot13", "wait 0.5" }; // badges 10 to 18, back to 1 to 9
 
         // A phone past its first rounds (the badge panel comes first, the traps' first cards seen) with the
         // given coins, badge slots, games played and unlocked badges.
@@ -61,10 +62,11 @@ namespace Baikoh.Tests
             Assert.Equal("<sprite=1> DOUBLE", V(picked, "BadgeSelector/BadgeTitle"));
             Assert.Equal("460", Spend(s.Do("tap Slot8/Badge", "wait 0.5", "show"))); // the quad takes the double's place
             Assert.Equal("445", Spend(s.Do("tap Slot5/Badge", "wait 0.5", "show")));
+            s.Do(Page2);
             Assert.Equal("430", Spend(s.Do("tap Slot11/Badge", "wait 0.5", "show"))); // the basket takes the tank's
             Assert.Equal("460", Spend(s.Do("tap Slot11/Badge", "wait 0.5", "show"))); // dropped back
             Assert.Equal("500", Spend(s.Do("tap b1", "wait 0.5", "show"))); // the quad dropped from the bar
-            string info = s.Do("tap Slot8/Badge", "wait 0.5", "tap MoreInfoBtn", "wait 1", "show");
+            string info = s.Do(Page1.Concat(new[] { "tap Slot8/Badge", "wait 0.5", "tap MoreInfoBtn", "wait 1", "show" }).ToArray());
             Assert.Contains("BadgeInfo/Popup/Title: QUAD", info);
             Assert.Equal("", s.Errors);
         }
@@ -131,7 +133,7 @@ namespace Baikoh.Tests
             }
             Assert.True(g.Profile().UnlockedBadgesB[4]);
             Assert.True(g.Profile().UnlockedTags[4]);
-            Assert.Equal("15", V(g.Run(ToPanel.Append("show").ToArray()), "BadgeSelector/Slot5/Value"));
+            Assert.Equal("15", V(g.Run(ToPanel.Append("show").ToArray()), "BadgeSelector/Slide1/Slot5/Value"));
         }
 
         [Fact]
@@ -185,11 +187,11 @@ namespace Baikoh.Tests
             {
                 string banner = s.Do(ToPanel.Concat(new[] { "tap GiftPeek", "wait 1", "show" }).ToArray());
                 Assert.Contains("GiftBannerTxt: Watch a video for a gift badge", banner);
-                string gift = s.Do("tap GiftAdBtn", "wait 31", "show");
-                Assert.Equal("FREE", V(gift, "BadgeSelector/Slot14/Value")); // the fat burner on this seed: a passive
+                string gift = s.Do(new[] { "tap GiftAdBtn", "wait 31" }.Concat(Page2).Append("show").ToArray());
+                Assert.Equal("FREE", V(gift, "BadgeSelector/Slide2/Slot14/Value")); // the fat burner on this seed: a passive
                 Assert.Single(gift.Split('\n'), l => l.EndsWith("/Value: FREE"));
                 Assert.Equal("100", Spend(gift));
-                string boost = s.Do("tap Slot5/Badge", "wait 0.5", "tap DoneBtn", "wait 2", "tap PlayBtn", "wait 31", "show");
+                string boost = s.Do(Page1.Concat(new[] { "tap Slot5/Badge", "wait 0.5", "tap DoneBtn", "wait 2", "tap PlayBtn", "wait 31", "show" }).ToArray());
                 Assert.Contains("Bslot2/BoostIco: BOOSTED", boost); // the tank; the gift on b1
                 string end = s.Do(GiveUp);
                 // the gift (charged at the start unless free) and the boost cost nothing

@@ -75,7 +75,7 @@ namespace Baikoh.Tests
         }
 
         // Ann (10001) adds Bob (10002), both in the friends panel, and invites him: his bar shows the invitation.
-        static void Invite(Session ann, Session bob)
+        internal static void Invite(Session ann, Session bob)
         {
             ann.Do(Friends);
             bob.Do(Friends);

@@ -78,7 +78,10 @@ namespace Baikoh.Tests
         }
 
         // Starts the app (the example's Main) on the run's folders with these commands and returns what it printed.
-        static string Start(GameRun g, params string[] commands)
+        static string Start(GameRun g, params string[] commands) => Start(g, new StringReader(string.Join("\n", commands) + "\n"));
+
+        // The same on this input (a reader of the test's own can look at the running app between commands).
+        internal static string Start(GameRun g, TextReader input)
         {
             App app = new App();
             TextReader stdin = System.Console.In;
@@ -87,7 +90,7 @@ namespace Baikoh.Tests
             Environment.SetEnvironmentVariable("BAIKOH_DATA", g.Data);
             Environment.SetEnvironmentVariable("BAIKOH_CLOUD", g.Cloud);
             EngineHost.Reset();
-            System.Console.SetIn(new StringReader(string.Join("\n", commands) + "\n"));
+            System.Console.SetIn(input);
             System.Console.SetOut(output);
             try
             {
