@@ -190,7 +190,7 @@ namespace Baikoh.Tests
             // The other bomb goes off, then a board of three bombs: the third strike.
             screen = s.Do("wait 12", "show");
             Assert.Equal("XX", V(screen, "ChallengeHeader/Strikes"));
-            Assert.Equal("1", V(screen, "ScoreHolder/Score")); // boards cleared
+            Assert.Equal("0", V(screen, "ScoreHolder/Score")); // boards cleared: not one whose last bomb went off
             Assert.Equal(3, new Board(screen).Tiles.Count(t => t.Face.StartsWith("Bomb")));
             string end = s.Do("wait 14", "show");
             Assert.Equal("THREE STRIKES!", V(end, "LostGroup/Title"));

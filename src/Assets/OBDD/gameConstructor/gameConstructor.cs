@@ -530,7 +530,7 @@ public class gameConstructor : MonoBehaviour
     ChallengeType SaysRule;
     char SaysLetter;
     List<string> ChallengeWords = new List<string>(); // the word list: the words left; else the words dictated or typed
-    int Strikes, Done, TimeLeft, Boards, ListLetters, Cleared;
+    int Strikes, Done, TimeLeft, Boards, Lost, ListLetters, Cleared; // Lost: the bomb boards whose last bomb went off
 
     // Before TilesController sizes its tiles by the board's columns.
     void ChallengeAwake()
@@ -640,7 +640,7 @@ public class gameConstructor : MonoBehaviour
         }
         selectedController words = GetComponent<selectedController>();
         if (OnListChallenge()) { words.UpdateWordListChallengeScore(Done, Done + ChallengeWords.Count); }
-        else if (OnTrapChallenge()) { words.UpdateTrapChallengeScore(Boards - 1); }
+        else if (OnTrapChallenge()) { words.UpdateTrapChallengeScore(Boards - 1 - Lost); }
         else { words.UpdateChallengeScore(); }
         ChallengeClockTxt.text = TimeLeft.ToString();
         StrikesTxt.text = new string('X', Strikes);
@@ -758,9 +758,12 @@ public class gameConstructor : MonoBehaviour
         if (GameOver || !posOfChallengeTraps.Remove(index)) { return true; }
         TilesC.StopBombTics(index);
         ShakeCam(0.3f, 0.15f);
+        ChallengeStrike();
+        if (GameOver) { return true; } // the third strike: no board after the end
         Board[index] = Spawner.selectLetter()[0];
         if (posOfChallengeTraps.Count.Equals(0))
         {
+            Lost++;
             NewChallengeBoard();
             RerollBoard(true);
         }
@@ -772,7 +775,6 @@ public class gameConstructor : MonoBehaviour
             TilesC.AnimChallengeBoardReroll(Board, others);
         }
         ShowChallenge();
-        ChallengeStrike();
         return true;
     }
 
@@ -844,6 +846,7 @@ public class gameConstructor : MonoBehaviour
     {
         if (onTrapTuto || PlayerProgress > 3 || !PlayerPrefs.HasKey("TutoEnded") || !GameMode.Equals(1) || IsMultiplayer || DataControl.Instance.ShownTrapTuto(TrapTypes[trap])) { return; }
         onTrapTuto = true;
+        RerollingBoard = true; // the traps wait under the card (ObstacleBehavior)
         TrapOnTuto = trap;
         TutoRayBlocker.SetActive(true);
         GetComponent<BadgeManager>().ShowTutoTrapInfoPanel(TrapTypes[trap]);
@@ -852,6 +855,7 @@ public class gameConstructor : MonoBehaviour
     public void TrapTutoInfoPanelDismissed()
     {
         HideTutoRayBlocker();
+        RerollingBoard = false;
         if (TrapOnTuto.Equals(1) || TrapOnTuto.Equals(5)) { TrapOnTrapTutoDestroyed(); }
         else { Blob.BlobOn(2); }
     }
