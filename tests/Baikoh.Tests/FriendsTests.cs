@@ -123,7 +123,7 @@ namespace Baikoh.Tests
         public void ImportAddsTheFacebookFriendsWhoPlay()
         {
             using GameRun a = Ready(), b = Ready();
-            // Bob logs in to Facebook in settings; his versus account is then his Facebook one.
+            // Bob logs in to Facebook in settings; his versus account then has his Facebook login.
             Session.Run(b.Data, a.Cloud, Bob, "wait 8", "tap Settings", "wait 2", "tap accountsBtn", "wait 1", "tap FbLoginBtn", "wait 2");
             Session.Run(b.Data, a.Cloud, Bob, Friends);
             using Session ann = new Session(a.Data, a.Cloud, Ann);
@@ -134,6 +134,25 @@ namespace Baikoh.Tests
             Assert.Contains("Offline/FriendEntry(Clone)/Name: Bob", imported);
             Assert.Contains("OfflineTxt: (1 offline)", imported);
             Assert.Equal("", ann.Errors);
+        }
+
+        // Ann adds Bob, then logs in to Facebook to import Cid: she keeps one account, its number and both friends.
+        [Fact]
+        public void AFacebookLoginKeepsTheAccountItsNumberAndFriends()
+        {
+            using GameRun a = Ready(), b = Ready(), c = Ready();
+            Session.Run(b.Data, a.Cloud, Bob, Friends);
+            Session.Run(c.Data, a.Cloud, new[] { "BAIKOH_PLAYER=Cid", "BAIKOH_FB_USER=Cid", "BAIKOH_FB_FRIENDS=Ann" }, Then(Friends, "tap Import", "wait 2"));
+            using (Session ann = new Session(a.Data, a.Cloud, Ann))
+            {
+                ann.Do(Friends);
+                Add(ann, "10001");
+                Assert.Contains(Panel + "Info: 1 FRIENDS IMPORTED", ann.Do("tap Import", "wait 2", "show"));
+            }
+            string again = Session.Run(a.Data, a.Cloud, Ann, Then(Friends, "tap OfflineTxt", "wait 1", "show"));
+            Assert.Contains(Panel + "Me/PlayerNumber: ID: 10003", again);
+            Assert.Contains("FriendEntry(Clone)/Name: Bob", again);
+            Assert.Contains("FriendEntry(Clone)/Name: Cid", again);
         }
 
         [Fact]

@@ -58,20 +58,21 @@ public class FirebaseManager
     DatabaseReference room, inbox, outbox;
     int search, callbacks;
 
-    // Signs in through Facebook when logged in there, else through Google Play Games; both answer AuthWithToken.
+    // Signs in through Google Play Games, else (no Play Games) through Facebook when logged in there; both answer
+    // AuthWithToken. One account a player: the Facebook login is linked to it once signed in (LinkFacebook).
     public void TryRefreshConnection()
     {
         if (signedIn || signingIn) return;
         signingIn = true;
-        if (FB.IsLoggedIn) FacebookManager.instance.GetAuthForFirebase();
-        else MultiplayerController.Instance.GetAuthForFirebase();
+        MultiplayerController.Instance.GetAuthForFirebase();
     }
 
     public void AuthWithToken(string provider, string token)
     {
         if (string.IsNullOrEmpty(token))
         {
-            signingIn = false;
+            if (provider == "g" && FB.IsLoggedIn) FacebookManager.instance.GetAuthForFirebase();
+            else signingIn = false;
             return;
         }
         Credential credential = provider == "f" ? FacebookAuthProvider.GetCredential(token) : GoogleAuthProvider.GetCredential(token, null);
@@ -427,10 +428,12 @@ public class FirebaseManager
         FacebookManager.instance.RequestBaikohFriends();
     }
 
-    // facebookIds/<Facebook id>: the player of that Facebook account, so that friends find them.
+    // facebookIds/<Facebook id>: the player of that Facebook account, so that friends find them; and the Facebook
+    // login linked to the account, so that a sign-in through it comes here (refused when linked already).
     void LinkFacebook()
     {
         db.Child("facebookIds").Child(FacebookManager.instance.GetFacebookId()).SetValueAsync(uid);
+        auth.CurrentUser.LinkWithCredentialAsync(FacebookAuthProvider.GetCredential(AccessToken.CurrentAccessToken.TokenString));
     }
 
     // The Facebook friends (null: not logged in) who have a player become friends; the list is read again.
