@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Text.RegularExpressions;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -76,17 +77,29 @@ namespace Baikoh.Example
             return p;
         }
 
-        // The active object in view whose whole path is NAME, else the first whose path ends with /NAME.
+        // Where show puts an object: "(x, y)".
+        static string At(GameObject go)
+        {
+            Vector3 p = go.transform.position;
+            return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2})", p.x, p.y);
+        }
+
+        // The active object in view whose whole path is NAME, else the first whose path ends with /NAME; a copy
+        // answers to its original's name too (Unity names it NAME(Clone)). NAME (x, y): the one show puts there.
         GameObject Find(string name)
         {
             GameObject any = null, found = null;
+            Match at = Regex.Match(name, @"^(.+) (\(\S+, \S+\))$");
+            string path = at.Success ? at.Groups[1].Value : name;
             foreach (GameObject go in EngineHost.AllObjects(false))
             {
-                string p = PathOf(go.transform);
-                if (p != name && !p.EndsWith("/" + name, StringComparison.Ordinal)) continue;
+                string p = PathOf(go.transform), q = p.Replace("(Clone)", "");
+                bool whole = p == path || q == path;
+                if (!whole && !p.EndsWith("/" + path, StringComparison.Ordinal) && !q.EndsWith("/" + path, StringComparison.Ordinal)) continue;
+                if (at.Success && At(go) != at.Groups[2].Value) continue;
                 if (any == null) any = go;
                 if (!InView(go)) continue;
-                if (p == name) return go;
+                if (whole) return go;
                 if (found == null) found = go;
             }
             if (any == null) o.WriteLine("error: no active object " + name);
@@ -158,9 +171,15 @@ namespace Baikoh.Example
             foreach (Component c in go.GetComponents<Component>())
             {
                 if (!Handles<T>(c)) continue;
-                try { call(c as T); }
-                catch (Exception e) { Debug.LogException(e); }
+                Call(() => call(c as T));
             }
+        }
+
+        // The game's code called from the host: an exception is reported as one from a script's Update.
+        static void Call(Action call)
+        {
+            try { call(); }
+            catch (Exception e) { EngineHost.ScriptException(e); }
         }
 
         static PointerEventData Pointer(Vector2 at)
@@ -204,8 +223,8 @@ namespace Baikoh.Example
             TMP_InputField field = go == null ? null : go.GetComponent<TMP_InputField>();
             if (go != null && field == null) o.WriteLine("error: " + name + " is no input field");
             if (field == null) return;
-            field.text = text;
-            field.onEndEdit.Invoke(text);
+            Call(() => field.text = text);
+            Call(() => field.onEndEdit.Invoke(text));
             Frames(1);
         }
 
@@ -278,7 +297,6 @@ namespace Baikoh.Example
             {
                 bool op = go.GetComponent<OpTileScript>() != null; // a tile of the opponent's board (versus)
                 if (go.GetComponent<letterProperties>() == null && !op) continue;
-                Vector3 p = go.transform.position;
                 SpriteRenderer face = go.GetComponentInChildren<SpriteRenderer>(); // what the tile draws: the letter, a trap, pressed
                 string drawn = face != null && face.sprite != null ? " " + face.sprite.name : "";
                 changeTileset ts = go.GetComponent<changeTileset>();
@@ -287,7 +305,7 @@ namespace Baikoh.Example
                     Sprite spy = ts.SpyFaceInstance.GetComponent<SpriteRenderer>().sprite;
                     drawn = " " + (spy != null ? spy.name : ts.SpyFace.name);
                 }
-                o.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} {1} ({2:F2}, {3:F2}){4}", op ? "optile" : "tile", go.name, p.x, p.y, drawn));
+                o.WriteLine((op ? "optile " : "tile ") + go.name + " " + At(go) + drawn);
             }
         }
 

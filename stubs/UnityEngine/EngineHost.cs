@@ -82,6 +82,9 @@ namespace UnityEngine
             Physics.Reset();
         }
 
+        // An exception from a script the host called (an event it sent): reported as one from a script's Update.
+        public static void ScriptException(Exception e) => Debug.EngineException(e);
+
         // ---- input for the next frame ----
         public static void SetTouch(TouchPhase phase, Vector2 screenPos) => Input.SetTouch(phase, screenPos);
         public static void ClearTouches() => Input.ClearTouches();
