@@ -2,7 +2,7 @@
 // On first use it makes a hidden GameObject "~LeanTween" that lives across scenes; its Update moves every
 // tween each frame. Completion callbacks run after all tweens have moved. A tween whose target object was
 // destroyed is dropped without its callback; cancel drops a tween without its callback too. A callback that
-// throws is logged (and its tween dropped), so that the other tweens go on.
+// throws is reported as a script's exception from Update is (and its tween dropped), so that the other tweens go on.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -52,7 +52,7 @@ public class LeanTween : MonoBehaviour
             catch (Exception e)
             {
                 Remove(d);
-                Debug.LogException(e);
+                Debug.EngineException(e);
             }
         }
         foreach (LTDescr d in finished)
@@ -61,7 +61,7 @@ public class LeanTween : MonoBehaviour
             Remove(d);
             if (d.onComplete == null || d.target == null) continue;
             try { d.onComplete(); }
-            catch (Exception e) { Debug.LogException(e); }
+            catch (Exception e) { Debug.EngineException(e); }
         }
     }
 

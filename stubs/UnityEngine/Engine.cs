@@ -191,6 +191,7 @@ namespace UnityEngine
         {
             Time.Advance(1f / EngineHost.FrameRate);
             Input.BeginFrame();
+            SceneManager.ProcessPending(); // a load asked for between frames (the host's input) is in place first
             foreach (Action a in atNextFrame.ToArray()) { atNextFrame.Remove(a); try { a(); } catch (Exception e) { Debug.EngineException(e); } }
             RunStarts();
             while (Time.fixedTime + Time.fixedDeltaTime <= Time.time + 1e-5f)

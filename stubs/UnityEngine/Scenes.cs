@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.SceneManagement (Unity engine): scenes are built by the builders the host
-// registered (EngineHost.RegisterScene). A load takes effect at the end of the frame; an async load
-// reaches progress 0.9 the next frame and is activated at the end of a frame once allowSceneActivation.
+// registered (EngineHost.RegisterScene). A load takes effect at the end of the frame (one asked for between
+// frames, before the next frame's Updates); an async load reaches progress 0.9 the next frame and is activated
+// at the end of a frame once allowSceneActivation.
 using System.Collections.Generic;
 using UnityEngine.Events;
 
