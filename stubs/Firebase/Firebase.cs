@@ -51,10 +51,12 @@ namespace Firebase
             if (events.Count > 0) Run(events.Dequeue());
         }
 
-        // The app closing (this object goes only then) is this client's disconnection.
+        // The app closing (this object goes only then) is this client's disconnection; the server's clock has run
+        // on to where this phone's stopped.
         void OnDestroy()
         {
             Database.FirebaseDatabase.Disconnect();
+            Functions.CloudFunctions.Now();
         }
 
         static void Run(Action action)

@@ -1,12 +1,13 @@
 // Stand-in for the Google Play Games plugin (GooglePlayGames, 0.9/0.10-era API): signs in as a local
 // player (env BAIKOH_PLAYER, default "Player"; id "g" + a number made from the name) and keeps the
 // players, leaderboards, achievements and saved games under BAIKOH_CLOUD/playgames, so processes that share
-// BAIKOH_CLOUD share them. The device (Application.persistentDataPath) remembers whether it is signed in,
-// which silent sign-in needs, as on a phone.
+// BAIKOH_CLOUD share them; the game's achievements are its Play Games configuration (games-ids.xml). The device
+// (Application.persistentDataPath) remembers whether it is signed in, which silent sign-in needs, as on a phone.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.SavedGame;
 using UnityEngine;
@@ -105,10 +106,20 @@ namespace GooglePlayGames
             if (callback != null) callback(user.authenticated);
         }
 
+        // Every achievement of the game, locked ones too: the game's Play Games configuration (games-ids.xml, as the
+        // Play Console exports it, next to this library) lists them.
         public void LoadAchievements(Action<IAchievement[]> callback)
         {
-            Dictionary<string, double> kept = user.authenticated ? LocalCloud.Read<Dictionary<string, double>>(AchievementsPath) : null;
-            callback((kept ?? new Dictionary<string, double>()).Select(a => (IAchievement)new Achievement(a.Key, a.Value >= 100.0)).ToArray());
+            if (!user.authenticated)
+            {
+                callback(new IAchievement[0]);
+                return;
+            }
+            Dictionary<string, double> kept = LocalCloud.Read<Dictionary<string, double>>(AchievementsPath) ?? new Dictionary<string, double>();
+            double progress;
+            callback(XDocument.Load(Path.Combine(AppContext.BaseDirectory, "games-ids.xml")).Root.Elements("string")
+                .Where(e => ((string)e.Attribute("name")).StartsWith("achievement_", StringComparison.Ordinal))
+                .Select(e => (IAchievement)new Achievement(e.Value, kept.TryGetValue(e.Value, out progress) && progress >= 100.0)).ToArray());
         }
 
         // Play Games' own achievements screen opens over the game: what it lists goes to standard output, where the

@@ -2,7 +2,8 @@
 // is no Java here, so nothing throws and every call answers nothing: an object result is an inert
 // AndroidJavaObject, a string null, a number 0, a bool false (the callers fall back). The exceptions are
 // the phone's own clock, android.os.SystemClock.elapsedRealtime: the time since the phone started (ms),
-// from the simulated clock; and its Android version, android.os.Build.VERSION.SDK_INT: API 29 (Android 10).
+// from the simulated clock, one clock with the server's (reading it moves the server's clock along, Firebase's
+// CloudFunctions); and its Android version, android.os.Build.VERSION.SDK_INT: API 29 (Android 10).
 using System;
 
 namespace UnityEngine
@@ -19,7 +20,7 @@ namespace UnityEngine
         public ReturnType Call<ReturnType>(string methodName, params object[] args) => Nothing<ReturnType>();
         public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) =>
             className == "android.os.SystemClock" && methodName == "elapsedRealtime" && typeof(ReturnType) == typeof(long)
-                ? (ReturnType)(object)(long)(Time.realtimeSinceStartup * 1000f) : Nothing<ReturnType>();
+                ? (ReturnType)(object)(Firebase.Functions.CloudFunctions.Now() - Firebase.Functions.CloudFunctions.boot) : Nothing<ReturnType>();
         public FieldType Get<FieldType>(string fieldName) => Nothing<FieldType>();
         public FieldType GetStatic<FieldType>(string fieldName) =>
             className == "android.os.Build$VERSION" && fieldName == "SDK_INT" && typeof(FieldType) == typeof(int)

@@ -147,6 +147,23 @@ namespace Baikoh.Tests
             Assert.DoesNotContain("rooms", g.Database().ToString()); // the room given up is gone
         }
 
+        // The refill time is kept as server time plus the phone's uptime: a restart, however far the last run went,
+        // finds the server's clock agreeing with it.
+        [Fact]
+        public void TheRefillCountdownHoldsAcrossARestart()
+        {
+            using GameRun g = Ready();
+            g.Profile(d => d.VersusLives = 1);
+            g.Run("wait 8", "tap Versus", "wait 1900");
+            var s = GameRun.Screens(g.Run("wait 8", "tap Versus", "wait 3", "show"));
+            Assert.Contains("Lives/Skull2", s[0]);
+            Match left = Regex.Match(s[0], @"Lives/RefillTxt: (\d+):(\d\d)");
+            int seconds = int.Parse(left.Groups[1].Value) * 60 + int.Parse(left.Groups[2].Value);
+            Assert.InRange(seconds, 1, 1800);
+            s = GameRun.Screens(g.Run("wait 8", "tap Versus", "wait " + (seconds + 8), "show"));
+            Assert.Contains("Lives/Skull3", s[0]);
+        }
+
         [Fact]
         public void AMatchIsMirroredSendsTrapsEndsForBothAndIsPlayedAgain()
         {
