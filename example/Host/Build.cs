@@ -61,6 +61,14 @@ namespace Baikoh.Example
             return b;
         }
 
+        // A picture the scene file gives an Image (missing art: a blank placeholder with the art's name).
+        public static Sprite Art(string name)
+        {
+            Sprite s = (Sprite)Activator.CreateInstance(typeof(Sprite), true);
+            s.name = name;
+            return s;
+        }
+
         // The scene's EventTrigger: pointer down, up and exit call the given methods.
         public static void On(GameObject go, UnityAction down, UnityAction up, UnityAction exit = null)
         {

@@ -49,6 +49,7 @@ namespace Baikoh.Example
             // The panel: the coins to spend, the flag, the badge title, the slots, the info button, the boost.
             badges.BaikoinsText = B.Ui<Text>("Baikoins", panel, 0f, 700f);
             badges.TopFlag = B.Img("TopFlag", panel, 0f, 780f);
+            badges.TopFlag.sprite = B.Art("BlueFlag");
             badges.FlagTitle = B.Txt("FlagTitle", badges.TopFlag.transform, "EQUIP BADGES");
             TMPro.TextMeshProUGUI title = B.Txt("BadgeTitle", panel, "", 0f, 400f);
             GameObject desc = B.Ui("BadgeDesc", panel, 0f, 340f).gameObject;

@@ -69,8 +69,7 @@ namespace Baikoh.Example
             m.Coin = B.Ui("Coin", c, Out, 350f);
             MenuCoinScript coin = m.Coin.gameObject.AddComponent<MenuCoinScript>();
             coin.coinImg = B.Img("CoinImg", m.Coin);
-            coin.coinImg.sprite = (Sprite)System.Activator.CreateInstance(typeof(Sprite), true); // the silver coin (missing art)
-            coin.coinImg.sprite.name = "SilverCoin";
+            coin.coinImg.sprite = B.Art("SilverCoin");
             coin.TierNum = B.Img("TierNum", m.Coin);
             coin.TierNum.sprite = coin.T1; // the tier-1 coin and number, which MenuCoinScript.Start keeps for tier 1
             // The tier arrows are texts with a button (MainMenuHandler sets their font in Russian).
