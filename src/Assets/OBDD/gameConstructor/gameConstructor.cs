@@ -356,6 +356,7 @@ public class gameConstructor : MonoBehaviour
     void PullToMagnet()
     {
         if (MagnetOnGame == null || GameOver) { RemoveSparks(); return; }
+        if (onTrapTuto && RerollingBoard) { return; } // the magnet waits under its card
         int col = MagnetOnGame.GetComponent<letterProperties>().Column;
         touchController pulled = null;
         int dist = boardSize.width;
