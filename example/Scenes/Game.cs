@@ -161,7 +161,7 @@ namespace Baikoh.Example
             Transform[] parents = { lostGroup, lostGroup, pause.MoreOptions.transform, pause.MoreOptions.transform, panel };
             for (int type = 0; type < names.Length; type++)
             {
-                backButtonScript back = BackButton(names[type], parents[type], type, type == 1 ? 200f : -200f);
+                backButtonScript back = BackButton(names[type], parents[type], type, type % 2 == 1 ? 200f : -200f);
                 back.uiBottom = bottom;
                 back.uiButton = buttons.gameObject;
                 back.scoreTextHolder = score.gameObject;
