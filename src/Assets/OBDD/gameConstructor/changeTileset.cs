@@ -250,7 +250,7 @@ public class changeTileset : MonoBehaviour {
 				ChildSpriteRenderer.sprite = GhostP;
 		}
 		else if(letterPropertiesScript.Bomb==1 || letterPropertiesScript.Bomb==2){
-			StartCoroutine("BombedDelay");
+			StartCoroutine("BombedDelay", 0);
 		}
 		else if(letterPropertiesScript.Ice==2){
 			if(letterPropertiesScript.IsVowel){
