@@ -26,6 +26,8 @@ public class FasterSignHandler : MonoBehaviour
         }
         else if (!on && gameObject.activeSelf)
             AnimOut = true;
+        else if (on)
+            AnimOut = false;
     }
 
     private void LoopAnim()
