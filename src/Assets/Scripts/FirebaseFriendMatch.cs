@@ -125,7 +125,7 @@ public class FirebaseFriendMatch
             r.RunTransaction(data =>
             {
                 Dictionary<string, object> players = data.Value as Dictionary<string, object>;
-                if (players != null) players["rejected"] = (long)reason;
+                if (players != null) { players["rejected"] = (long)reason; data.Value = players; }
                 return TransactionResult.Success(data);
             });
         }
@@ -146,7 +146,7 @@ public class FirebaseFriendMatch
         {
             Dictionary<string, object> players = data.Value as Dictionary<string, object>;
             creator = players == null || players.ContainsKey("p2") || players.ContainsKey("rejected") ? null : (string)players["p1"];
-            if (creator != null) players["p2"] = me;
+            if (creator != null) { players["p2"] = me; data.Value = players; }
             return TransactionResult.Success(data);
         }).ContinueWithOnMainThread(t =>
         {
