@@ -4,7 +4,7 @@
 // and then every change, whoever made it, on the main thread in order: the tree is read again each time the
 // count moves. Values read back are Dictionary<string, object> (keys in order), List<object>, long, double,
 // bool or string, as the SDK gives them; null or empty nodes do not exist. OnDisconnect operations run when
-// the app closes.
+// the app closes. .info/connected is true: the app is connected while it runs.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -33,6 +33,11 @@ namespace Firebase.Database
         }
 
         public DatabaseReference RootReference { get { return new DatabaseReference(new string[0]); } }
+
+        public DatabaseReference GetReference(string path)
+        {
+            return RootReference.Child(path);
+        }
 
         static string TreePath { get { return LocalCloud.PathOf("firebase", "database.json"); } }
         static string RevPath { get { return LocalCloud.PathOf("firebase", "database.rev"); } }
@@ -259,6 +264,7 @@ namespace Firebase.Database
 
     internal sealed class Listener
     {
+        static readonly string[] Connected = { ".info", "connected" };
         internal readonly string[] path;
         internal readonly Delegate handler;
         internal bool removed;
@@ -277,7 +283,7 @@ namespace Firebase.Database
 
         internal void Check(JObject tree)
         {
-            JToken now = FirebaseDatabase.At(tree, path);
+            JToken now = path.SequenceEqual(Connected) ? new JValue(true) : FirebaseDatabase.At(tree, path);
             if (started && JToken.DeepEquals(last, now)) return;
             if (!children) Fire(new ValueChangedEventArgs(new DataSnapshot(now)));
             else
@@ -365,6 +371,12 @@ namespace Firebase.Database
         }
 
         public DataSnapshot Snapshot { get; private set; }
+        public DatabaseError DatabaseError { get; private set; }
+    }
+
+    // A listen the server refuses; this one refuses none.
+    public sealed class DatabaseError
+    {
     }
 
     public sealed class ChildChangedEventArgs : EventArgs

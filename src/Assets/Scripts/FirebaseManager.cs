@@ -295,8 +295,12 @@ public class FirebaseManager
     void FriendsSignedIn()
     {
         DatabaseReference me = db.Child("presence").Child(uid);
-        me.OnDisconnect().RemoveValue();
-        me.SetValueAsync(true);
+        FirebaseDatabase.DefaultInstance.GetReference(".info/connected").ValueChanged += (s, e) =>
+        {
+            if (e.DatabaseError != null || !true.Equals(e.Snapshot.Value)) return;
+            me.OnDisconnect().RemoveValue();
+            me.SetValueAsync(true);
+        };
         db.Child("presence").ValueChanged += PresenceChanged;
         FirebaseFriendMatch.Instance.ListenForInvitations(uid);
         if (FB.IsLoggedIn) LinkFacebook();
