@@ -111,8 +111,7 @@ public class FirebaseManager
         Search(variation, false);
     }
 
-    // Searched as a variation. MultiplayerController.SearchWithNewMode passes its index into its list of modes
-    // here; it does so only for a search over several modes, which the versus menu does not start.
+    // Searched as a variation.
     public void SearchGame(int variation)
     {
         Search(variation, false);

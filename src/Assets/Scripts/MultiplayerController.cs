@@ -416,7 +416,8 @@ public class MultiplayerController
             else
             {
                 modeIndex++;
-                FirebaseManager.Instance.SearchGame(modeIndex);
+                gameVariation = matchModes[modeIndex];
+                FirebaseManager.Instance.SearchGame(gameVariation);
             }
         }
         else
