@@ -29,7 +29,7 @@ public class newTouchInput : MonoBehaviour
                 } else if (Input.GetTouch(0).phase == TouchPhase.Ended) {
                     previousIsTouching = false;
                     touchEndPos = Input.GetTouch(0).position;
-                    touchDelta = touchEndPos.magnitude - touchBeginPos.magnitude;
+                    touchDelta = (touchEndPos - touchBeginPos).magnitude;
 
                     if (Mathf.Abs(touchDelta) > swipeThreshold) {
                         objTouched.SendMessage("OnSwipe", hit.point, SendMessageOptions.DontRequireReceiver);
@@ -47,7 +47,7 @@ public class newTouchInput : MonoBehaviour
                 }
 
             } else {
-                if (previousIsTouching) {
+                if (previousIsTouching && objTouched != null) {
                     previousIsTouching = false;
                     objTouched.SendMessage("OnTouchExit", hit.point, SendMessageOptions.DontRequireReceiver);
 
