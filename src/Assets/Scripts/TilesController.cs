@@ -162,7 +162,7 @@ public class TilesController : MonoBehaviour{
 
 	private IEnumerator ReturnAllTilesCo(){
 		yield return new WaitForSeconds(1.4f);
-		for(i=0;i<TilesList.Count;i++){
+		for(int i=0;i<TilesList.Count;i++){
 			if(TilesList[i]!=null){
 				TilesList[i].SetActive(false);
 				yield return null;
@@ -253,6 +253,7 @@ public class TilesController : MonoBehaviour{
 						}else{
 							if(!TilesList[j].activeSelf){
 								TilesList[j].SetActive(true);
+								TilesUse[j] = true;
 							}
 						}
 					}
@@ -298,7 +299,7 @@ public class TilesController : MonoBehaviour{
 
 	private IEnumerator ResetAllTilesCo(){
 		yield return new WaitForSeconds(1.2f);
-		for(i=0;i<TilesUse.Count;i++){
+		for(int i=0;i<TilesUse.Count;i++){
 			if(TilesUse[i] && TilesList[i]!=null && TilesList[i].activeSelf && TcComponents[i]!=null && !TcComponents[i].Destroying){
 				TcComponents[i].ResetIceCheckJoint();
 				ReturnTile(TilesList[i],11);
@@ -614,6 +615,8 @@ public class TilesController : MonoBehaviour{
 				foundNull= true;
 				TilesList.RemoveAt(i);
 				TilesUse.RemoveAt(i);
+				LpComponents.RemoveAt(i);
+				TcComponents.RemoveAt(i);
 				i--;
 			}
 		}
