@@ -13,7 +13,7 @@ public class touchInput : MonoBehaviour
 
 	void Update()
 	{
-		if (Input.touchCount > 0)
+		if (Input.touchCount > 0 || touchList.Count > 0)
 		{
 			touchesOld = new GameObject[touchList.Count];
 			touchList.CopyTo(touchesOld);
@@ -28,14 +28,14 @@ public class touchInput : MonoBehaviour
 					touchList.Add(recipient);
 					if (touch.phase == TouchPhase.Began)
 					{
-						touchBeginPos = Input.GetTouch(0).position;
+						touchBeginPos = touch.position;
 						Debug.Log("touch down");
 						recipient.SendMessage("OnTouchDown", hit.point, SendMessageOptions.DontRequireReceiver);
 					}
 					if (touch.phase == TouchPhase.Ended)
 					{
-						touchEndPos = Input.GetTouch(0).position;
-						touchDelta = touchBeginPos.magnitude - touchEndPos.magnitude;
+						touchEndPos = touch.position;
+						touchDelta = (touchBeginPos - touchEndPos).magnitude;
 						if (Mathf.Abs(touchDelta) > swipeThreshold)
 						{
 							Debug.Log("swipe");
@@ -65,9 +65,9 @@ public class touchInput : MonoBehaviour
 			}
 			foreach (GameObject g in touchesOld)
 			{
-				if (!touchList.Contains(g))
+				if (g != null && !touchList.Contains(g))
 				{
-					g.SendMessage("OnTouchExit", hit.point, SendMessageOptions.DontRequireReceiver);
+					g.SendMessage("OnTouchExit", g.transform.position, SendMessageOptions.DontRequireReceiver);
 				}
 			}
 		}
