@@ -30,6 +30,7 @@ public class Cutter : MonoBehaviour
 	{
     	LeanTween.moveLocal(upperBlade.gameObject, (onTimes % 2 == 0 ? upperOpen : upperOriginal), 0.1f).setEase(onTimes % 2 == 0 ? LeanTweenType.easeOutSine : LeanTweenType.easeInSine).setOnStart(()=>StartSFX()).setOnComplete(()=>StopSFX());
         LeanTween.moveLocal(lowerBlade.gameObject, (onTimes % 2 == 0 ? lowerOpen : lowerOriginal), 0.1f).setEase(onTimes % 2 == 0 ? LeanTweenType.easeOutSine : LeanTweenType.easeInSine);
+		StartSFX();
 		onTimes--;
         if (onTimes < 0) {
             StopAnim();
