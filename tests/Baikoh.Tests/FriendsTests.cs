@@ -133,6 +133,8 @@ namespace Baikoh.Tests
             Assert.Contains(Panel + "Info: 1 FRIENDS IMPORTED", imported);
             Assert.Contains("Offline/FriendEntry(Clone)/Name: Bob", imported);
             Assert.Contains("OfflineTxt: (1 offline)", imported);
+            Assert.Contains(Panel + "Info: 0 FRIENDS IMPORTED", ann.Do("tap Import", "wait 2", "show"));
+            Assert.Contains(Panel + "Info: IMPORTING FACEBOOK FRIENDS...", ann.Do("tap Import", "show")); // the button still answers
             Assert.Equal("", ann.Errors);
         }
 

@@ -795,6 +795,7 @@ public class FriendListLayoutController : MonoBehaviour
     {
         if (!success || FirebaseManager.Instance.friendsReferences == null)
         {
+            waitingImportCallback = false;
             versusMenuManager.ShowAddOrDeleteFriendInfo(6);
             return;
         }
@@ -804,6 +805,10 @@ public class FriendListLayoutController : MonoBehaviour
         if (newFriendsCount > 0)
         {
             FirebaseManager.Instance.GetFriendList(OnFriendsLoaded);
+        }
+        else
+        {
+            waitingImportCallback = false;
         }
 
         versusMenuManager.ShowAddOrDeleteFriendInfo(5, null, newFriendsCount);
