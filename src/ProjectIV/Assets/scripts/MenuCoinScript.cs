@@ -41,6 +41,7 @@ public class MenuCoinScript : MonoBehaviour, IPointerClickHandler
     //when the coin rotates hide, swap sprite
     void SwapSprites()
     {
+        TierNum.gameObject.SetActive(true);
         switch(selectedTier)
         {
             case 0:
