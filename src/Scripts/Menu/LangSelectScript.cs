@@ -285,6 +285,8 @@ public class LangSelectScript : MonoBehaviour {
                 IconToSet.SetNativeSize();
 
                 IconToSet.rectTransform.localRotation = Quaternion.Euler(Vector3.zero);
+                CurLangIcon = IconToSet;
+                CurLangNail = NailToSet;
                 break;
             case 3: //Changing
                 CurLangNail.sprite = GrayNail;
@@ -294,6 +296,8 @@ public class LangSelectScript : MonoBehaviour {
                 NailToSet.sprite = GreenNail;
                 IconToSet.sprite = GreenCheck;
                 IconToSet.SetNativeSize();
+                CurLangIcon = IconToSet;
+                CurLangNail = NailToSet;
                 break;
             case 4: //Failed
                 if (LeanTween.isTweening(CircleTween)) LeanTween.cancel(CircleTween);
