@@ -261,7 +261,7 @@ public class backButtonScript : MonoBehaviour
         }
         
         if (gameC.GameHasStarted) {
-            if(gameConstructor.GameMode.Equals(1) && gameConstructor.IsMultiplayer && !gameConstructor.startedOnLastTier && gameC.OnMidGame()) {
+            if(gameConstructor.GameMode.Equals(1) && !gameConstructor.IsMultiplayer && !gameConstructor.startedOnLastTier && gameC.OnMidGame()) {
                 DataControl.Instance.CheckForSkillReset();
             }
 
