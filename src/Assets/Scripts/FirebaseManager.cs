@@ -111,8 +111,7 @@ public class FirebaseManager
         Search(variation, false);
     }
 
-    // Searched as a variation. MultiplayerController.SearchWithNewMode passes its index into its list of modes
-    // here; it does so only for a search over several modes, which the versus menu does not start.
+    // Searched as a variation.
     public void SearchGame(int variation)
     {
         Search(variation, false);
@@ -295,8 +294,12 @@ public class FirebaseManager
     void FriendsSignedIn()
     {
         DatabaseReference me = db.Child("presence").Child(uid);
-        me.OnDisconnect().RemoveValue();
-        me.SetValueAsync(true);
+        FirebaseDatabase.DefaultInstance.GetReference(".info/connected").ValueChanged += (s, e) =>
+        {
+            if (e.DatabaseError != null || !true.Equals(e.Snapshot.Value)) return;
+            me.OnDisconnect().RemoveValue();
+            me.SetValueAsync(true);
+        };
         db.Child("presence").ValueChanged += PresenceChanged;
         FirebaseFriendMatch.Instance.ListenForInvitations(uid);
         if (FB.IsLoggedIn) LinkFacebook();
