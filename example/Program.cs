@@ -1,4 +1,4 @@
-// The start: does the host's part, as Unity and the phone would (shared/design.md). It registers the scene
+// The start: does the host's part, as Unity and the phone would. It registers the scene
 // builders, starts scene 0 and runs the commands read from standard input, one a line, until the input
 // ends, `quit`, or the game quits itself.
 using UnityEngine;

@@ -1,4 +1,4 @@
-// The example's commands (shared/design.md): wait, tap, swipe, type, back, show, quit. Taps and swipes do the
+// The example's commands: wait, tap, swipe, type, back, show, quit. Taps and swipes do the
 // event system's part for UI objects (pointer handlers, bubbling to the nearest parent that handles the
 // event, as Unity does for a touch) and the touch screen's part for objects in the world (Input touches at
 // their screen point, which the game's own touch code raycasts).

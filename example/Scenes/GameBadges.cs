@@ -1,4 +1,4 @@
-// Scene 6's badge parts (issue #6): the bar (six badges on their slot backgrounds, each with its cooldown timer and
+// Scene 6's badge parts: the bar (six badges on their slot backgrounds, each with its cooldown timer and
 // boost mark), the badge panel's content (18 badge slots on two pages that a swipe turns, with their bullets, the
 // equip flag, the badge title, the info button and card, the boost button, the slot and badge unlock popup, the gift
 // badge's peek and banner), BadgeManager's ad panel (free badge, boost, last chance) and the flag it raises, and the

@@ -1,4 +1,4 @@
-// Job 13, the daily reward on the main menu, and the ad gates under it: once a day a card flips for coins
+// The daily reward on the main menu, and the ad gates under it: once a day a card flips for coins
 // (saved when the panel closes), a second card only after a rewarded video; the day is moved by editing the
 // PlayerPrefs keys the menu reads (LastRewardYear) between two runs.
 using System.Text.RegularExpressions;

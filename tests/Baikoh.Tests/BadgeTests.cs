@@ -1,6 +1,6 @@
-// Jobs 8 to 11: badges before a round (pick and drop, exclusions, the budget, a slot unlocked for 200 coins, the
+// Badges before a round (pick and drop, exclusions, the budget, a slot unlocked for 200 coins, the
 // boost), a badge's power in the round (its price on first use, its cooldown), badges unlocked at game over, and
-// the last chance at the death line (pay, an ad, or give up); with issue #8's ad sides (boost and gift badge for
+// the last chance at the death line (pay, an ad, or give up); with the ad sides (boost and gift badge for
 // a video). The profile's coins, slots and unlocked badges are written into BaikohData.dat before the start.
 using System.Linq;
 using Xunit;

@@ -1,4 +1,4 @@
-// Job 6, the daily challenges: each of the five from the menu takes a word that keeps its rule and counts one
+// The daily challenges: each of the five from the menu takes a word that keeps its rule and counts one
 // that breaks it, and ends (won or on three strikes) with the reward bar and the coins; then the rules they
 // rest on: a non-word costs a strike only in the deadly challenge, and the challenge interstitial plays at most
 // once in its three minutes. The boards are read with `show` (RoundTests' Session and Board, on BAIKOH_SEED);

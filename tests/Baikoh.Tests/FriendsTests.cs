@@ -1,4 +1,4 @@
-// Job 15, friends and invitations: two phones on one server (two data folders, one cloud folder; Session from
+// Friends and invitations: two phones on one server (two data folders, one cloud folder; Session from
 // GameRun.cs) in the versus menu's friends panel: the player's own number, a friend added by number and seen
 // online or offline, deleted, invited (the bar on the friend's phone: accepted, both load the match; rejected,
 // the inviter is told), and the Facebook friends who play imported.

@@ -1,4 +1,4 @@
-// Jobs 2 and 22, the main menu: its buttons reach scores, settings, the store and versus, tapping the title
+// The main menu: its buttons reach scores, settings, the store and versus, tapping the title
 // comes back; the about and what's-new pages open and close.
 using Xunit;
 

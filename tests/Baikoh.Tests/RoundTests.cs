@@ -1,4 +1,4 @@
-// Jobs 3, 4, 5 and 20: a solo round (badge panel, Done, letters falling into the well, words scored, game
+// A solo round (badge panel, Done, letters falling into the well, words scored, game
 // over, coins saved), a zen round, traps, and the in-round menus. The rounds run on BAIKOH_SEED so that
 // their letters are the same on every run; a Session reads the board with `show` and types what it finds.
 using System;

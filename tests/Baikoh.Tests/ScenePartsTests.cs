@@ -1,4 +1,4 @@
-// Issue 17's scene parts: the sound, music and vibration switches of a paused round (saved and applied to the
+// Scene parts: the sound, music and vibration switches of a paused round (saved and applied to the
 // AudioManager, looked at in the app run inside the test's process), and the opponent's badge in a friend match
 // (on the peek button once the round starts, and the bar that shows it used).
 using System;

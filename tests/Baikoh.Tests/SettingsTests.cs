@@ -1,4 +1,4 @@
-// Jobs 18, 19 and 21: settings (sound, music, vibration, theme, tile set, consent and storage panels, wipe),
+// Settings (sound, music, vibration, theme, tile set, consent and storage panels, wipe),
 // the language download from the server stand-in's storage and a round in the language chosen, the scores
 // screen per language, the shipped word lists spelt as the game's tiles spell, and a word suggested in a round.
 using System.Collections;
@@ -90,7 +90,7 @@ namespace Baikoh.Tests
             Assert.Equal("", s.Errors);
         }
 
-        // ---- job 21: suggest a word ----
+        // ---- suggest a word ----
 
         [Fact]
         public void AWordSuggestedInTheRoundIsSentAtGameOverAndKeptSoItIsNotSentTwice()

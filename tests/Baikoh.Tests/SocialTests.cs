@@ -1,4 +1,4 @@
-// Jobs 16 and 17: Google Play Games (sign-in from settings' Google button, the global leaderboard and the
+// Google Play Games (sign-in from settings' Google button, the global leaderboard and the
 // achievements on the scores screen, cloud save and its conflict panel) and Facebook (log in and out, the
 // friends' leaderboard, share at game over). Two data folders on one cloud folder are two phones on one server;
 // each phone's accounts come from BAIKOH_PLAYER, BAIKOH_FB_USER and BAIKOH_FB_FRIENDS.

@@ -1,4 +1,4 @@
-// Job 1, start-up: the profile in BaikohData.dat (DataControl.SaveData/LoadData), the boot intro, the
+// Start-up: the profile in BaikohData.dat (DataControl.SaveData/LoadData), the boot intro, the
 // first-run language choice, later runs on the main menu, a corrupt save rebuilt.
 using System.IO;
 using Xunit;

@@ -1,4 +1,4 @@
-// Job 12, the Store: its tabs show each product's title and price; the billing stand-in refuses every purchase,
+// The Store: its tabs show each product's title and price; the billing stand-in refuses every purchase,
 // the failure panel shows and nothing is granted; restore on Android just finishes. A purchase the test itself
 // makes the stand-in grant (a coin pack, then the Credit Card badge) is added, saved and still owned after a
 // restart, under that badge's own number.

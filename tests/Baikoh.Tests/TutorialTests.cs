@@ -1,4 +1,4 @@
-// Job 7, the tutorials: the first run's language choice and solo slides (TutoEnded, then the first game; a
+// The tutorials: the first run's language choice and solo slides (TutoEnded, then the first game; a
 // replay from the menu ends on the menu), a language that is downloaded first, and the versus tutorial
 // (first from the versus button, into the versus menu; later from Tutorials, back to the main menu); the first
 // game's swipe practice, a trap's tutorial in a new player's round and the badge tutorial.

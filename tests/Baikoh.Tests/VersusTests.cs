@@ -1,4 +1,4 @@
-// Job 14, versus: two phones on one server search, meet in one room, see each other's handshake and both load
+// Versus: two phones on one server search, meet in one room, see each other's handshake and both load
 // the game; one turning the match down is reported to the other; each board is mirrored on the other's screen,
 // summon tiles typed land as traps on the other board, the first well full ends the match for both (result,
 // coins, lives saved), a rematch starts a new round; a bet is offered and answered; one leaving mid-match is
