@@ -266,14 +266,14 @@ public class LangSelectScript : MonoBehaviour {
         }
 
         switch (state) {
-            case 1: //Downloading
+            case (int)BundleState.DOWNLOADING:
                 if (IconToSet) {
                     IconToSet.sprite = BlueCircle;
                     IconToSet.SetNativeSize();
                     CircleTween = LeanTween.rotateAround(IconToSet.rectTransform, Vector3.back, 360f, 1f).setRepeat(-1).id;
                 }
                 break;
-            case 2: //Downloaded
+            case (int)BundleState.DONE:
                 if (LeanTween.isTweening(CircleTween)) LeanTween.cancel(CircleTween);
 
                 CurLangNail.sprite = GrayNail;
@@ -288,7 +288,7 @@ public class LangSelectScript : MonoBehaviour {
                 CurLangIcon = IconToSet;
                 CurLangNail = NailToSet;
                 break;
-            case 3: //Changing
+            case (int)BundleState.CHANGING_LANG:
                 CurLangNail.sprite = GrayNail;
                 CurLangIcon.sprite = GrayCheck;
                 CurLangIcon.SetNativeSize();
@@ -299,7 +299,7 @@ public class LangSelectScript : MonoBehaviour {
                 CurLangIcon = IconToSet;
                 CurLangNail = NailToSet;
                 break;
-            case 4: //Failed
+            case (int)BundleState.ERROR:
                 if (LeanTween.isTweening(CircleTween)) LeanTween.cancel(CircleTween);
 
                 IconToSet.sprite = BlueArrow;

@@ -1525,12 +1525,12 @@ public class MainMenuHandler : MonoBehaviour
                 }
                 else if (!DataControl.Instance.DownloadedLangs[LangToLoad])
                 {
-                    LangSelectPanel.ChangeLangState(flag, 1);
+                    LangSelectPanel.ChangeLangState(flag, (int)BundleState.DOWNLOADING);
                     DataControl.Instance.StartBundleDownload(LangToLoad, BundleDownloadResult);
                 }
                 else
                 {
-                    LangSelectPanel.ChangeLangState(LangToLoad, 3);
+                    LangSelectPanel.ChangeLangState(LangToLoad, (int)BundleState.CHANGING_LANG);
                     NewLangRestart();
                 }
                 break;
@@ -1541,12 +1541,12 @@ public class MainMenuHandler : MonoBehaviour
     {
         if (success)
         {
-            LangSelectPanel.ChangeLangState(LangToLoad, 2);
+            LangSelectPanel.ChangeLangState(LangToLoad, (int)BundleState.DONE);
             NewLangRestart();
         }
         else
         {
-            LangSelectPanel.ChangeLangState(LangToLoad, 4);
+            LangSelectPanel.ChangeLangState(LangToLoad, (int)BundleState.ERROR);
             CanChange = true;
         }
     }
