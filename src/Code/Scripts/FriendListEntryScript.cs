@@ -109,7 +109,7 @@ public class FriendListEntryScript :
     {
         switch (mode)
         {
-            case 1:
+            case (int)FriendListSelectionLayout.unselected:
                 {
                     if(myCheckbox.color != checkOff)
                     {
@@ -123,7 +123,7 @@ public class FriendListEntryScript :
                     }
                 }
                 break;
-            case 2:
+            case (int)FriendListSelectionLayout.firstOrLast:
                 {
                     if(myCheckbox.sprite != greenCheckboxSprite)
                     {
@@ -137,7 +137,7 @@ public class FriendListEntryScript :
                     }
                 }
                 break;
-            case 3:
+            case (int)FriendListSelectionLayout.selected:
             {
                 if(myCheckbox.color != checkOn)
                 {
