@@ -96,7 +96,7 @@ public class VersusMenuManager : MonoBehaviour
         MultiplayerController.Instance.SendHandshake();
     }
 
-    public void GetOpHandshake(int tier, int coins, int crowns, int crowned, int lang, bool chicken)
+    public void GetOpHandshake(int tier, int coins, int crowns, int lost, int lang, bool chicken)
     {
         searching = accepted = false;
         onHandshake = true;
@@ -104,7 +104,7 @@ public class VersusMenuManager : MonoBehaviour
         OpTierTxt.text = LangManager.instance.GetText("Tier" + tier + "Txt");
         OpCoinsTxt.text = coins.ToString();
         OpCrownsTxt.text = crowns.ToString();
-        OpLostTxt.text = crowned.ToString();
+        OpLostTxt.text = lost.ToString();
         OpChicken.SetActive(chicken);
         AcceptTxt.text = LangManager.instance.GetText("Accept");
         ShowPanel(HandshakePanel);
