@@ -118,11 +118,10 @@ public class FirebaseFriendMatch
 
     public void IacceptInvitation(bool accepted, Invitation invitation, RejectReason reason)
     {
-        DatabaseReference r = db.Child("friendRooms").Child(invitation.roomKey);
         CancelledInvitationOnBar(invitation.roomKey);
         if (!accepted)
         {
-            r.RunTransaction(data =>
+            db.Child("friendRooms").Child(invitation.roomKey).RunTransaction(data =>
             {
                 Dictionary<string, object> players = data.Value as Dictionary<string, object>;
                 if (players != null) { players["rejected"] = (long)reason; data.Value = players; }
