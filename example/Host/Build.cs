@@ -136,7 +136,7 @@ namespace Baikoh.Example
         {
             RectTransform rt = Ui(fi.Name, parent, 0f, 0f, active);
             Type t = fi.FieldType;
-            fi.SetValue(c, t == typeof(GameObject) ? rt.gameObject : t == typeof(RectTransform) || t == typeof(Transform) ? rt : (object)rt.gameObject.AddComponent(t));
+            fi.SetValue(c, t == typeof(GameObject) ? rt.gameObject : t == typeof(RectTransform) || t == typeof(Transform) ? rt : rt.gameObject.AddComponent(t));
         }
     }
 }

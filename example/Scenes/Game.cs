@@ -122,8 +122,7 @@ namespace Baikoh.Example
             // behind them) and the solo pause menu (last word, suggest, resume), the game-over panel with
             // retry and back; the device's back key pauses the round, or leaves the badge panel and the end.
             RectTransform anchor = B.Ui("Top", canvas, 0f, 960f);
-            Image pauseImg = B.Img("PauseBtn", anchor, -370f, 70f);
-            MoreOptionsToggle pause = pauseImg.gameObject.AddComponent<MoreOptionsToggle>();
+            MoreOptionsToggle pause = B.Img("PauseBtn", anchor, -370f, 70f).gameObject.AddComponent<MoreOptionsToggle>();
             B.On(pause.gameObject, pause.TouchedDown, pause.TouchedUp, pause.TouchedExit);
             gc.PauseBtn = pause;
             pause.MoreOptions = B.Img("PauseOptions", anchor, 0f, -30f).gameObject;
@@ -284,7 +283,7 @@ namespace Baikoh.Example
             string[] rows = { "TilesText", "TilesValue", "TrapsText", "TrapsValue", "TypedText", "TypedValue" };
             for (int i = 0; i < rows.Length; i++)
             {
-                Component t = i % 2 == 0 ? B.Txt(rows[i], g, "", -200f, 150f - 60f * (i / 2)) : (Component)B.Ui<Text>(rows[i], g, 250f, 150f - 60f * (i / 2));
+                Component t = i % 2 == 0 ? B.Txt(rows[i], g, "", -200f, 150f - 60f * (i / 2)) : B.Ui<Text>(rows[i], g, 250f, 150f - 60f * (i / 2));
                 typeof(LostHandler).GetField(rows[i]).SetValue(lost, t);
             }
             lost.TotalScoreText = B.Ui<Text>("TotalCoins", g, 0f, -100f);

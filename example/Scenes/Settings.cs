@@ -177,8 +177,7 @@ namespace Baikoh.Example
 
         static void Switch(Transform parent, string name, string txtName, string label, float x)
         {
-            Image img = B.Img(name, parent, x, 0f);
-            buttonSwitchController s = B.Txt(txtName, img.transform, label).gameObject.AddComponent<buttonSwitchController>();
+            buttonSwitchController s = B.Txt(txtName, B.Img(name, parent, x, 0f).transform, label).gameObject.AddComponent<buttonSwitchController>();
             B.On(s.gameObject, s.onPressedButton, s.onUNPressedButton, s.onExitButton);
         }
 

@@ -237,11 +237,8 @@ namespace Firebase.Database
         // The handler sees the node as it is, under the lock, and its result is written before anyone else writes.
         public Task<DataSnapshot> RunTransaction(Func<MutableData, TransactionResult> transaction)
         {
-            return FirebaseDatabase.Do(() => new DataSnapshot(FirebaseDatabase.Change(path, old =>
-            {
-                MutableData data = new MutableData(FirebaseDatabase.Plain(old));
-                return FirebaseDatabase.ToToken(transaction(data).data.Value);
-            })));
+            return FirebaseDatabase.Do(() => new DataSnapshot(FirebaseDatabase.Change(path,
+                old => FirebaseDatabase.ToToken(transaction(new MutableData(FirebaseDatabase.Plain(old))).data.Value))));
         }
 
         public OnDisconnect OnDisconnect()

@@ -61,7 +61,7 @@ namespace UnityEngine
                 Touch t = hostTouch.Value;
                 t.phase = TouchPhase.Stationary;
                 t.deltaPosition = Vector2.zero;
-                hostTouch = frameTouches[0].phase == TouchPhase.Ended || frameTouches[0].phase == TouchPhase.Canceled ? (Touch?)null : t;
+                hostTouch = frameTouches[0].phase == TouchPhase.Ended || frameTouches[0].phase == TouchPhase.Canceled ? null : t;
             }
             mouseDown = mouseUp = false;
             if (frameTouches.Length > 0)
