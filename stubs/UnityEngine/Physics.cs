@@ -139,7 +139,7 @@ namespace UnityEngine
 
         public void WakeUp() { }   // no body sleeps here
 
-        internal bool Frozen(int axis) => (constraints & (RigidbodyConstraints)(2 << axis)) != 0;
+        internal bool Frozen(int axis) => (constraints & (RigidbodyConstraints)((int)RigidbodyConstraints.FreezePositionX << axis)) != 0;
     }
 
     public class Joint : Component

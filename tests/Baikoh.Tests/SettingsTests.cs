@@ -63,7 +63,7 @@ namespace Baikoh.Tests
             Assert.Contains("Play/Text: JUGAR", menu);
             Assert.Contains("Settings/Text: AJUSTES", menu);
             Assert.Contains("FeedbackTxt: ¡Dinos qué piensas!", menu);
-            Assert.Equal(1, Pref(g, "lang"));
+            Assert.Equal((int)DataControl.Languages.Spanish, Pref(g, "lang"));
             Assert.True(File.Exists(g.DataFile("WordsEs.bin")));
             menu = GameRun.Screens(g.Run("wait 8", "show"))[0]; // kept, and the downloaded words load
             Assert.Contains("Play/Text: JUGAR", menu);
@@ -126,7 +126,7 @@ namespace Baikoh.Tests
             string menu = GameRun.Screens(g.Run("wait 8", "tap LangFlag", "wait 1", "tap German", "wait 2", "show", "tap LangBack", "wait 2", "show"))[0];
             Assert.Contains("DownloadFailPanel/DfTitle: D O W N L O A D   F A I L E D", menu);
             Assert.Contains("DownloadFailPanel/DfDesc: <color=#e54c58>OOPS! Something went wrong, human.", menu);
-            Assert.Equal(0, Pref(g, "lang"));
+            Assert.Equal((int)DataControl.Languages.English, Pref(g, "lang"));
             Assert.False(File.Exists(g.DataFile("WordsDe.bin")));
             Assert.Contains("Play/Text: PLAY", GameRun.Screens(g.Run("wait 8", "show"))[0]);
         }
@@ -165,7 +165,7 @@ namespace Baikoh.Tests
             g.Profile(d =>
             {
                 d.BestScore = 111;
-                d.LangData = new List<LangScoreData> { new LangScoreData { lang = 1, BsScore = 222, BsWords = 7 } };
+                d.LangData = new List<LangScoreData> { new LangScoreData { lang = (int)DataControl.Languages.Spanish, BsScore = 222, BsWords = 7 } };
             });
             string[] best = { "wait 8", "tap Scores", "wait 2", "tap Best", "wait 1", "show" };
             Assert.Contains("BestScore: 111\n", GameRun.Screens(g.Run(best))[0]);
