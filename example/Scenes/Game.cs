@@ -131,8 +131,7 @@ namespace Baikoh.Example
             pause.PauseMenu = B.Ui<CanvasGroup>("PauseMenu", canvas, 0f, 0f, false);
             pause.PauseMenu.alpha = 0f;
             pause.lastWord = B.Txt("LastWord", pause.PauseMenu.transform, "-", 0f, 300f);
-            pause.SuggestBtnTxt = B.Btn("SuggestBtn", pause.PauseMenu.transform, null, pause.SuggestWord, 0f, 150f).gameObject.AddComponent<TextMeshProUGUI>();
-            pause.SuggestBtnTxt.text = "SUGGEST WORD";
+            pause.SuggestBtnTxt = B.Btn("SuggestBtn", pause.PauseMenu.transform, "SUGGEST WORD", pause.SuggestWord, 0f, 150f).GetComponentInChildren<TextMeshProUGUI>(true);
             B.Btn("ResumeBtn", pause.PauseMenu.transform, "RESUME", () => pause.ResumeFromBtn(0), 0f, 0f);
             FillRest(pause, canvas, false);
             // The sound, music and vibration switches in the pause options (each label pressed and released through
@@ -178,7 +177,8 @@ namespace Baikoh.Example
         }
 
         // MainGameTheme's parts: what the light theme gives its sprites and dark texts (the secret popup, which no
-        // script opens, hidden), the top bar's circles and their mesh.
+        // script opens, hidden), the top bar's circles and their mesh. The bet panel's dark texts sit under its TMP
+        // labels, as Unity takes one Graphic to an object.
         static void Theme(MainGameTheme t, RectTransform canvas, Text[] switches, Text plus)
         {
             t.LostPop = canvas.Find("LostGroup").GetComponent<Image>();
@@ -197,11 +197,11 @@ namespace Baikoh.Example
             t.SecretPopDesc = B.Ui<Text>("SecretPopDesc", t.SecretPopBg.transform);
             Transform bet = canvas.Find("BetPanel");
             t.BetBg = bet.GetComponent<Image>();
-            t.BetTitle = bet.Find("Title").gameObject.AddComponent<Text>();
-            t.BetDesc = bet.Find("OpOffer/Text").gameObject.AddComponent<Text>();
-            t.YourBetTxt = bet.Find("MyBet").gameObject.AddComponent<Text>();
-            t.AcceptBetTxt = bet.Find("OpOffer/AcceptBet/Text").gameObject.AddComponent<Text>();
-            t.DeclineBetTxt = bet.Find("OpOffer/DeclineBet/Text").gameObject.AddComponent<Text>();
+            t.BetTitle = B.Ui<Text>("ThemeText", bet.Find("Title"));
+            t.BetDesc = B.Ui<Text>("ThemeText", bet.Find("OpOffer/Text"));
+            t.YourBetTxt = B.Ui<Text>("ThemeText", bet.Find("MyBet"));
+            t.AcceptBetTxt = B.Ui<Text>("ThemeText", bet.Find("OpOffer/AcceptBet/Text"));
+            t.DeclineBetTxt = B.Ui<Text>("ThemeText", bet.Find("OpOffer/DeclineBet/Text"));
         }
 
         static void Collider(string name, float x, float y, Vector3 size, int layer)

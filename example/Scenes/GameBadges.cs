@@ -54,9 +54,8 @@ namespace Baikoh.Example
             TMPro.TextMeshProUGUI title = B.Txt("BadgeTitle", panel, "", 0f, 400f);
             GameObject desc = B.Ui("BadgeDesc", panel, 0f, 340f).gameObject;
             badges.BadgesBg = panel.gameObject;
-            badges.BadgeTitle = title.gameObject;
+            badges.BadgeTitle = B.Ui<Text>("ThemeText", title.transform).gameObject; // ChangeTheme's handle on the title (the slots write its TMP text; one Graphic to an object)
             badges.BadgeDesc = desc;
-            title.gameObject.AddComponent<Text>(); // ChangeTheme's handle on the title (the slots write its TMP text)
             desc.AddComponent<Text>();
             GameObject confeti = SingleplayerGame.Fx("SlotConfeti");
             BadgesDragHandler pages = panel.gameObject.AddComponent<BadgesDragHandler>();

@@ -104,7 +104,7 @@ namespace Baikoh.Tests
                 string word = new string("bcdfgjkpqvwxz".Where(c => board.Tiles.FirstOrDefault(t => t.Letter == c.ToString())?.Y < 0f).Take(2).ToArray());
                 string paused = s.Do(Board.Type(word).Concat(new[] { "wait 0.5", "tap PauseBtn", "wait 1", "tap SuggestBtn", "wait 0.5", "show" }).ToArray());
                 Assert.Contains("PauseMenu/LastWord: <i>" + string.Join(" ", word.ToUpper().ToCharArray()) + "</i>", paused);
-                Assert.Contains("PauseMenu/SuggestBtn: SUGGESTED!", paused);
+                Assert.Contains("PauseMenu/SuggestBtn/Text: SUGGESTED!", paused);
                 if (run == 0)
                     Assert.False(File.Exists(g.CloudFile("firebase", "database.json")) && g.Database()["suggestions"] != null); // sent at game over, not before
                 Assert.Contains("LostGroup/RetryBtn", s.Do("tap ResumeBtn", "wait 200", "tap DismissBtn", "wait 30", "show"));
